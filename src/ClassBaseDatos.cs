@@ -1,0 +1,603 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.Text;
+using System.Windows.Forms;
+
+namespace Zallelio
+{
+        public partial class ClassBaseDatos
+        {
+                public string DevuelveStringTabla(string Tabla, bool SqlServer, bool Modifica)
+                {
+                        System.Text.StringBuilder St = new StringBuilder();
+                        string[,] Respaldo = new string[1, 0];
+
+                        //--------------------------------
+                        //Se prepara para modificar o crear tabla
+                        if (!Modifica)
+                        {
+                                St.Append("CREATE TABLE " + Tabla + "(");
+                        }
+                        else
+                        {
+                                if (SiFaltanCampos(Tabla))
+                                {
+                                        St.Append("ALTER TABLE " + Tabla + " ADD ");
+                                }
+                        }
+                        //--------------------------------
+                        //Apunta a la primera dimencion de los datos del bojeto Respaldo
+                        Respaldo = CamposDeTablas(Tabla, SqlServer, Modifica);
+                        for (int n = 0; n < Respaldo.GetLength(0); n++)
+                        {
+                                St.Append(Respaldo[n, 0] + " " + Respaldo[n, 1]);
+                                if (n + 1 == Respaldo.GetLength(0))
+                                {
+                                        if (!Modifica) St.Append(")");
+                                }
+                                else
+                                {
+                                        St.Append(",");
+                                }
+                        }
+                        return St.ToString();
+                }
+                public string FiltroLike(string[] Campos, string Tipo, string Filtro)
+                {
+                        StringBuilder St = new StringBuilder();
+
+                        //Arma campos
+                        for (int n = 0; n < Campos.Length; n++)
+                        {
+                                if (n > 0)
+                                        St.Append(" + ");
+                                St.Append(Campos[n]);
+                        }
+
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "Access":
+                                        {
+                                                if (Tipo == TiposCampos.Caracter.ToString())
+                                                {
+                                                        St.Append(" LIKE '%");
+                                                        St.Append(Filtro + "%'");
+                                                }
+                                                break;
+                                        }
+                        }
+                        //Filtro
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "Access":
+                                        {
+                                                if (Tipo == TiposCampos.Numero.ToString())
+                                                {
+                                                        St.Append(" LIKE '%");
+                                                        St.Append(Filtro + "%'");
+                                                }
+                                                break;
+                                        }
+                        }
+                        return St.ToString();
+                }
+                public bool SiFaltanCampos(string Tabla)
+                {
+                        bool Si=false;
+                        int L;
+                        string[,] Respaldo;
+                        DataTable Dt=new DataTable();
+                        OleDbConnection Cnn;
+                        OleDbDataAdapter Da;
+                        System.Data.SqlClient.SqlConnection Cnn2;
+                        System.Data.SqlClient.SqlDataAdapter Da2;
+
+                        Respaldo = Campos(Tabla);
+
+                        //Primero obtiene un registro de la Tabla
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "Access":
+                                        {
+                                                Cnn = new System.Data.OleDb.OleDbConnection(ClassParametros.ConexionDefecto);
+                                                Da = new System.Data.OleDb.OleDbDataAdapter("SELECT TOP 1 * FROM " + Tabla, Cnn);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                                case "SqlServer":
+                                        {
+                                                Cnn2 = new System.Data.SqlClient.SqlConnection(ClassParametros.ConexionSqlServer);
+                                                Da2 = new System.Data.SqlClient.SqlDataAdapter("SELECT TOP 1 * FROM " + Tabla, Cnn2);
+                                                Da2.Fill(Dt);
+                                                break;
+                                        }
+                        }
+                        //-------------------------------------
+                        //Si existe un campo faltante se
+                        //activa Mod como true para modificar
+                        DataColumnCollection columns = Dt.Columns;
+                        for (L = 0; L < Respaldo.GetLength(0); L++)
+                        {
+                                if (!columns.Contains(Respaldo[L, 0]))
+                                {
+                                        Si = true;
+                                        break;
+                                }
+                        }
+
+
+                        return Si;
+                }
+                public string[,] CamposDeTablas(string Tabla, bool SqlServer, bool Modifica)
+                {
+                        string[,] Resp=new string[1,0];
+                        string[,] CamposTabla = Campos(Tabla);
+                        int Cont = 0;
+                        System.Data.DataTable Dt=new DataTable();
+                        System.Data.OleDb.OleDbConnection Cnn;
+                        System.Data.OleDb.OleDbDataAdapter Da;
+                        System.Data.SqlClient.SqlConnection Cnn2;
+                        System.Data.SqlClient.SqlDataAdapter Da2;
+		        DataColumnCollection Columns;
+
+                        if (Modifica)
+                        {
+                                //---------------------
+                                //Obtiene un registro
+                                //---------------------
+                                switch (ClassParametros.BaseDatosDefecto)
+                                {
+                                        case "Access":
+                                                {
+                                                        Cnn = new System.Data.OleDb.OleDbConnection(ClassParametros.ConexionDefecto);
+                                                        Da = new System.Data.OleDb.OleDbDataAdapter("SELECT TOP 1 * FROM " + Tabla, Cnn);
+                                                        Da.Fill(Dt);
+                                                        break;
+                                                }
+                                        case "SqlServer":
+                                                {
+                                                        Cnn2 = new System.Data.SqlClient.SqlConnection(ClassParametros.ConexionSqlServer);
+                                                        Da2 = new System.Data.SqlClient.SqlDataAdapter("SELECT TOP 1 * FROM " + Tabla, Cnn2);
+                                                        Da2.Fill(Dt);
+                                                        break;
+                                                }
+                                }
+                                //-----------------------
+                                //Cuenta campos faltantes
+                                //-----------------------
+                                Columns = Dt.Columns;
+                                for (int L = 0; L < CamposTabla.GetLength(0); L++)
+                                {
+                                        if (!Columns.Contains(CamposTabla[L, 0]))
+                                        {
+                                                Cont++;
+                                        }
+                                }
+                                //---------------------------------
+                                //Asigna dimensiones a la variable
+                                //---------------------------------
+                                Resp = new string[Cont, 4];
+                                Cont = 0;
+                                for (int L = 0; L < CamposTabla.GetLength(0); L++)
+                                {
+                                        if (!Columns.Contains(CamposTabla[L, 0]))
+                                        {
+                                                Resp[Cont, 0] = CamposTabla[L, 0];
+                                                Resp[Cont, 1] = TipoDato(ref CamposTabla, L);
+                                                Cont++;
+                                        }
+                                }
+                        }
+                        else
+                        {
+                                //---------------------------------
+                                //Asigna dimensiones a la variable
+                                //---------------------------------
+                                Resp = new string[CamposTabla.GetLength(0), 4];
+                                int Max = CamposTabla.GetLength(0);
+                                for (int L = 0; L < Max; L++)
+                                {
+                                        Resp[L, 0] = CamposTabla[L, 0];
+                                        Resp[L, 1] = TipoDato(ref CamposTabla, L);
+                                }
+                        }
+                        return Resp;
+                }
+                private string TipoDato(ref string[,] Campos, int Registro)
+                {
+                        bool SqlServer = true;
+                        if (ClassParametros.BaseDatosDefecto != TipoBd.SqlServer.ToString())
+                        {
+                                SqlServer = false;
+                        }
+                        StringBuilder St = new StringBuilder();
+                        switch (Campos[Registro, 1])
+                        {
+                                case "ENTERO":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("INT");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                                St.Append(" DEFAULT (0) ");
+                                        }
+                                        else
+                                        {
+                                                St.Append("DOUBLE DEFAULT 0");
+                                        }
+                                        break;
+                                case "NUMEROLARGO":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("BIGINT");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                                St.Append(" DEFAULT (0) ");
+                                        }
+                                        else
+                                        {
+                                                St.Append("DECIMAL DEFAULT 0");
+                                        }
+                                        break;
+                                case "FECHA":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("DATETIME");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                        }
+                                        else
+                                        {
+                                                St.Append("DATE");
+                                        }
+                                        break;
+                                case "CARACTER":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("VARCHAR(" + Campos[Registro, 2] + ")");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                                St.Append(" DEFAULT '' ");
+                                        }
+                                        else
+                                        {
+                                                St.Append("CHAR(" + Campos[Registro, 2] + ")");
+                                        }
+                                        break;
+                                case "CARACTERLARGO":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("VARCHAR(MAX) ");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                        }
+                                        else
+                                        {
+                                                St.Append("LONGCHAR ");
+                                        }
+                                        break;
+                                case "DECIMAL":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("FLOAT ");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                                St.Append(" DEFAULT (0) ");
+                                        }
+                                        else
+                                        {
+                                                St.Append(" DOUBLE DEFAULT 0");
+                                        }
+                                        break;
+                                case "BOOL":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("BIT ");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                        }
+                                        else
+                                        {
+                                                St.Append(" INTEGER ");
+                                        }
+                                        break;
+                                case "FOTO":
+                                        if (SqlServer)
+                                        {
+                                                St.Append("VARBINARY ");
+                                                if (Campos[Registro, 3] == "NO")
+                                                        St.Append(" NOT NULL");
+                                        }
+                                        else
+                                        {
+                                                St.Append(" OLEOBJECT ");
+                                        }
+                                        break;
+                        }
+                        return St.ToString();
+                }
+                public bool SiExisteTabla(string Tabla, bool SqlServer)
+                {
+                        bool Si=false;
+                        if (SqlServer)
+                        {
+                                System.Data.SqlClient.SqlConnection Cnn = new System.Data.SqlClient.SqlConnection(ClassParametros.ConexionSqlServer);
+                                Cnn.Open();
+                                System.Data.DataTable Tabla1 = Cnn.GetSchema("TABLES");
+                                Cnn.Close();
+                                for (int i = 0; i < Tabla1.Rows.Count; i++)
+                                {
+                                        if (Tabla1.Rows[i]["TABLE_NAME"].ToString() == Tabla)
+                                        {
+                                                Si = true;
+                                                break;
+                                        }
+                                }
+                        }
+                        return Si;
+                }
+                public bool SiExisteTabla(string Tabla, System.Data.DataTable Dt)
+                {
+                        bool Si = false;
+                        for (int i = 0; i < Dt.Rows.Count; i++)
+                        {
+                                if (Dt.Rows[i]["TABLE_NAME"].ToString() == Tabla)
+                                {
+                                        Si = true;
+                                        break;
+                                }
+                        }
+                        return Si;
+                }
+                public System.Data.DataTable TablasBaseDatos(bool SqlServer)
+                {
+                        System.Data.DataTable dt = new System.Data.DataTable();
+
+                        if (ClassParametros.BaseDatosDefecto == TipoBd.SqlServer.ToString())
+                        {
+                                System.Data.SqlClient.SqlConnection Cnn = new System.Data.SqlClient.SqlConnection(ClassParametros.ConexionSqlServer);
+                                Cnn.Open();
+                                dt = Cnn.GetSchema("TABLES");
+                                Cnn.Close();
+                        }
+                        else if (ClassParametros.BaseDatosDefecto == TipoBd.Access.ToString())
+                        {
+                                System.Data.OleDb.OleDbConnection Cnn = new System.Data.OleDb.OleDbConnection(ClassParametros.ConexionSisconta);
+                                Cnn.Open();
+                                dt = Cnn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+                        }
+                        return dt;
+                }
+                public System.Data.DataTable TablaTodaWere(string Tablap, string Werep)
+                {
+                        System.Data.DataTable Dt = new System.Data.DataTable();
+                        System.Text.StringBuilder St = new System.Text.StringBuilder("SELECT * FROM "+Tablap);
+                        
+                        if(Werep.Trim().Length>0)
+                        St.Append(Werep);
+
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "SqlServer":
+                                        {
+                                                System.Data.SqlClient.SqlDataAdapter Da = new System.Data.SqlClient.SqlDataAdapter(St.ToString(), ClassParametros.ConexionSqlServer);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                                case "Access":
+                                        {
+                                                OleDbDataAdapter Da = new System.Data.OleDb.OleDbDataAdapter(St.ToString(), ClassParametros.ConexionDefecto);
+                                                Da.Fill(Dt);
+                                                break;
+
+                                        }
+                        }
+                        return Dt;                                       
+                }
+                public int TablaRegistros(string Tablap, string Werep, string Campo)
+                {
+                        int Reg=0;
+                        System.Text.StringBuilder St = new System.Text.StringBuilder("SELECT COUNT("+Campo+") FROM " + Tablap);
+
+                        if (Werep.Trim().Length > 0)
+                                St.Append(Werep);
+
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "SqlServer":
+                                        {
+                                                System.Data.SqlClient.SqlConnection Cnn = new System.Data.SqlClient.SqlConnection(ClassParametros.ConexionDefecto);
+                                                System.Data.SqlClient.SqlCommand Cm=new System.Data.SqlClient.SqlCommand(St.ToString(), Cnn);
+                                                Cnn.Open();
+                                                Reg = Convert.ToInt32(Cm.ExecuteScalar());
+                                                Cnn.Close();
+
+                                                break;
+                                        }
+                                case "Access":
+                                        {
+                                                System.Data.OleDb.OleDbConnection Cnn = new System.Data.OleDb.OleDbConnection(ClassParametros.ConexionDefecto);
+                                                System.Data.OleDb.OleDbCommand Cm = new System.Data.OleDb.OleDbCommand(St.ToString(), Cnn);
+                                                Cnn.Open();
+                                                Reg = Convert.ToInt32(Cm.ExecuteScalar());
+                                                Cnn.Close();
+
+                                                break;
+                                        }
+                        }
+
+                        return Reg;
+                }
+                //-------------------------------------------------------------
+                //Tablap maracada como tabla para que el formulario interprete que solicito una tabla
+                //-------------------------------------------------------------
+                public System.Data.DataTable TablaConFiltro(string Tabla, bool SqlServer, string Sql)
+                {
+                        System.Data.DataTable Dt=new System.Data.DataTable();
+
+                        if (SqlServer)
+                        {
+                                System.Data.SqlClient.SqlDataAdapter Da=new System.Data.SqlClient.SqlDataAdapter(Sql,ClassParametros.ConexionSqlServer);
+                                Da.Fill(Dt);
+                        }
+                        return Dt;
+                }
+                public void TablaConFiltro(string Tabla, string Sql,ref DataTable Dt)
+                {
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "SqlServer":
+                                        {
+                                                System.Data.SqlClient.SqlDataAdapter Da = new System.Data.SqlClient.SqlDataAdapter(Sql, ClassParametros.ConexionSqlServer);
+                                                Da.Fill(Dt);
+                                        break;
+                                        }
+                                case "Access":
+                                        {
+                                                System.Data.OleDb.OleDbDataAdapter Da = new System.Data.OleDb.OleDbDataAdapter(Sql.ToString(), ClassParametros.ConexionSisconta);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                        }
+                }
+                //-------------------------------------------------------------
+                //Tablap maracada como tabla para que el formulario interprete que solicito una tabla
+                //-------------------------------------------------------------
+                public System.Data.DataTable TablaConFiltro(string Tabla,string Sql)
+                {
+                        System.Data.DataTable Dt = new System.Data.DataTable();
+
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "SqlServer":
+                                        {
+                                                System.Data.SqlClient.SqlDataAdapter Da = new System.Data.SqlClient.SqlDataAdapter(Sql, ClassParametros.ConexionSqlServer);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                                case "Access":
+                                        {
+                                                System.Data.OleDb.OleDbDataAdapter Da = new System.Data.OleDb.OleDbDataAdapter(Sql.ToString(), ClassParametros.ConexionSisconta);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                        }
+                        return Dt;
+                }
+                public System.Data.DataTable TablaConFiltro(StringBuilder SQL, string Were)
+                {
+                        System.Data.DataTable Dt = new System.Data.DataTable();
+
+                        string Sql = SQL + " " + Were;
+
+                        switch (ClassParametros.BaseDatosDefecto)
+                        {
+                                case "SqlServer":
+                                        {
+                                                System.Data.SqlClient.SqlDataAdapter Da = new System.Data.SqlClient.SqlDataAdapter(Sql.ToString(), ClassParametros.ConexionSqlServer);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                                case "Access":
+                                        {
+                                                System.Data.OleDb.OleDbDataAdapter Da = new System.Data.OleDb.OleDbDataAdapter(Sql.ToString(), ClassParametros.ConexionSisconta);
+                                                Da.Fill(Dt);
+                                                break;
+                                        }
+                        }
+                        return Dt;
+                }
+                //---------------------------------------
+                //Llena los Cbo de lasmmm tablas estaticas
+                //---------------------------------------
+                public void LlenaCombo(ref System.Windows.Forms.ComboBox Cbo, string Tabla, string Mes, string Ano)
+                {
+                        string Filtro = "";
+                        if(Tabla==Tablas.Afp.ToString())
+                        Filtro = " WHERE " + "AfMes" + "=" + Mes + " AND " + "AfAño" + "=" + Ano;
+                        System.Data.DataTable Respaldo = TablaCombo(Tabla,Filtro);
+                        string[] Resp = DatosCbo(Tabla);
+                        Cbo.DataSource = Respaldo;
+                        Cbo.DisplayMember = "DES"; ;
+                        Cbo.ValueMember = "COD";
+                }
+                public void LlenaCombo(ref System.Windows.Forms.ComboBox Cmbo, DataTable Dt)
+                {
+                        Cmbo.DataSource = Dt;
+                        Cmbo.DisplayMember = "Des";
+                        Cmbo.ValueMember = "Cod";
+                }
+                public string[] DatosCbo(string Tabla)
+                {
+                        string[] Resp = new string[2];
+                        Resp[0] = "";
+                        Resp[1] = "";
+
+                        //Arma Matris para Campos con tablas especiales
+                        //----------------------------------------------------
+                        string[] TablasVirtuales ;
+                        TablasVirtuales = Enum.GetNames(typeof(TbVir));
+                        string[,] Reg = new string[,] 
+                        {
+                                {Tablas.CentroCosto.ToString(),"CcCodigo","CcNombre"},
+                                {Tablas.Afp.ToString(),"AfCodigo","AfNombre"},
+                                {Tablas.Bancos.ToString(),"BcCodigo","BcNombre"},
+                                {Tablas.Cargos.ToString(),"CarCodigo","CarDescripcion"},
+                                {Tablas.Ciudad.ToString(),"Ciudad","Nombre"},
+                                {Tablas.Comuna.ToString(),"Comuna","Nombre"},
+                                {Tablas.Isapre.ToString(),"IsCodigo","IsNombre"},            
+                                {Tablas.Ccaf.ToString(),"CfCodigo","CfNombre"},
+                                {Tablas.Mutual.ToString(),"MtCodigo","MtNombre"},
+                                {Tablas.HaberesyDesc.ToString(),"HdCodigo","HdDescripcion"},
+                                {Tablas.OcProductos.ToString(),"OcPCodigo","OcPDescrip"},
+                                {Tablas.CondPago.ToString(),"CpCodigo","CpNombre"},
+                                {Tablas.HorarioTabla.ToString(),"HCodigo","HDescripcion"},
+                                {Tablas.FechaPago.ToString(),"FecPagoCodigo","FecPagoNombre"},
+                                {Tablas.PlcueIfrs.ToString(),"PCTCODI","PCTNOMB"},
+                                {Tablas.Usuarios.ToString(),"NombreCorto","NombreCorto"},
+                                {Tablas.AfijoParam.ToString(),"AfTipo","AfDescrip"},
+                                {Tablas.MONEDAS.ToString(),"MOCODI","MODESCRI"}
+                        };
+                                      
+                        //--------------------------------------------------------------
+                        //Concatena tablas para que funcione la busqueda en un solo for
+                        //--------------------------------------------------------------
+                        string[,] Respaldo = new string[Reg.GetLength(0) + TablasVirtuales.Length, 3];
+                        for (int n = 0; n < TablasVirtuales.Length; n++)
+                        {
+                                Respaldo[n, 0] = TablasVirtuales[n];
+                                Respaldo[n, 1] = "COD";
+                                Respaldo[n, 2] = "DES";
+                        }
+                        for (int n = 0; n < Reg.GetLength(0); n++)
+                        {
+                                Respaldo[n + TablasVirtuales.Length, 0] = Reg[n, 0];
+                                Respaldo[n + TablasVirtuales.Length, 1] = Reg[n, 1];
+                                Respaldo[n + TablasVirtuales.Length, 2] = Reg[n, 2];
+                        }
+
+                        //------------------------------------------------------------
+                        //Entrega los datos de la tabla solicitada
+                        //------------------------------------------------------------
+                        int L=0;
+                        bool Ok=false;
+                        for (int n=0 ; n< Respaldo.GetLength(0) ; n++)
+                        {
+                                if (Respaldo[n, 0] == Tabla)
+                                {
+                                        L = n;
+                                        Ok=true;
+                                        break;
+                                }
+                        }
+                        if (Ok)
+                        {
+                                Resp[0] = Respaldo[L, 1];
+                                Resp[1] = Respaldo[L, 2];
+                        }
+                        
+                        return Resp;
+                }
+        }
+}
