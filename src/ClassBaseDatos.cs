@@ -599,5 +599,332 @@ namespace Zallelio
                         
                         return Resp;
                 }
+        //---------------------------------------
+                //Busca en diccionario: directo por la llave, o al reves la llave del valor
+                //---------------------------------------
+                public string DevDic(System.Collections.Generic.Dictionary<string, string> Dic, string Nombre, bool Directo)
+                {
+                        string Resp = "";
+                        if (Directo)
+                        {
+                                if (!Dic.TryGetValue(Nombre, out Resp) && !Dic.TryGetValue("", out Resp))
+                                        Resp = "";
+                        }
+                        else
+                        {
+                                foreach (System.Collections.Generic.KeyValuePair<string, string> De in Dic)
+                                {
+                                        if (De.Value == Nombre)
+                                        {
+                                                Resp = De.Key;
+                                                break;
+                                        }
+                                }
+                        }
+                        return Resp;
+                }
+                public bool DevBooleano(DataRow Dr, string Campo)
+                {
+                        string Valor = Dr[Campo].ToString().Trim();
+                        bool Resp;
+                        double Num;
+                        if (bool.TryParse(Valor, out Resp))
+                                return Resp;
+                        return double.TryParse(Valor, out Num) && Num != 0;
+                }
+                public bool DevBooleano(DataRow[] Dr, int Fila, string Campo)
+                {
+                        return DevBooleano(Dr[Fila], Campo);
+                }
+                //---------------------------------------
+                //Crea o modifica la tabla si no esta como la define Campos
+                //---------------------------------------
+                public void ValidaBd(string Tabla)
+                {
+                        if (!SiExisteTabla(Tabla, TablasBaseDatos(false)))
+                                Graba(DevuelveStringTabla(Tabla, false, false));
+                        else if (SiFaltanCampos(Tabla))
+                                Graba(DevuelveStringTabla(Tabla, false, true));
+                }
+                //---------------------------------------
+                //Sql de busqueda por codigo o por nombre
+                //---------------------------------------
+                public string DevSqlLike(string Tabla, bool Codigo, string Filtro)
+                {
+                        string[] Cpo = DatosCbo(Tabla);
+                        if (Tabla == Tablas.Clientes.ToString())
+                                Cpo = new string[] { "CRut", "CNombreRs" };
+                        string Campo = Codigo ? Cpo[0] : Cpo[1];
+                        return "SELECT " + Cpo[0] + "," + Cpo[1] + " FROM " + Tabla + " WHERE "
+                                + FiltroLike(new string[] { Campo }, TiposCampos.Caracter.ToString(), (Filtro ?? "").Replace("'", "''"))
+                                + " ORDER BY " + Campo;
+                }
+                //---------------------------------------
+                //Llena el nombre de la cuenta (o del centro de costo) en la columna Nombre
+                //---------------------------------------
+                public void LlenaCtaCc(ref DataTable Dt, string Codigo, string Nombre, bool Cuenta)
+                {
+                        LlenaCtaCc(ref Dt, Codigo, Nombre, Cuenta, false);
+                }
+                public void LlenaCtaCc(ref DataTable Dt, string Codigo, string Nombre, bool Cuenta, bool Dbf)
+                {
+                        DataTable Dn;
+                        string[] Cpo = Cuenta ? new string[] { "PCTCODI", "PCTNOMB" } : DatosCbo(Tablas.CentroCosto.ToString());
+                        string Tabla = Cuenta ? Tablas.PLCUENT.ToString() : Tablas.CentroCosto.ToString();
+                        if (Dbf)
+                                Dn = new Subruti().Tabla(Cuenta ? "PLCUENT" : "CECOSTO", "", ClassParametros.ConexionDbf);
+                        else
+                                Dn = TablaConFiltro(Tabla, "SELECT " + Cpo[0] + "," + Cpo[1] + " FROM " + Tabla);
+                        if (Dbf && !Cuenta)
+                                Cpo = new string[] { "COSCODI", "COSNOMB" };
+                        if (!Dt.Columns.Contains(Nombre))
+                                Dt.Columns.Add(Nombre, typeof(string));
+                        foreach (DataRow Dr in Dt.Rows)
+                        {
+                                DataRow[] Enc = Dn.Select(Cpo[0] + "=" + Convert.ToInt64(Convert.ToDouble("0" + Dr[Codigo].ToString().Trim())));
+                                if (Enc.Length > 0)
+                                        Dr[Nombre] = Enc[0][Cpo[1]].ToString().Trim();
+                        }
+                }
+                //---------------------------------------
+                //Estructura de las tablas: nombre, tipo, largo, "NO" si no acepta nulos
+                //---------------------------------------
+                public string[,] Campos(string Tabla)
+                {
+                        string[,] Resp = new string[0, 4];
+                        switch (Tabla)
+                        {
+                case "Empresas":
+                        Resp = new string[,] {
+                                {"EmRut", "ENTERO", "0", ""},
+                                {"EmDv", "CARACTER", "255", ""},
+                                {"EmCodigo", "ENTERO", "0", ""},
+                                {"EmNombreRs", "CARACTER", "255", ""},
+                                {"EmApPaterno", "CARACTER", "255", ""},
+                                {"EmpMaterno", "CARACTER", "255", ""},
+                                {"EmCalle", "CARACTER", "255", ""},
+                                {"EmNumero", "CARACTER", "255", ""},
+                                {"EmOficina", "CARACTER", "255", ""},
+                                {"EmComunaNombre", "CARACTER", "255", ""},
+                                {"EmCiudadNombre", "CARACTER", "255", ""},
+                                {"EmTelefono", "CARACTER", "255", ""},
+                                {"EmRepLegRut", "ENTERO", "0", ""},
+                                {"EmRepLegDv", "CARACTER", "255", ""},
+                                {"EmRepLegNombres", "CARACTER", "255", ""},
+                                {"EmRepLegApPat", "CARACTER", "255", ""},
+                                {"EmRepLegApMat", "CARACTER", "255", ""},
+                                {"EmPpm", "DECIMAL", "0", ""},
+                                {"EmCalcGrat", "ENTERO", "0", ""},
+                                {"EmCalcHr50", "ENTERO", "0", ""},
+                                {"EmCalHr100", "ENTERO", "0", ""},
+                                {"EmMesLab", "ENTERO", "0", ""},
+                                {"EmCcaf", "ENTERO", "0", ""},
+                                {"EmMutual", "ENTERO", "0", ""},
+                                {"EmAccTr", "DECIMAL", "0", ""},
+                                {"EmClogo", "FOTO", "0", ""}
+                        };
+                        break;
+                case "PLCUENT":
+                        Resp = new string[,] {
+                                {"PCTCODI", "ENTERO", "0", ""},
+                                {"PCTNOMB", "CARACTER", "255", ""},
+                                {"PCTTIPO", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "CondPago":
+                        Resp = new string[,] {
+                                {"CpCodigo", "CARACTER", "255", ""},
+                                {"CpNombre", "CARACTER", "255", ""},
+                                {"CpPlazo", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "LIBROCOMPRAS":
+                        Resp = new string[,] {
+                                {"FacEmpresa", "ENTERO", "0", ""},
+                                {"FacMes", "ENTERO", "0", ""},
+                                {"FacAno", "ENTERO", "0", ""},
+                                {"FacFolio", "ENTERO", "0", ""},
+                                {"FacTipoSii", "ENTERO", "0", ""},
+                                {"FacSerecho", "ENTERO", "0", ""},
+                                {"FacIva", "NUMEROLARGO", "0", ""},
+                                {"FacTotal", "NUMEROLARGO", "0", ""},
+                                {"FacExento", "NUMEROLARGO", "0", ""},
+                                {"FacSuperm", "ENTERO", "0", ""},
+                                {"FacActFijo", "ENTERO", "0", ""},
+                                {"FacHarina", "NUMEROLARGO", "0", ""},
+                                {"FacDieselMaq", "ENTERO", "0", ""},
+                                {"FacDieselTra", "ENTERO", "0", ""},
+                                {"FacPetr", "NUMEROLARGO", "0", ""},
+                                {"FacRetTotal", "ENTERO", "0", ""},
+                                {"FacRetParc", "ENTERO", "0", ""},
+                                {"FacIvaRet", "NUMEROLARGO", "0", ""},
+                                {"FacIl30", "NUMEROLARGO", "0", ""},
+                                {"FacIl25", "NUMEROLARGO", "0", ""},
+                                {"FacIl15C", "NUMEROLARGO", "0", ""},
+                                {"FacIl13", "NUMEROLARGO", "0", ""},
+                                {"FacIl18", "NUMEROLARGO", "0", ""},
+                                {"FacIl21", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "DETALLECOMPRAS":
+                        Resp = new string[,] {
+                                {"DetEmpresa", "ENTERO", "0", ""},
+                                {"DetMes", "ENTERO", "0", ""},
+                                {"DetAno", "ENTERO", "0", ""},
+                                {"DetRutPro", "ENTERO", "0", ""},
+                                {"DetCuenta", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "LIBROVENTAS":
+                        Resp = new string[,] {
+                                {"FacEmpresa", "ENTERO", "0", ""},
+                                {"FacMes", "ENTERO", "0", ""},
+                                {"FacAno", "ENTERO", "0", ""},
+                                {"FacFolio", "ENTERO", "0", ""},
+                                {"FacTipoSii", "ENTERO", "0", ""},
+                                {"FacIva", "NUMEROLARGO", "0", ""},
+                                {"FacTotal", "NUMEROLARGO", "0", ""},
+                                {"Fac65Cons", "NUMEROLARGO", "0", ""},
+                                {"FacFechaEm", "FECHA", "0", ""},
+                                {"FacExento", "NUMEROLARGO", "0", ""},
+                                {"FacNumero", "NUMEROLARGO", "0", ""},
+                                {"FacRutPro", "ENTERO", "0", ""},
+                                {"FacNumeroH", "NUMEROLARGO", "0", ""},
+                                {"FacIl30", "NUMEROLARGO", "0", ""},
+                                {"FacIl25", "NUMEROLARGO", "0", ""},
+                                {"FacIl15C", "NUMEROLARGO", "0", ""},
+                                {"FacIl13", "NUMEROLARGO", "0", ""},
+                                {"FacIl18", "NUMEROLARGO", "0", ""},
+                                {"FacIl21", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "DETALLEVENTAS":
+                        Resp = new string[,] {
+                                {"DetEmpresa", "ENTERO", "0", ""},
+                                {"DetMes", "ENTERO", "0", ""},
+                                {"DetAno", "ENTERO", "0", ""},
+                                {"DetRutPro", "ENTERO", "0", ""},
+                                {"DetCuenta", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "LibroHonorarios":
+                        Resp = new string[,] {
+                                {"FacEmpresa", "ENTERO", "0", ""},
+                                {"FacMes", "ENTERO", "0", ""},
+                                {"FacAno", "ENTERO", "0", ""},
+                                {"FacFolio", "ENTERO", "0", ""},
+                                {"FacRetenc", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "DetalleHonorarios":
+                        Resp = new string[,] {
+                                {"DetEmpresa", "ENTERO", "0", ""},
+                                {"DetMes", "ENTERO", "0", ""},
+                                {"DetAno", "ENTERO", "0", ""},
+                                {"DetRutPro", "ENTERO", "0", ""},
+                                {"DetCuenta", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "UltimaCta":
+                        Resp = new string[,] {
+                                {"UltEmpresa", "ENTERO", "0", ""},
+                                {"UltCliente", "ENTERO", "0", ""},
+                                {"UltCompra", "ENTERO", "0", ""},
+                                {"UltVenta", "ENTERO", "0", ""},
+                                {"UltHonorarios", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Clientes":
+                        Resp = new string[,] {
+                                {"CCiudadCodigo", "CARACTER", "255", ""},
+                                {"CComunaCodigo", "CARACTER", "255", ""},
+                                {"CRut", "ENTERO", "0", ""},
+                                {"CDv", "CARACTER", "255", ""},
+                                {"CNombreRs", "CARACTER", "255", ""},
+                                {"CApMaterno", "CARACTER", "255", ""},
+                                {"CApPaterno", "CARACTER", "255", ""},
+                                {"CGiro", "CARACTER", "255", ""},
+                                {"CCalle", "CARACTER", "255", ""},
+                                {"CNumero", "CARACTER", "255", ""},
+                                {"COficina", "CARACTER", "255", ""},
+                                {"CVilla", "CARACTER", "255", ""},
+                                {"CComunaNombre", "CARACTER", "255", ""},
+                                {"CCiudadNombre", "CARACTER", "255", ""},
+                                {"CTelefono", "CARACTER", "255", ""},
+                                {"CTelefono2", "CARACTER", "255", ""},
+                                {"CCelular", "CARACTER", "255", ""},
+                                {"CCorreo", "CARACTER", "255", ""},
+                                {"CClieProv", "ENTERO", "0", ""},
+                                {"CLineaCredito", "NUMEROLARGO", "0", ""},
+                                {"CBanco", "ENTERO", "0", ""},
+                                {"CBcoCuenta", "CARACTER", "255", ""},
+                                {"CCondPago", "CARACTER", "255", ""},
+                                {"CHorapago", "CARACTER", "255", ""},
+                                {"CFpago", "CARACTER", "255", ""},
+                                {"CTipoTipoCta", "CARACTER", "255", ""},
+                                {"CEncargadoPago", "CARACTER", "255", ""},
+                                {"CEncargadoTelef", "CARACTER", "255", ""},
+                                {"CEncargadoTelef2", "CARACTER", "255", ""},
+                                {"CEncargadoCelu", "CARACTER", "255", ""},
+                                {"CEncargadoCorreo", "CARACTER", "255", ""},
+                                {"CBcoComoPaga", "CARACTER", "255", ""},
+                                {"CCobrarPorSucursal", "BOOL", "0", ""}
+                        };
+                        break;
+                case "Propiedades":
+                        Resp = new string[,] {
+                                {"PrFecUlreaj", "FECHA", "0", ""},
+                                {"PrPrecioAct", "ENTERO", "0", ""},
+                                {"PrCodigo", "CARACTER", "255", ""},
+                                {"PrDescri", "CARACTER", "255", ""},
+                                {"PrTipo", "ENTERO", "0", ""},
+                                {"PrCalle", "CARACTER", "255", ""},
+                                {"PrNumero", "CARACTER", "255", ""},
+                                {"PrOficina", "CARACTER", "255", ""},
+                                {"PrBlock", "CARACTER", "255", ""},
+                                {"PrVilla", "CARACTER", "255", ""},
+                                {"PrComuna", "CARACTER", "255", ""},
+                                {"PrCiudad", "CARACTER", "255", ""},
+                                {"PrRegion", "CARACTER", "255", ""},
+                                {"PrEstado", "ENTERO", "0", ""},
+                                {"PrRolSII", "CARACTER", "255", ""},
+                                {"PrAvaluo", "NUMEROLARGO", "0", ""},
+                                {"PrPagCont", "ENTERO", "0", ""},
+                                {"PrSupTot", "ENTERO", "0", ""},
+                                {"PrSupConst", "ENTERO", "0", ""},
+                                {"PrSupPatio", "ENTERO", "0", ""},
+                                {"Prestacionam", "ENTERO", "0", ""},
+                                {"PrBodega", "ENTERO", "0", ""},
+                                {"PrPisos", "ENTERO", "0", ""},
+                                {"PrDormi", "ENTERO", "0", ""},
+                                {"PrBaños", "ENTERO", "0", ""},
+                                {"PrLivCom", "ENTERO", "0", ""},
+                                {"PrRutPropietario", "ENTERO", "0", ""},
+                                {"PrPDV", "CARACTER", "255", ""},
+                                {"PrNombPro", "CARACTER", "255", ""},
+                                {"PrProDiaPago", "ENTERO", "0", ""},
+                                {"PrPorcAdmin", "DECIMAL", "0", ""},
+                                {"PrRutArrendatario", "ENTERO", "0", ""},
+                                {"PrNombArr", "CARACTER", "255", ""},
+                                {"PrArrVta", "ENTERO", "0", ""},
+                                {"PrMoneda", "ENTERO", "0", ""},
+                                {"PrPrecio", "ENTERO", "0", ""},
+                                {"PrTipRea", "ENTERO", "0", ""},
+                                {"PrPorcRea", "DECIMAL", "0", ""},
+                                {"PrArrDiaPago", "ENTERO", "0", ""},
+                                {"PrTasaInteres", "DECIMAL", "0", ""},
+                                {"PrFormPago", "ENTERO", "0", ""},
+                                {"PrFeContrato", "FECHA", "0", ""},
+                                {"PrUltiPC", "DECIMAL", "0", ""},
+                                {"PrUltLiq", "FECHA", "0", ""},
+                                {"Probser1", "CARACTER", "255", ""},
+                                {"Probser2", "CARACTER", "255", ""},
+                                {"Probser3", "CARACTER", "255", ""},
+                                {"PrPesos", "ENTERO", "0", ""}
+                        };
+                        break;
+                        }
+                        return Resp;
+                }
         }
 }

@@ -87,11 +87,13 @@ namespace Zallelio
             ClassParametros.CarpetaParametros = ClassParametros.CarpetaInicio;
             ConexionInicio = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + ClassParametros.CarpetaInicio + "\\" + ClassParametros.TablaIncio;
             Olecone.ConnectionString = ConexionInicio;
+            ClassParametros.ConexionInicio = ConexionInicio;
             if (System.IO.File.Exists(ClassParametros.CarpetaInicio + "\\" + ClassParametros.TablaIncio) == true)
             {
                 OleComm.Connection = Olecone;
                 string[] tabs = { "CARPETAS", "ULTIMOSINGRESOS" };
                 Tablas = tabs; // poner las tablas del programa
+                ValidaTablas();
                  DataTable Dt = sub.Tabla("CARPETAS", "",ConexionInicio  );
                  if (Dt.Rows.Count == 0)
                  {
@@ -108,6 +110,11 @@ namespace Zallelio
                     SqlBaseDatos    = Dt.Rows[0]["SQLBASEDATOS"].ToString().Trim();
                     
                     ClassParametros.BaseDatosDefecto = BdPorDefecto;
+                    int.TryParse(Dt.Rows[0]["RUTEMPRESA"].ToString(), out RutEmpresa);
+                    int.TryParse(Dt.Rows[0]["CODIGOEMPRESA"].ToString(), out CodigoCliente);
+                    ClassParametros.RutCliente = RutEmpresa;
+                    ClassParametros.CodigoCliente = CodigoCliente;
+                    ClassParametros.CarpetaSistema = ClassParametros.BaseDatosCarpeta;
                     
                      Dt = new DataTable();
                      Dt = sub.Tabla("ULTIMOSINGRESOS", "",ConexionInicio );
@@ -128,9 +135,12 @@ namespace Zallelio
                 _Catalog.Create("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + ClassParametros.CarpetaInicio + "\\" + ClassParametros.TablaIncio);
                 CreaTablas("ULTIMOSINGRESOS", true, "", false);
                 CreaTablas("CARPETAS", true, "", false);
+                CreaTablas("CARPETAS", false, "CODIGOEMPRESA", true);
                     
             }
             ClassParametros.ConexionDbf = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + ClassParametros.BaseDatosCarpeta + ";Extended Properties=dBASE IV";
+            ClassParametros.BaseDatosConexion = ClassParametros.ConexionDbf;
+            ClassParametros.ConexionCliente = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + ClassParametros.BaseDatosCarpeta + "\\" + CodigoCliente + ";Extended Properties=dBASE IV";
             return valido;
         }
         public void CargaClassParametros()
@@ -375,6 +385,8 @@ namespace Zallelio
                 }
                 Olecone.Close();
             }
+            if (Cual == "CARPETADATOS")
+                CargaDatos();
             CargaClassParametros();
             return Graba;
         }

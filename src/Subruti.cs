@@ -1,0 +1,149 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.IO;
+using System.Text;
+
+namespace Zallelio
+{
+    public class Subruti
+    {
+        // Devuelve el tipo de campo que entiende SqlGraba segun el tipo .Net del valor
+        public string CampoTipo(string Tipo)
+        {
+            string Resp = TiposCampos.Caracter.ToString();
+            switch (Tipo)
+            {
+                case "System.Int16":
+                case "System.Int32":
+                case "System.Int64":
+                case "System.Double":
+                case "System.Decimal":
+                case "System.Single":
+                    Resp = TiposCampos.Numero.ToString();
+                    break;
+                case "System.DateTime":
+                    Resp = TiposCampos.Fecha.ToString();
+                    break;
+                case "System.Boolean":
+                    Resp = TiposCampos.Boleano.ToString();
+                    break;
+            }
+            return Resp;
+        }
+
+        // Lee una tabla (Access o Dbf) segun la conexion entregada
+        public DataTable Tabla(string Tabla, string Were, string Conexion)
+        {
+            return this.Tabla(new StringBuilder("SELECT * FROM " + Tabla + Were), Conexion);
+        }
+
+        public DataTable Tabla(StringBuilder Sql, string Conexion)
+        {
+            DataTable Dt = new DataTable();
+            OleDbDataAdapter Da = new OleDbDataAdapter(Sql.ToString(), Conexion);
+            Da.Fill(Dt);
+            return Dt;
+        }
+
+        public string SqlGraba(string Tabla, string[,] Datos, string Tipo, string Were, bool SqlServer)
+        {
+            return new ClassBaseDatos().SqlGraba(Tabla, Datos, Tipo, Were, SqlServer);
+        }
+
+        public string SqlGraba(string Tabla, string[,] Datos, string Tipo, string Were)
+        {
+            return SqlGraba(Tabla, Datos, Tipo, Were, ClassParametros.BaseDatosDefecto == TipoBd.SqlServer.ToString());
+        }
+
+        public void LlenaCeroNulo(string[] Campos, int Fila, ref DataTable Tabla, bool Todos)
+        {
+            new ClassBaseDatos().LlenaCeroNulo(Campos, Fila, ref Tabla, Todos);
+        }
+
+        public void LlenaCeroNulo(string[] Campos, ref DataTable Tabla)
+        {
+            LlenaCeroNulo(Campos, 0, ref Tabla, true);
+        }
+
+        public void LlenaCeroNuloTodo(ref DataTable Dt)
+        {
+            new ClassBaseDatos().LlenaCeroNuloTodo(ref Dt);
+        }
+
+        // Lo que viene nulo en campos de texto queda en blanco, y en fechas queda 01/01/1900
+        public void LlenaEspacioNulo(string[] Campos, bool Todos, int Fila, ref DataTable Tabla, string Tipo)
+        {
+            int Desde = Todos ? 0 : Fila;
+            int Hasta = Todos ? Tabla.Rows.Count - 1 : Fila;
+            for (int x = Desde; x <= Hasta; x++)
+            {
+                for (int y = 0; y < Campos.Length; y++)
+                {
+                    if (Tabla.Rows[x][Campos[y]] != DBNull.Value)
+                        continue;
+                    if (Tipo == "f" || (Tipo != "c" && Tabla.Columns[Campos[y]].DataType == typeof(DateTime)))
+                        Tabla.Rows[x][Campos[y]] = new DateTime(1900, 1, 1);
+                    else
+                        Tabla.Rows[x][Campos[y]] = "";
+                }
+            }
+        }
+
+        public string mesp(int Numero)
+        {
+            return Numero.ToString().PadLeft(2, '0');
+        }
+
+        // Digito verificador del rut, modulo 11
+        public string validarut(int Rut)
+        {
+            int Suma = 0;
+            int Factor = 2;
+            for (int r = Math.Abs(Rut); r > 0; r /= 10)
+            {
+                Suma += (r % 10) * Factor;
+                Factor = Factor == 7 ? 2 : Factor + 1;
+            }
+            int Dv = 11 - (Suma % 11);
+            return Dv == 11 ? "0" : Dv == 10 ? "K" : Dv.ToString();
+        }
+
+        // Existe el archivo dbf, en la carpeta del sistema (true) o en la del cliente (false)
+        public bool ExisteArchivo(bool Sistema, string Tabla)
+        {
+            string Carpeta = ClassParametros.CarpetaSistema;
+            if (!Sistema)
+                Carpeta = Carpeta + "\\" + ClassParametros.CodigoCliente;
+            return ExisteArchivo(Carpeta, Tabla + ".DBF");
+        }
+
+        public bool ExisteArchivo(string Carpeta, string Archivo)
+        {
+            if (!Directory.Exists(Carpeta))
+                return false;
+            foreach (string Arch in Directory.GetFiles(Carpeta))
+            {
+                if (string.Equals(Path.GetFileName(Arch), Archivo, StringComparison.OrdinalIgnoreCase))
+                    return true;
+            }
+            return false;
+        }
+
+        // Nombre del libro dbf del cliente: prefijo + codigo + mes + año
+        public string NombreLibro(string Libro, string Mes, string Año)
+        {
+            string Aa = Año.Trim().Substring(Año.Trim().Length - 2);
+            if (Libro == Libros.Comprobantes.ToString())
+                return "CBT" + ClassParametros.CodigoCliente + Aa;
+            string Prefijo = "D";
+            if (Libro == Libros.Personal.ToString())
+                Prefijo = "P";
+            else if (Libro == Libros.MovPersonal.ToString())
+                Prefijo = "M";
+            else if (Libro == Libros.HabyDesc.ToString())
+                Prefijo = "H";
+            return Prefijo + ClassParametros.CodigoCliente + mesp(Convert.ToInt32(Mes)) + Aa;
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Text;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Zallelio.Tests
+{
+    // Cada prueba parte en una carpeta nueva: alli quedan los parametros de inicio y la carpeta de datos
+    static class Entorno
+    {
+        public static string Carpeta;
+
+        public static string Inicia(string Rut = "76543210")
+        {
+            Carpeta = Path.Combine(Path.GetTempPath(), "zallelio-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Carpeta);
+            Directory.SetCurrentDirectory(Carpeta);
+            string Datos = Path.Combine(Carpeta, "datos");
+            Directory.CreateDirectory(Datos);
+            Assert.Equal(0, Program.Main(new[] { Datos, Rut }));
+            return Datos;
+        }
+
+        // Escribe un .dbf de dBASE III: campos {nombre, tipo C/N/D/L, largo, decimales}
+        public static void EscribeDbf(string Archivo, object[,] Campos, params object[][] Filas)
+        {
+            int N = Campos.GetLength(0), Largo = 1;
+            for (int i = 0; i < N; i++) Largo += Convert.ToInt32(Campos[i, 2]);
+            using (BinaryWriter W = new BinaryWriter(File.Create(Archivo)))
+            {
+                W.Write((byte)3); W.Write(new byte[] { 124, 1, 1 });
+                W.Write(Filas.Length); W.Write((short)(32 + 32 * N + 1)); W.Write((short)Largo);
+                W.Write(new byte[20]);
+                for (int i = 0; i < N; i++)
+                {
+                    byte[] Nombre = new byte[11];
+                    Encoding.ASCII.GetBytes(Campos[i, 0].ToString()).CopyTo(Nombre, 0);
+                    W.Write(Nombre); W.Write(Convert.ToChar(Campos[i, 1]) == 'C' ? (byte)'C' : (byte)Convert.ToChar(Campos[i, 1]));
+                    W.Write(new byte[4]); W.Write((byte)Convert.ToInt32(Campos[i, 2])); W.Write((byte)Convert.ToInt32(Campos[i, 3]));
+                    W.Write(new byte[14]);
+                }
+                W.Write((byte)0x0D);
+                foreach (object[] Fila in Filas)
+                {
+                    W.Write((byte)' ');
+                    for (int i = 0; i < N; i++)
+                    {
+                        int L = Convert.ToInt32(Campos[i, 2]);
+                        string V;
+                        char T = Convert.ToChar(Campos[i, 1]);
+                        if (Fila[i] is DateTime) V = ((DateTime)Fila[i]).ToString("yyyyMMdd");
+                        else if (Fila[i] is bool) V = (bool)Fila[i] ? "T" : "F";
+                        else V = Convert.ToString(Fila[i], System.Globalization.CultureInfo.InvariantCulture);
+                        V = T == 'N' ? V.PadLeft(L) : V.PadRight(L);
+                        W.Write(Encoding.GetEncoding(1252).GetBytes(V.Substring(0, L)));
+                    }
+                }
+                W.Write((byte)0x1A);
+            }
+        }
+    }
+}
