@@ -687,6 +687,20 @@ namespace Zallelio
                         }
                 }
                 //---------------------------------------
+                //Equivalencia de campos: llave = campo del dbf, valor = campo de la tabla
+                //---------------------------------------
+                public System.Collections.Generic.Dictionary<string, string> CamposEquiv(bool Todos, string Tabla)
+                {
+                        System.Collections.Generic.Dictionary<string, string> Dic = new System.Collections.Generic.Dictionary<string, string>();
+                        string[,] Equiv = new string[0, 2];
+                        switch (Tabla)
+                        {
+                        }
+                        for (int n = 0; n < Equiv.GetLength(0); n++)
+                                Dic.Add(Equiv[n, 0], Equiv[n, 1]);
+                        return Dic;
+                }
+                //---------------------------------------
                 //Estructura de las tablas: nombre, tipo, largo, "NO" si no acepta nulos
                 //---------------------------------------
                 public string[,] Campos(string Tabla)

@@ -145,5 +145,17 @@ namespace Zallelio
                 Prefijo = "H";
             return Prefijo + ClassParametros.CodigoCliente + mesp(Convert.ToInt32(Mes)) + Aa;
         }
+
+        // Nombre del mes en palabras: mespal en minusculas, Mespal en mayusculas
+        public string mespal(int Mes)
+        {
+            string[] Meses = { "enero", "febrero", "marzo", "abril", "mayo", "junio", "julio", "agosto", "septiembre", "octubre", "noviembre", "diciembre" };
+            return Meses[Mes - 1];
+        }
+
+        public string Mespal(int Mes)
+        {
+            return mespal(Mes).ToUpper();
+        }
     }
 }
