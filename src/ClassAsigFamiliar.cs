@@ -146,7 +146,7 @@ namespace Zallelio {
             Subruti Sb = new Subruti ();
             string Nombre = "FIJ" + Sb.mesp ( N[0] ) + N[1].ToString ().Trim ().Substring ( 2 , 2 );
             string Donde = ClassParametros.CarpetaSistema + "\\" + Nombre + ".DBF";
-            if ( System.IO.File.Exists ( Donde ) ) {
+            if ( Sb.ExisteArchivo ( true , Nombre ) ) {
                 DataTable Dt = Sb.Tabla ( Nombre , " WHERE CODIGO='AF1' OR CODIGO='AF2' OR CODIGO='AF3'" , ClassParametros.ConexionDbf );
                 Sb.LlenaCeroNulo ( new String[] { "VALOR" , "DESDEV" , "HASTAV" } , 0 , ref Dt , true );
 

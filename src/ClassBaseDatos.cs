@@ -695,6 +695,9 @@ namespace Zallelio
                         string[,] Equiv = new string[0, 2];
                         switch (Tabla)
                         {
+                        case "Afp": Equiv = new string[,] { {"AFCODI", "AfCodigo"}, {"AFNOMB", "AfNombre"}, {"AFRUT", "AfPrevired"}, {"AFFONDO", "AfFondoPension"}, {"AFSEGINV", "AfSeguroInvalidez"}, {"AFCOMIS", "AfComision"}, {"AFRECAU", "AfRecauda"} }; break;
+                        case "Isapre": Equiv = new string[,] { {"ISCODIGO", "IsCodigo"}, {"ISNOMBRE", "IsNombre"}, {"ISRUT", "IsPrevired"} }; break;
+                        case "HaberesyDesc": Equiv = new string[,] { {"HDCODIG", "HdCodigo"}, {"HDDESCRI", "HdDescripcion"}, {"HDTIPO", "HdTipo"}, {"HDVALOR", "HdCtaContable"}, {"HDCCAF", "HdCcaf"}, {"HDTRIBU", "HdTributable"}, {"HDSEMCOR", "HdSemCorr"}, {"HDTIEMPO", "HdPropDs"} }; break;
                         }
                         for (int n = 0; n < Equiv.GetLength(0); n++)
                                 Dic.Add(Equiv[n, 0], Equiv[n, 1]);
@@ -837,6 +840,126 @@ namespace Zallelio
                                 {"DetAno", "ENTERO", "0", ""},
                                 {"DetRutPro", "ENTERO", "0", ""},
                                 {"DetCuenta", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Afp":
+                        Resp = new string[,] {
+                                {"AfMes", "ENTERO", "0", ""},
+                                {"AfAño", "ENTERO", "0", ""},
+                                {"AfCodigo", "ENTERO", "0", ""},
+                                {"AfNombre", "CARACTER", "255", ""},
+                                {"AfPrevired", "ENTERO", "0", ""},
+                                {"AfFondoPension", "DECIMAL", "0", ""},
+                                {"AfSeguroInvalidez", "DECIMAL", "0", ""},
+                                {"AfComision", "DECIMAL", "0", ""},
+                                {"AfRecauda", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "AsigFamiliar":
+                        Resp = new string[,] {
+                                {"AfMes", "ENTERO", "0", ""},
+                                {"AfAño", "ENTERO", "0", ""},
+                                {"AfTramo", "ENTERO", "0", ""},
+                                {"AfDespePesos", "ENTERO", "0", ""},
+                                {"AfHastaPesos", "ENTERO", "0", ""},
+                                {"AfValor", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "Ccaf":
+                        Resp = new string[,] {
+                                {"CfCodigo", "ENTERO", "0", ""},
+                                {"CfNombre", "CARACTER", "255", ""},
+                                {"CfPrevired", "ENTERO", "0", ""},
+                                {"CfCredito", "BOOL", "0", ""},
+                                {"CfDental", "BOOL", "0", ""},
+                                {"CfLeasing", "BOOL", "0", ""},
+                                {"CfSeguro", "BOOL", "0", ""},
+                                {"CfOtro", "BOOL", "0", ""}
+                        };
+                        break;
+                case "Mutual":
+                        Resp = new string[,] {
+                                {"MtCodigo", "ENTERO", "0", ""},
+                                {"MtNombre", "CARACTER", "255", ""},
+                                {"MtPrevired", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Isapre":
+                        Resp = new string[,] {
+                                {"IsMes", "ENTERO", "0", ""},
+                                {"IsAño", "ENTERO", "0", ""},
+                                {"IsCodigo", "ENTERO", "0", ""},
+                                {"IsNombre", "CARACTER", "255", ""},
+                                {"IsPrevired", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "ImptoUnico":
+                        Resp = new string[,] {
+                                {"IuMes", "ENTERO", "0", ""},
+                                {"IuAño", "ENTERO", "0", ""},
+                                {"IuTramo", "ENTERO", "0", ""},
+                                {"IuDesdeUtm", "DECIMAL", "0", ""},
+                                {"IuHastaUtm", "DECIMAL", "0", ""},
+                                {"IuFactor", "DECIMAL", "0", ""},
+                                {"IuRebajUtm", "DECIMAL", "0", ""},
+                                {"IuDespePesos", "DECIMAL", "0", ""},
+                                {"IuHastaPesos", "DECIMAL", "0", ""},
+                                {"IuRebajaPesos", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "DatosFijos":
+                        Resp = new string[,] {
+                                {"DfMes", "ENTERO", "0", ""},
+                                {"DfAño", "ENTERO", "0", ""},
+                                {"DfUtm", "ENTERO", "0", ""},
+                                {"DfIngMinimo", "ENTERO", "0", ""},
+                                {"DfTopeImp", "DECIMAL", "0", ""},
+                                {"DfTopeImpSc", "DECIMAL", "0", ""},
+                                {"DfTopeAhorro", "DECIMAL", "0", ""},
+                                {"DfTopeApv", "DECIMAL", "0", ""},
+                                {"DfTopeRegAnt", "DECIMAL", "0", ""},
+                                {"DfGratZonaNorte", "DECIMAL", "0", ""},
+                                {"DfGratZonaNTope", "ENTERO", "0", ""},
+                                {"DfGratZonaSur", "DECIMAL", "0", ""},
+                                {"DfGratZonaSTope", "ENTERO", "0", ""},
+                                {"DfUf", "DECIMAL", "0", ""},
+                                {"DfCodSemCorrida", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "DatoMensual":
+                        Resp = new string[,] {
+                                {"MensAño", "ENTERO", "0", ""},
+                                {"MensMes", "ENTERO", "0", ""},
+                                {"MensUf", "DECIMAL", "0", ""},
+                                {"MensDolar", "DECIMAL", "0", ""},
+                                {"MensUtm", "ENTERO", "0", ""},
+                                {"MensIpc", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "DatosAno":
+                        Resp = new string[,] {
+                                {"DtAño", "ENTERO", "0", ""},
+                                {"DtUta", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "Cargos":
+                        Resp = new string[,] {
+                                {"CarCodigo", "ENTERO", "0", ""},
+                                {"CarDescripcion", "CARACTER", "255", ""},
+                                {"CarIne", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "HaberesyDesc":
+                        Resp = new string[,] {
+                                {"HdCodigo", "ENTERO", "0", ""},
+                                {"HdDescripcion", "CARACTER", "255", ""},
+                                {"HdTipo", "ENTERO", "0", ""},
+                                {"HdCtaContable", "ENTERO", "0", ""},
+                                {"HdCcaf", "ENTERO", "0", ""},
+                                {"HdTributable", "BOOL", "0", ""},
+                                {"HdSemCorr", "BOOL", "0", ""},
+                                {"HdTiempo", "ENTERO", "0", ""},
+                                {"HdPropDs", "BOOL", "0", ""}
                         };
                         break;
                 case "UltimaCta":

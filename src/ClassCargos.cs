@@ -107,7 +107,6 @@ namespace Zallelio
             Subruti subruti = new Subruti();
             InsUpd = Zallelio.TipoGrabacion.DELETE.ToString();
             Were = DevuelveWere();
-            System.Text.StringBuilder vSql = new System.Text.StringBuilder(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             ClassBaseDatos BasedeConexion = new ClassBaseDatos();
 
             if (!(BasedeConexion.EliminaRegistro(Tabla, Were)))
@@ -177,6 +176,13 @@ namespace Zallelio
                     vTabla.Rows.Add(TablaTmp.Rows[x]["CARCODI"].ToString(),
                         TablaTmp.Rows[x]["CARCODI"].ToString().Trim() + " " + TablaTmp.Rows[x]["CARDESC"].ToString().Trim());
                 }
+            }
+            else
+            {
+                vSql.Append("CarCodigo,CarDescripcion FROM " + Tabla + " order by CarCodigo");
+                TablaTmp = new ClassBaseDatos().TablaConFiltro(Tabla, vSql.ToString());
+                for (int x = 0; x < TablaTmp.Rows.Count; x++)
+                    vTabla.Rows.Add(TablaTmp.Rows[x]["CarCodigo"].ToString(), TablaTmp.Rows[x]["CarCodigo"].ToString().Trim() + " " + TablaTmp.Rows[x]["CarDescripcion"].ToString().Trim());
             }
             return vTabla;
         }

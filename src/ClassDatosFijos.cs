@@ -207,10 +207,11 @@ namespace Zallelio
             int[] MesAn = new int[2] { Convert.ToInt32(Mes), Convert.ToInt32(Año) };
 
             int[] MesAn2 = new int[2] { Convert.ToInt32(Mes), Convert.ToInt32(Año) };
+            this.DfMes = MesAn2[0]; this.DfAño = MesAn2[1];
             Subruti oSub = new Subruti();
             string tablaa = "FIJ" + oSub.mesp(MesAn[0]) + MesAn[1].ToString().Trim().Substring(2, 2);
 
-            if (System.IO.File.Exists(ClassParametros.CarpetaSistema + "\\" + tablaa + ".DBF"))
+            if (oSub.ExisteArchivo(true, tablaa))
             {
                 System.Data.DataTable tblo = oSub.Tabla(tablaa, "", ClassParametros.ConexionDbf);
                 oSub.LlenaCeroNulo(new string[] { "VALOR", "DESDEV", "HASTAV" }, 0, ref tblo, true);

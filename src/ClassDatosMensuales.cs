@@ -176,6 +176,8 @@ namespace Zallelio
             }
             else
             {
+                if (Campo == "MensUtm") // como en el dbf: la utm de ppio de mes es la del mes anterior
+                    MesAn = MesAn[0] == 1 ? new int[] { 12, MesAn[1] - 1 } : new int[] { MesAn[0] - 1, MesAn[1] };
                 cadena.Append(" SELECT " + Campo + " from " + this.Tabla + this.DevuelveWere(MesAn[0].ToString(), MesAn[1].ToString()));
                 ClassBaseDatos clsBd = new ClassBaseDatos();
                 Dt = clsBd.TablaConFiltro(cadena, "");

@@ -51,7 +51,6 @@ namespace Zallelio
             Subruti Ssql = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = were(false);
-            Sql1.Append(Ssql.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             ClassBaseDatos BD = new ClassBaseDatos();
 
             if (!BD.EliminaRegistro(Tabla, Were))
@@ -160,6 +159,7 @@ namespace Zallelio
                     HdCodigo = System.Convert.ToInt32(Has.Rows[0]["HdCodigo"].ToString());
                     HdDescripcion = Has.Rows[0]["HdDescripcion"].ToString();
                     HdTipo = System.Convert.ToInt32(Has.Rows[0]["HdTipo"].ToString());
+                    HdTiempo = System.Convert.ToInt32(Has.Rows[0]["HdTiempo"].ToString());
                     HdCtaContable = System.Convert.ToInt32(Has.Rows[0]["HdCtaContable"].ToString());
                     HdCcaf = System.Convert.ToInt32(Has.Rows[0]["HdCcaf"].ToString());
                     HdTributable = OBD.DevBooleano(Has.Rows[0], "HdTributable");
@@ -208,8 +208,7 @@ namespace Zallelio
                     {
                         if (item.Value == "HdTributable" || item.Value == "HdSemCorr" || item.Value == "HdPropDs")
                         {
-                            bol =false;
-                            bool.TryParse(Datos.Rows[i][item.Key].ToString().Trim(), out bol);
+                            bol = (Datos.Rows[i][item.Key].ToString().Trim() == "2") != (item.Value == "HdPropDs"); // como RecuperaDbf: 2 = si; HDTIEMPO 2 = no proporcional
                             NewRow[item.Value] = bol;
                         }
                         else
@@ -298,13 +297,20 @@ namespace Zallelio
             if (Dbf == true)
             {
                 Subruti Ssql = new Subruti();
-                DtosHydDF = Ssql.Tabla(new StringBuilder("SELECT HDCODIG,HDDESCRI order by HDCODIG"), ClassParametros.ConexionDbf);
+                DtosHydDF = Ssql.Tabla(new StringBuilder("SELECT HDCODIG,HDDESCRI FROM HABDESC order by HDCODIG"), ClassParametros.ConexionDbf);
 
                 for (int i = 0; i < DtosHydDF.Rows.Count; i++)
                 {
                     Haberes.Rows.Add(DtosHydDF.Rows[i]["HDCODIG"].ToString(), DtosHydDF.Rows[i]["HDCODIG"].ToString().Trim()+" "+ DtosHydDF.Rows[i]["HDDESCRI"].ToString().Trim());
                 }
 
+            }
+            else
+            {
+                Sql.Append("HdCodigo,HdDescripcion FROM " + Tabla + " order by HdCodigo");
+                DtosHydDF = new ClassBaseDatos().TablaConFiltro(Tabla, Sql.ToString());
+                for (int i = 0; i < DtosHydDF.Rows.Count; i++)
+                    Haberes.Rows.Add(DtosHydDF.Rows[i]["HdCodigo"].ToString(), DtosHydDF.Rows[i]["HdCodigo"].ToString().Trim() + " " + DtosHydDF.Rows[i]["HdDescripcion"].ToString().Trim());
             }
             return Haberes;
 

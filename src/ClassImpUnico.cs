@@ -327,7 +327,7 @@ namespace Zallelio
             int[] aNumeros = { Convert.ToInt32(Mes), Convert.ToInt32(Año) };
             string Mesp = "TABI" + sub.mesp(aNumeros[0]) + aNumeros[1].ToString().Trim().Substring(2, 2);
             DataTable Dt =sub.Tabla(Mesp,"",ClassParametros.ConexionDbf);
-            sub.LlenaCeroNulo(new String[] { "TRAMO", "DESDE", "HASTA" }, 0, ref Dt, true);
+            sub.LlenaCeroNulo(new String[] { "TRAMO", "DESDE", "HASTA", "DESDEUT", "HASTAUT", "FACTOR", "REBAJAUT", "REBAJA" }, 0, ref Dt, true);
             IuMes = aNumeros[0];
             IuAño = aNumeros[1];
             for (Int32 l = 0; l < Dt.Rows.Count; l++)
