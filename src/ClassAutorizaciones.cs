@@ -104,7 +104,7 @@ namespace Zallelio {
             Recupera ();
             DataRow[] DrArr = AuDt.Select ( "Nodo='" + Comilla ( Nod ) + "'" );
             if ( DrArr.Length > 0 ) {
-                bool.TryParse ( DrArr[0]["Aut"].ToString (),out rbol );
+                rbol = new ClassBaseDatos ().DevBooleano ( DrArr[0] , "Aut" );
             }
             return rbol;
         }

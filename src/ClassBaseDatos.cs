@@ -839,6 +839,124 @@ namespace Zallelio
                                 {"DetCuenta", "ENTERO", "0", ""}
                         };
                         break;
+                case "MovArrendatarios":
+                        Resp = new string[,] {
+                                {"MaAño", "ENTERO", "0", ""},
+                                {"MaMes", "ENTERO", "0", ""},
+                                {"MaCodPropiedad", "CARACTER", "255", ""},
+                                {"MaRutProp", "ENTERO", "0", ""},
+                                {"MaRutArrend", "ENTERO", "0", ""},
+                                {"MaTipoMov", "ENTERO", "0", ""},
+                                {"MaCodMov", "ENTERO", "0", ""},
+                                {"MaFecha", "FECHA", "0", ""},
+                                {"MaDebe", "NUMEROLARGO", "0", ""},
+                                {"MaHaber", "NUMEROLARGO", "0", ""},
+                                {"MaPago", "NUMEROLARGO", "0", ""},
+                                {"MaDesc", "CARACTER", "255", ""}
+                        };
+                        break;
+                case "MovPropietarios":
+                        Resp = new string[,] {
+                                {"MpAño", "ENTERO", "0", ""},
+                                {"MpMes", "ENTERO", "0", ""},
+                                {"MpCodPropiedad", "CARACTER", "255", ""},
+                                {"MpRutProp", "ENTERO", "0", ""},
+                                {"MpRutArrend", "ENTERO", "0", ""},
+                                {"MpTipoMov", "ENTERO", "0", ""},
+                                {"MpCodMov", "ENTERO", "0", ""},
+                                {"MpFecha", "FECHA", "0", ""},
+                                {"MpDebe", "NUMEROLARGO", "0", ""},
+                                {"MpHaber", "NUMEROLARGO", "0", ""},
+                                {"MpDesc", "CARACTER", "255", ""}
+                        };
+                        break;
+                case "SaldoArrendatarios":
+                        Resp = new string[,] {
+                                {"SaMes", "ENTERO", "0", ""},
+                                {"SaAño", "ENTERO", "0", ""},
+                                {"SaPropiedad", "CARACTER", "255", ""},
+                                {"SaRutArrenda", "ENTERO", "0", ""},
+                                {"SaAnterior", "NUMEROLARGO", "0", ""},
+                                {"SaCargos", "NUMEROLARGO", "0", ""},
+                                {"SaAbonos", "NUMEROLARGO", "0", ""},
+                                {"SaFinal", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "SaldoPropietarios":
+                        Resp = new string[,] {
+                                {"SaMes", "ENTERO", "0", ""},
+                                {"SaAño", "ENTERO", "0", ""},
+                                {"SaPropiedad", "CARACTER", "255", ""},
+                                {"SaRutPropiet", "ENTERO", "0", ""},
+                                {"SaAnterior", "NUMEROLARGO", "0", ""},
+                                {"SaCargos", "NUMEROLARGO", "0", ""},
+                                {"SaAbonos", "NUMEROLARGO", "0", ""},
+                                {"SaFinal", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "Avales":
+                        Resp = new string[,] {
+                                {"PrCodigo", "CARACTER", "255", ""},
+                                {"PrRutArrendatario", "ENTERO", "0", ""},
+                                {"PrRutAval", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Contactos":
+                        Resp = new string[,] {
+                                {"ConRut", "ENTERO", "0", ""},
+                                {"ConSuc", "CARACTER", "255", ""},
+                                {"ConCargo", "CARACTER", "255", ""},
+                                {"ConNombre", "CARACTER", "255", ""},
+                                {"ConTelefono1", "CARACTER", "255", ""},
+                                {"ConTelefono2", "CARACTER", "255", ""},
+                                {"ConCelular1", "CARACTER", "255", ""},
+                                {"ConCorreo1", "CARACTER", "255", ""},
+                                {"ConCorreo2", "CARACTER", "255", ""}
+                        };
+                        break;
+                case "Sucursal":
+                        Resp = new string[,] {
+                                {"SucRut", "ENTERO", "0", ""},
+                                {"SucCodigo", "CARACTER", "255", ""},
+                                {"SucNombre", "CARACTER", "255", ""},
+                                {"SucCalle", "CARACTER", "255", ""},
+                                {"SucNumero", "CARACTER", "255", ""},
+                                {"SucOficina", "CARACTER", "255", ""},
+                                {"SucComunaCodigo", "CARACTER", "255", ""},
+                                {"SucComunaNombre", "CARACTER", "255", ""},
+                                {"SucCiudadCodigo", "CARACTER", "255", ""},
+                                {"SucCiudadNombre", "CARACTER", "255", ""},
+                                {"SucEncargadoCompra", "CARACTER", "255", ""},
+                                {"SucEncargadoCTelefono", "CARACTER", "255", ""},
+                                {"SucEncargadoCCelular", "CARACTER", "255", ""},
+                                {"SucEncargadoCCorreo", "CARACTER", "255", ""}
+                        };
+                        break;
+                case "Bancos":
+                        Resp = new string[,] {
+                                {"BcCodigo", "ENTERO", "0", ""},
+                                {"BcNombre", "CARACTER", "255", ""}
+                        };
+                        break;
+                case "Autorizaciones":
+                        Resp = new string[,] {
+                                {"Usuario", "CARACTER", "255", ""},
+                                {"Nodo", "CARACTER", "255", ""},
+                                {"Aut", "BOOL", "0", ""}
+                        };
+                        break;
+                case "Ciudad":
+                        Resp = new string[,] {
+                                {"Ciudad", "CARACTER", "255", ""},
+                                {"Nombre", "CARACTER", "255", ""}
+                        };
+                        break;
+                case "Comuna":
+                        Resp = new string[,] {
+                                {"Comuna", "CARACTER", "255", ""},
+                                {"Nombre", "CARACTER", "255", ""}
+                        };
+                        break;
                 case "UltimaCta":
                         Resp = new string[,] {
                                 {"UltEmpresa", "ENTERO", "0", ""},
@@ -882,7 +1000,11 @@ namespace Zallelio
                                 {"CEncargadoCelu", "CARACTER", "255", ""},
                                 {"CEncargadoCorreo", "CARACTER", "255", ""},
                                 {"CBcoComoPaga", "CARACTER", "255", ""},
-                                {"CCobrarPorSucursal", "BOOL", "0", ""}
+                                {"CCobrarPorSucursal", "BOOL", "0", ""},
+                                {"CbcoSucursal", "CARACTER", "255", ""},
+                                {"CFechpago", "CARACTER", "255", ""},
+                                {"CDespDias", "CARACTER", "255", ""},
+                                {"UltimaCta", "CARACTER", "255", ""}
                         };
                         break;
                 case "Propiedades":

@@ -633,7 +633,7 @@ namespace Zallelio
             Subruti Subr = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             ClassBaseDatos bd = new ClassBaseDatos();
-            bret = bd.EliminaRegistro(Tabla, Were);
+            bret = bd.EliminaRegistro(Tabla, " WHERE CRut=" + CRut.ToString());
             return bret;
         }
 

@@ -194,11 +194,11 @@ namespace Zallelio
         public Boolean EliminaContacto()
         {
             Boolean EdnOk = true;
+            ExisteRegistro();
             if (Were.ToString().Trim().Length > 2)
             {
                 String Tabla = "Contactos";
                 Subruti clase1 = new Subruti();
-                ExisteRegistro();
                 ClassBaseDatos clse = new ClassBaseDatos();
                 EdnOk = clse.EliminaRegistro(Tabla, Were);
                 if (EdnOk) { MessageBox.Show("registro eliminado"); }

@@ -121,7 +121,8 @@ namespace Zallelio
                 mail.IsBodyHtml = true;
                 mail.From = new MailAddress("avisos@correo.example");
                 SmClient.Credentials = new NetworkCredential("avisos@correo.example", "PASSWORD_PLACEHOLDER");
-                SmClient.Host = "smtp.correo.example";
+                if (string.IsNullOrEmpty(SmClient.Host))  // el servidor de la configuracion (Zallelio.exe.config) manda
+                    SmClient.Host = "smtp.correo.example";
                 if (Arrendatario)
                 {
                     ClaseCli.C_CRut = ClasePr.PrRutArrendatario_;
@@ -133,13 +134,11 @@ namespace Zallelio
                 {
                     ClaseCli.C_CRut = ClasePr.PrRutPropietario_;
                     ClaseCli.RecuperaDatos();
-                    mail.Subject = "Señor " + ClaseCli.Rs_ + ", adjunto envìo a Ud. el detalle de la cuenta que será depositada cuando el arrendatatio cancele el arriendo";
-                    mail.Body = "Envìo de correo con el monto del arriendo a cancelar";
+                    mail.Body = "Señor " + ClaseCli.Rs_ + ", adjunto envìo a Ud. el detalle de la cuenta que será depositada cuando el arrendatatio cancele el arriendo";
+                    mail.Subject = "Envìo de correo con el monto del arriendo a cancelar";
 
                 }
                     
-
-                mail.To.Add(new MailAddress(ClaseCli.C_CCorreo));
 
                 Attachment Atad = new Attachment(FiPdf);
                 mail.Attachments.Add(Atad);
@@ -147,9 +146,8 @@ namespace Zallelio
                 {
                     try
                     {
-                        
+                        mail.To.Add(new MailAddress(ClaseCli.C_CCorreo));
                         SmClient.Send(mail);   
-                        Enviado = true;
                     }
                     catch(Exception ed)
                     {
@@ -157,6 +155,9 @@ namespace Zallelio
                         Enviado = false;
                     }
                 }
+                else
+                    Enviado = false;
+                Atad.Dispose();  // suelta el pdf adjunto
             }
             return Enviado;
         }

@@ -136,7 +136,7 @@ namespace Zallelio
             Subruti objSub = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             ClassBaseDatos conn = new ClassBaseDatos();
-            Correcto = conn.EliminaRegistro(Tabla, Were);
+            Correcto = conn.EliminaRegistro(Tabla, Werep());
             return Correcto;
         }
 
@@ -401,6 +401,7 @@ namespace Zallelio
                 long.TryParse(Dt.Rows[0]["PrAvaluo"].ToString(), out PrAvaluo);
                 int.TryParse(Dt.Rows[0]["PrPagCont"].ToString(), out PrPagCont);
                 int.TryParse(Dt.Rows[0]["PrSupTot"].ToString(), out PrSupTot);
+                int.TryParse(Dt.Rows[0]["PrSupConst"].ToString(), out PrSupConst);
                 int.TryParse(Dt.Rows[0]["PrSupPatio"].ToString(), out PrSupPatio);
                 int.TryParse(Dt.Rows[0]["Prestacionam"].ToString(), out Prestacionam);
                 int.TryParse(Dt.Rows[0]["PrBodega"].ToString(), out PrBodega);
@@ -409,6 +410,7 @@ namespace Zallelio
                 int.TryParse(Dt.Rows[0]["PrBaños"].ToString(), out PrBaños);
                 int.TryParse(Dt.Rows[0]["PrLivCom"].ToString(), out PrLivCom);
                 int.TryParse(Dt.Rows[0]["PrRutPropietario"].ToString(), out PrRutPropietario);
+                PrPDV = Dt.Rows[0]["PrPDV"].ToString();
                 PrNombPro = Dt.Rows[0]["PrNombPro"].ToString();
                 int.TryParse(Dt.Rows[0]["PrProDiaPago"].ToString(), out PrProDiaPago);
                 double.TryParse(Dt.Rows[0]["PrPorcAdmin"].ToString(), out PrPorcAdmin);

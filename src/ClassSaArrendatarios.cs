@@ -270,7 +270,7 @@ namespace Zallelio
             InsUpd = TipoGrabacion.DELETE.ToString();
 
             ClassBaseDatos ClBd = new ClassBaseDatos();
-            Exito = ClBd.EliminaRegistro(Tabla, Were);
+            Exito = ClBd.EliminaRegistro(Tabla, Werep());
 
             return Exito;
         }

@@ -150,9 +150,9 @@ namespace Zallelio
             SaAño = fechaAnterior.Year;
 
 
-            Recupera();  //ejecuta el Sql que armo en el WHERE llamado "Werep"
+            DataTable Dt = new ClassBaseDatos().TablaConFiltro(Tabla, "SELECT * FROM " + Tabla + Werep());  //ejecuta el Sql que armo en el WHERE llamado "Werep"
             Int64 Saldo = 0;
-            Int64.TryParse(DtProp.Compute("SUM(SaFinal)", "").ToString(), out Saldo);
+            Int64.TryParse(Dt.Compute("SUM(SaFinal)", "").ToString(), out Saldo);
 
             SaMes = Mes2;
             SaAño = Año2;

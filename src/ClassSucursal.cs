@@ -271,10 +271,10 @@ namespace Zallelio
             bool Exito = true;
             Subruti u = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
-            WereLlena(false);
+            WereLlena(true);
 
             ClassBaseDatos ClBd = new ClassBaseDatos();
-            Exito = ClBd.EliminaRegistro(Tabla, u.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were));
+            Exito = ClBd.EliminaRegistro(Tabla, Were);
 
             if (Exito)
             {

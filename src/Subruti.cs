@@ -157,5 +157,25 @@ namespace Zallelio
         {
             return mespal(Mes).ToUpper();
         }
+
+        // Hay red por donde enviar el correo: si el servidor smtp configurado es esta maquina, que responda;
+        // si es otro, que haya una interfaz de red activa
+        public bool SiInternet()
+        {
+            System.Net.Mail.SmtpClient Smtp = new System.Net.Mail.SmtpClient();
+            System.Net.IPAddress Ip;
+            string Host = Smtp.Host ?? "";
+            if (Host != "localhost" && !(System.Net.IPAddress.TryParse(Host, out Ip) && System.Net.IPAddress.IsLoopback(Ip)))
+                return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
+            try
+            {
+                using (System.Net.Sockets.TcpClient Tcp = new System.Net.Sockets.TcpClient())
+                    return Tcp.ConnectAsync(Host, Smtp.Port).Wait(3000) && Tcp.Connected;
+            }
+            catch
+            {
+                return false;
+            }
+        }
     }
 }

@@ -1,0 +1,6 @@
+namespace Zallelio
+{
+    internal static partial class Libreria
+    {
+    }
+}
