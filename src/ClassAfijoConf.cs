@@ -151,7 +151,7 @@ namespace Zallelio {
             DataTable Dt = RecuperaTodaDbf ();
             for ( int C = 0 ; C < Dt.Rows.Count ; C++ ) {
                 N = new int[6];
-                AfSeDepre = false;
+                AfSeDepre_ = false;
                 //AFCTAMAY,AFCTADEP,AFCTADAC,AFCTACMA,AFCTACMD,AFDEPREC
                 int.TryParse ( Dt.Rows[C]["AFCTAMAY"].ToString () , out N[0] );
                 int.TryParse ( Dt.Rows[C]["AFCTADEP"].ToString () , out N[1] );
@@ -164,7 +164,7 @@ namespace Zallelio {
                 AfDepAcum = N[2];
                 AfCmCta = N[3];
                 AfCmDep = N[4];
-                if ( N[5] == 1 ) { AfSeDepre = true; } // Si
+                if ( N[5] == 1 ) { AfSeDepre_ = true; } // Si
                 Graba ();
             }
         }

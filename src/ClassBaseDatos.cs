@@ -839,6 +839,180 @@ namespace Zallelio
                                 {"DetCuenta", "ENTERO", "0", ""}
                         };
                         break;
+                case "PCTSALDOS":
+                        Resp = new string[,] {
+                                {"PctEmpresa", "ENTERO", "0", ""},
+                                {"PctAño", "ENTERO", "0", ""},
+                                {"PCTCODI", "ENTERO", "0", ""},
+                                {"PCTCCOS", "ENTERO", "0", ""},
+                                {"PCTTIPO", "ENTERO", "0", ""},
+                                {"PCTDE01", "NUMEROLARGO", "0", ""},
+                                {"PCTDE02", "NUMEROLARGO", "0", ""},
+                                {"PCTDE03", "NUMEROLARGO", "0", ""},
+                                {"PCTDE04", "NUMEROLARGO", "0", ""},
+                                {"PCTDE05", "NUMEROLARGO", "0", ""},
+                                {"PCTDE06", "NUMEROLARGO", "0", ""},
+                                {"PCTDE07", "NUMEROLARGO", "0", ""},
+                                {"PCTDE08", "NUMEROLARGO", "0", ""},
+                                {"PCTDE09", "NUMEROLARGO", "0", ""},
+                                {"PCTDE10", "NUMEROLARGO", "0", ""},
+                                {"PCTDE11", "NUMEROLARGO", "0", ""},
+                                {"PCTDE12", "NUMEROLARGO", "0", ""},
+                                {"PCTHA01", "NUMEROLARGO", "0", ""},
+                                {"PCTHA02", "NUMEROLARGO", "0", ""},
+                                {"PCTHA03", "NUMEROLARGO", "0", ""},
+                                {"PCTHA04", "NUMEROLARGO", "0", ""},
+                                {"PCTHA05", "NUMEROLARGO", "0", ""},
+                                {"PCTHA06", "NUMEROLARGO", "0", ""},
+                                {"PCTHA07", "NUMEROLARGO", "0", ""},
+                                {"PCTHA08", "NUMEROLARGO", "0", ""},
+                                {"PCTHA09", "NUMEROLARGO", "0", ""},
+                                {"PCTHA10", "NUMEROLARGO", "0", ""},
+                                {"PCTHA11", "NUMEROLARGO", "0", ""},
+                                {"PCTHA12", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "Comprobantes":
+                        Resp = new string[,] {
+                                {"cbtEmpresa", "ENTERO", "0", ""},
+                                {"cbtAño", "ENTERO", "0", ""},
+                                {"cbtTipo", "ENTERO", "0", ""},
+                                {"cbtNumero", "ENTERO", "0", ""},
+                                {"cbtLinea", "ENTERO", "0", ""},
+                                {"cbtCuenta", "ENTERO", "0", ""},
+                                {"cbtCcosto", "ENTERO", "0", ""},
+                                {"cbtRut", "ENTERO", "0", ""},
+                                {"cbtDocum", "NUMEROLARGO", "0", ""},
+                                {"cbtFechaEmi", "FECHA", "0", ""},
+                                {"cbtFechaVen", "FECHA", "0", ""},
+                                {"cbtNombre", "CARACTER", "255", ""},
+                                {"cbtGlosa", "CARACTER", "255", ""},
+                                {"cbtGlosaGral", "CARACTER", "255", ""},
+                                {"cbtDebe", "NUMEROLARGO", "0", ""},
+                                {"cbtHaber", "NUMEROLARGO", "0", ""},
+                                {"cbtDebeUf", "DECIMAL", "0", ""},
+                                {"cbtHaberUf", "DECIMAL", "0", ""},
+                                {"cbtValorUf", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "CONSOLIDADO":
+                        Resp = new string[,] {
+                                {"CONNOMBRE", "CARACTER", "255", ""},
+                                {"CONRUT", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Cm":
+                        Resp = new string[,] {
+                                {"Ano", "ENTERO", "0", ""},
+                                {"Mes", "ENTERO", "0", ""},
+                                {"Mes01", "DECIMAL", "0", ""},
+                                {"Mes02", "DECIMAL", "0", ""},
+                                {"Mes03", "DECIMAL", "0", ""},
+                                {"Mes04", "DECIMAL", "0", ""},
+                                {"Mes05", "DECIMAL", "0", ""},
+                                {"Mes06", "DECIMAL", "0", ""},
+                                {"Mes07", "DECIMAL", "0", ""},
+                                {"Mes08", "DECIMAL", "0", ""},
+                                {"Mes09", "DECIMAL", "0", ""},
+                                {"Mes10", "DECIMAL", "0", ""},
+                                {"Mes11", "DECIMAL", "0", ""},
+                                {"Mes12", "DECIMAL", "0", ""},
+                                {"Mes13", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "AFijoConf":
+                        Resp = new string[,] {
+                                {"AfCliente", "ENTERO", "0", ""},
+                                {"AfEmpresa", "ENTERO", "0", ""},
+                                {"AfCuenta", "ENTERO", "0", ""},
+                                {"AfDeprec", "ENTERO", "0", ""},
+                                {"AfDepAcum", "ENTERO", "0", ""},
+                                {"AfCmCta", "ENTERO", "0", ""},
+                                {"AfCmDep", "ENTERO", "0", ""},
+                                {"AfSeDepr", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Ipc":
+                        Resp = new string[,] {
+                                {"IpcAño", "ENTERO", "0", ""},
+                                {"IpcMes", "ENTERO", "0", ""},
+                                {"IpcVal", "DECIMAL", "0", ""},
+                                {"IpcUf", "DECIMAL", "0", ""},
+                                {"IpcUs", "DECIMAL", "0", ""},
+                                {"IpcEu", "DECIMAL", "0", ""}
+                        };
+                        break;
+                case "Fut":
+                        Resp = new string[,] {
+                                {"PctCliente", "ENTERO", "0", ""},
+                                {"PctEmpresa", "ENTERO", "0", ""},
+                                {"PctAño", "ENTERO", "0", ""},
+                                {"PCTCODI", "ENTERO", "0", ""},
+                                {"PCTCCOS", "ENTERO", "0", ""},
+                                {"PCTDE01", "NUMEROLARGO", "0", ""},
+                                {"PCTDE02", "NUMEROLARGO", "0", ""},
+                                {"PCTDE03", "NUMEROLARGO", "0", ""},
+                                {"PCTDE04", "NUMEROLARGO", "0", ""},
+                                {"PCTDE05", "NUMEROLARGO", "0", ""},
+                                {"PCTDE06", "NUMEROLARGO", "0", ""},
+                                {"PCTDE07", "NUMEROLARGO", "0", ""},
+                                {"PCTDE08", "NUMEROLARGO", "0", ""},
+                                {"PCTDE09", "NUMEROLARGO", "0", ""},
+                                {"PCTDE10", "NUMEROLARGO", "0", ""},
+                                {"PCTDE11", "NUMEROLARGO", "0", ""},
+                                {"PCTDE12", "NUMEROLARGO", "0", ""},
+                                {"PCTHA01", "NUMEROLARGO", "0", ""},
+                                {"PCTHA02", "NUMEROLARGO", "0", ""},
+                                {"PCTHA03", "NUMEROLARGO", "0", ""},
+                                {"PCTHA04", "NUMEROLARGO", "0", ""},
+                                {"PCTHA05", "NUMEROLARGO", "0", ""},
+                                {"PCTHA06", "NUMEROLARGO", "0", ""},
+                                {"PCTHA07", "NUMEROLARGO", "0", ""},
+                                {"PCTHA08", "NUMEROLARGO", "0", ""},
+                                {"PCTHA09", "NUMEROLARGO", "0", ""},
+                                {"PCTHA10", "NUMEROLARGO", "0", ""},
+                                {"PCTHA11", "NUMEROLARGO", "0", ""},
+                                {"PCTHA12", "NUMEROLARGO", "0", ""},
+                                {"PCTPT01", "NUMEROLARGO", "0", ""},
+                                {"PCTPT02", "NUMEROLARGO", "0", ""},
+                                {"PCTPT03", "NUMEROLARGO", "0", ""},
+                                {"PCTPT04", "NUMEROLARGO", "0", ""},
+                                {"PCTPT05", "NUMEROLARGO", "0", ""},
+                                {"PCTPT06", "NUMEROLARGO", "0", ""},
+                                {"PCTPT07", "NUMEROLARGO", "0", ""},
+                                {"PCTPT08", "NUMEROLARGO", "0", ""},
+                                {"PCTPT09", "NUMEROLARGO", "0", ""},
+                                {"PCTPT10", "NUMEROLARGO", "0", ""},
+                                {"PCTPT11", "NUMEROLARGO", "0", ""},
+                                {"PCTPT12", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "PPTO":
+                        Resp = new string[,] {
+                                {"PctEmpresa", "ENTERO", "0", ""},
+                                {"PctAño", "ENTERO", "0", ""},
+                                {"PCTCODI", "ENTERO", "0", ""},
+                                {"PCTCCOS", "ENTERO", "0", ""},
+                                {"PCTPT01", "NUMEROLARGO", "0", ""},
+                                {"PCTPT02", "NUMEROLARGO", "0", ""},
+                                {"PCTPT03", "NUMEROLARGO", "0", ""},
+                                {"PCTPT04", "NUMEROLARGO", "0", ""},
+                                {"PCTPT05", "NUMEROLARGO", "0", ""},
+                                {"PCTPT06", "NUMEROLARGO", "0", ""},
+                                {"PCTPT07", "NUMEROLARGO", "0", ""},
+                                {"PCTPT08", "NUMEROLARGO", "0", ""},
+                                {"PCTPT09", "NUMEROLARGO", "0", ""},
+                                {"PCTPT10", "NUMEROLARGO", "0", ""},
+                                {"PCTPT11", "NUMEROLARGO", "0", ""},
+                                {"PCTPT12", "NUMEROLARGO", "0", ""}
+                        };
+                        break;
+                case "CentroCosto":
+                        Resp = new string[,] {
+                                {"CcCodigo", "ENTERO", "0", ""},
+                                {"CcNombre", "CARACTER", "255", ""}
+                        };
+                        break;
                 case "UltimaCta":
                         Resp = new string[,] {
                                 {"UltEmpresa", "ENTERO", "0", ""},

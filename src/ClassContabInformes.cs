@@ -202,7 +202,7 @@ namespace Zallelio
                 StringBuilder Consulta = new StringBuilder("SELECT * FROM PCTSALDOS WHERE PctEmpresa=" + ClassParametros.RutCliente.ToString());
                 Consulta.Append(" AND PctAño=" + Año.ToString());
                 if (Cc == true)
-                    Consulta.Append(" WHERE PCTCCOS=" + Ccosto);
+                    Consulta.Append(" AND PCTCCOS=" + Ccosto);
                 Consulta.Append(" ORDER BY PCTCODI");
                 DataTable DtTemp = cBD.TablaConFiltro(Tablas.PCTSALDOS.ToString(), Consulta.ToString());
                 SubRut.LlenaCeroNulo(MatCampos, 0, ref DtTemp,true);
@@ -308,7 +308,7 @@ namespace Zallelio
             DtActPas.Columns.Add("NOMBRE", typeof(string));
             DtActPas.Columns.Add("SALDO", typeof(Int64));
             if (SiIfrs)
-                DtActPas.Columns.Add("SALDOIFRS", typeof(Int64));
+                DtActPas.Columns.Add("SALDOIFRS", typeof(Int64)).DefaultValue = 0L;
             DtActPas.Columns.Add("SALDOACUM", typeof(Int64));
             long[] TotLong = new long[14];
             string Tabla = "";
@@ -346,33 +346,6 @@ namespace Zallelio
                             if (TotLong[0].ToString().Substring(4, 3) != "000")
                                 DtActPas.Rows.Add(DtTemp.Rows[i]["PCTCODI"], "     " + DtTemp.Rows[i]["PCTNOMB"], TotLong[1],0);
                         }
-                }
-                if (SiIfrs==true)
-                {
-                    ClassComprobante Cmp = new ClassComprobante();
-                    Cmp.cbtEmpresa_ = Convert.ToInt32(ClassParametros.RutCliente.ToString());
-                    Cmp.cbtAño_ = Convert.ToInt32(Año);
-                    DataTable DtSaldosIfrs = Cmp.ifrsSaldo();
-                    for (int i = 0; i < DtSaldosIfrs.Rows.Count; i++)
-                    {
-                        DataRow[] Existentes = DtActPas.Select("CUENTA=" + DtSaldosIfrs.Rows[i]["PCTCODI"].ToString());
-                        if (Existentes.Length > 0)
-                            Existentes[0]["SALDOIFRS"] = Convert.ToInt64(Existentes[0]["SALDOIFRS"].ToString()) 
-                                + Convert.ToInt64(DtSaldosIfrs.Rows[i]["VALOR"].ToString());
-                        else
-                        {
-                            DataRow drIf = DtActPas.NewRow();
-                            drIf["CUENTA"]=DtSaldosIfrs.Rows[i]["PCTCODI"].ToString();
-                            drIf["SALDO"] = 0;
-                            drIf["SALDOIFRS"] = DtSaldosIfrs.Rows[i]["VALOR"].ToString();
-                            DataRow[] drTemp = Plc.Select("PCTCODI=" + DtSaldosIfrs.Rows[i]["PCTCODI"].ToString());
-                            if (drTemp.Length > 0)
-                                drIf["NOMBRE"] = drTemp[0]["PCTNOMB"].ToString();
-                            DtActPas.Rows.Add(drIf);
-                        }
-                    }
-                    for (int i = 0; i < DtActPas.Rows.Count; i++)
-                        DtActPas.Rows[i]["SALDOACUM"] = Convert.ToInt64(DtActPas.Rows[i]["SALDO"].ToString()) + Convert.ToInt64(DtActPas.Rows[i]["SALDOIFRS"].ToString());
                 }
             }
             else //paso BDatos
@@ -435,6 +408,33 @@ namespace Zallelio
                         }
                 }
             }
+                if (SiIfrs==true)
+                {
+                    ClassComprobante Cmp = new ClassComprobante();
+                    Cmp.cbtEmpresa_ = Convert.ToInt32(ClassParametros.RutCliente.ToString());
+                    Cmp.cbtAño_ = Convert.ToInt32(Año);
+                    DataTable DtSaldosIfrs = Cmp.ifrsSaldo();
+                    for (int i = 0; i < DtSaldosIfrs.Rows.Count; i++)
+                    {
+                        DataRow[] Existentes = DtActPas.Select("CUENTA=" + DtSaldosIfrs.Rows[i]["PCTCODI"].ToString());
+                        if (Existentes.Length > 0)
+                            Existentes[0]["SALDOIFRS"] = Convert.ToInt64(Existentes[0]["SALDOIFRS"].ToString()) 
+                                + Convert.ToInt64(DtSaldosIfrs.Rows[i]["VALOR"].ToString());
+                        else
+                        {
+                            DataRow drIf = DtActPas.NewRow();
+                            drIf["CUENTA"]=DtSaldosIfrs.Rows[i]["PCTCODI"].ToString();
+                            drIf["SALDO"] = 0;
+                            drIf["SALDOIFRS"] = DtSaldosIfrs.Rows[i]["VALOR"].ToString();
+                            DataRow[] drTemp = Plc.Select("PCTCODI=" + DtSaldosIfrs.Rows[i]["PCTCODI"].ToString());
+                            if (drTemp.Length > 0)
+                                drIf["NOMBRE"] = drTemp[0]["PCTNOMB"].ToString();
+                            DtActPas.Rows.Add(drIf);
+                        }
+                    }
+                    for (int i = 0; i < DtActPas.Rows.Count; i++)
+                        DtActPas.Rows[i]["SALDOACUM"] = Convert.ToInt64(DtActPas.Rows[i]["SALDO"].ToString()) + Convert.ToInt64(DtActPas.Rows[i]["SALDOIFRS"].ToString());
+                }
             return DtActPas;
         }
         public DataSet BalancePorMes(bool[] Resu)
@@ -814,7 +814,7 @@ namespace Zallelio
                 Consul = new StringBuilder("SELECT * FROM PCTSALDOS WHERE PctEmpresa=" + ClassParametros.RutCliente.ToString());
                 Consul.Append(" AND PctAño=" + Año.ToString());
                 if (Cc == true)
-                    Consul.Append(" WHERE PCTCCOS=" + Ccosto);
+                    Consul.Append(" AND PCTCCOS=" + Ccosto);
                 Consul.Append(" ORDER BY PCTCODI");
                 DataTable DtPct = cBD.TablaConFiltro(Tablas.PCTSALDOS.ToString(), Consul.ToString());
                 Dt = DtPct.Clone();
@@ -880,7 +880,7 @@ namespace Zallelio
             StringBuilder Consul = new StringBuilder("SELECT * FROM PCTSALDOS WHERE PctEmpresa=" + ClassParametros.RutCliente.ToString());
             Consul.Append(" AND PctAño=" + Año.ToString());
             if (TodosCc == false)
-                Consul.Append(" WHERE PCTCCOS=" + Cc);
+                Consul.Append(" AND PCTCCOS=" + Cc);
             Consul.Append(" ORDER BY PCTCODI,PCTCCOS");
             ClassBaseDatos cBD = new ClassBaseDatos();
             DataTable DtTemp = cBD.TablaConFiltro(Tablas.PCTSALDOS.ToString(), Consul.ToString());
@@ -1268,9 +1268,9 @@ namespace Zallelio
                     for (int k = 0; k < DtCons.Rows.Count; k++)
                     {
                         if (k == 0)
-                            Consul.Append("Empresa=" + ClassParametros.RutCliente.ToString());
+                            Consul.Append("PctEmpresa=" + DtCons.Rows[k]["EmRut"].ToString());
                         else
-                            Consul.Append(" or Empresa=" + ClassParametros.RutCliente.ToString());
+                            Consul.Append(" or PctEmpresa=" + DtCons.Rows[k]["EmRut"].ToString());
                         if (k + 1 == DtCons.Rows.Count)
                             Consul.Append(")");
                     }
@@ -2002,7 +2002,7 @@ namespace Zallelio
                     if (Cuenta != DtMayor.Rows[i]["CODECUE"].ToString() && Convert.ToInt32(MesD) > 1)
                     {
                         Cuenta = DtMayor.Rows[i]["CODECUE"].ToString();
-                        Saldo = SubRut.TotCuenta(ref DtPct, Convert.ToInt32(Cuenta), 1, Convert.ToInt32(MesH) - 1);
+                        Saldo = SubRut.TotCuenta(ref DtPct, Convert.ToInt32(Cuenta), 1, Convert.ToInt32(MesD) - 1);
                     }
                     DtMayor.Rows[i]["CODELIN"] = Saldo;
                     dr = DtPlc.Select("PCTCODI=" + DtMayor.Rows[i]["CODECUE"].ToString());
@@ -2402,6 +2402,8 @@ namespace Zallelio
                     Double.TryParse(DtCtaCteDet.Rows[j]["CODEHAUF"].ToString(), out MatTotAuxf[6]);
                     MatTotales[1] += MatTotAux[3] - MatTotAux[4];
                     MatTotalesf[1] += MatTotAuxf[5] - MatTotAuxf[6];
+                    MatTotales[0] += MatTotAux[3] - MatTotAux[4];
+                    MatTotalesf[0] += MatTotAuxf[5] - MatTotAuxf[6];
                     DtCtaCteDet.Rows[j]["ACUM"] = MatTotales[1];
                     if (j + 1 < DtCtaCteDet.Rows.Count)
                     {
@@ -2427,14 +2429,14 @@ namespace Zallelio
                                 {
                                     DtCtaCteDet.Rows[j]["SALDO"] = MatTotales[0];
                                     DtCtaCteDet.Rows[j]["SALDOUF"] = MatTotalesf[0];
-                                    MatTotalesf[0] = MatTotAuxf[3] - MatTotAuxf[4];
-                                    MatTotales[0] = MatTotAux[3] - MatTotAux[4];
+                                    MatTotalesf[0] = 0;
+                                    MatTotales[0] = 0;
                                     MatDoc[8] = MatDoc[10];
                                 }
                                 if(MatDoc[7]!=MatDoc[9])//--cambia prov
                                 {
-                                MatTotalesf[1] = MatTotAuxf[3] - MatTotAuxf[4];
-                                MatTotales[1] = MatTotAux[3] - MatTotAux[4];
+                                MatTotalesf[1] = 0;
+                                MatTotales[1] = 0;
                                 MatDoc[7] = MatDoc[9];
                                 }
                             }
@@ -3230,7 +3232,7 @@ namespace Zallelio
                                         if (Convert.ToInt32(DtTmp.Rows[i]["PCTTIPO"]) == 2)
                                             MatOpe[k] += Convert.ToInt64(DtTmp.Rows[i]["PCTHA" + SubRut.mesp(k)]) -Convert.ToInt64(DtTmp.Rows[i]["PCTDE" + SubRut.mesp(k)]);
                                         else
-                                            MatOpe[k] += Convert.ToInt64(DtTmp.Rows[i]["PCTDE" + SubRut.mesp(k)]) -Convert.ToInt64(DtTmp.Rows[i]["PCTHA" + SubRut.mesp(k)]);
+                                            MatOpe[k] += Convert.ToInt64(DtTmp.Rows[i]["PCTHA" + SubRut.mesp(k)]) - Convert.ToInt64(DtTmp.Rows[i]["PCTDE" + SubRut.mesp(k)]);
                                     }
                                 }
                             }
@@ -3252,7 +3254,7 @@ namespace Zallelio
                                         if (Convert.ToInt32(DtTmp.Rows[i]["PCTTIPO"]) == 2)
                                             MatOpe[k] +=  Convert.ToInt64(DtTmp.Rows[i]["PCTHA" + SubRut.mesp(k)])-Convert.ToInt64(DtTmp.Rows[i]["PCTDE" + SubRut.mesp(k)]);
                                         else
-                                            MatOpe[k] += Convert.ToInt64(DtTmp.Rows[i]["PCTDE" + SubRut.mesp(k)])-Convert.ToInt64(DtTmp.Rows[i]["PCTHA" + SubRut.mesp(k)]);
+                                            MatOpe[k] += Convert.ToInt64(DtTmp.Rows[i]["PCTHA" + SubRut.mesp(k)]) - Convert.ToInt64(DtTmp.Rows[i]["PCTDE" + SubRut.mesp(k)]);
                                 }
                                 TotalCc = Convert.ToInt32(DtTmp.Rows[i]["PCTCCOS"]);
                             }
@@ -3261,6 +3263,9 @@ namespace Zallelio
                     //--Para último grabar
                     for (int k = 1; k <= 12; k++)
                         MatOpe[0] += MatOpe[k];
+                    dr = DtCc.Select("CcCodigo=" + TotalCc.ToString());
+                    if (dr.Length > 0)
+                        NombCta = dr[0]["CcNombre"].ToString();
                     DtGen.Rows.Add(TotalCc, NombCta, MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
                                     MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
                                     MatOpe[10], MatOpe[11], MatOpe[12]);

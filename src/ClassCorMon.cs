@@ -197,7 +197,7 @@ namespace Zallelio
                 Mes11 = Valores[11];
                 Mes12 = Valores[12];
                 Mes13 = Valores[13];
-                Graba();
+                GrabaLinea();
             }
         }
 
@@ -210,7 +210,7 @@ namespace Zallelio
                 Valores = new double[14];
                 for (int n = 1; n <= 13; n++)
                 {
-                    double.TryParse(DtDbf.Rows[0]["COMES"+n.ToString()].ToString(), out Valores[n]);
+                    double.TryParse(DtDbf.Rows[0]["Mes"+ClaseSusb.mesp(n)].ToString(), out Valores[n]);
                 }
                 Mes01 = Valores[1];
                 Mes02 = Valores[2];

@@ -106,7 +106,8 @@ namespace Zallelio
         Vacaciones,
         Transbank,
         CUENTASFINANZAS,
-        Avales
+        Avales,
+        CONSOLIDADO
     };
 
     enum TbVir

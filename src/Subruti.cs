@@ -157,5 +157,82 @@ namespace Zallelio
         {
             return mespal(Mes).ToUpper();
         }
+
+        // Nombre de cuenta (true) o de centro de costo (false) desde los dbf del sistema
+        public void LlenaCtaCc(ref DataTable Dt, string Codigo, string Nombre, bool Cuenta)
+        {
+            new ClassBaseDatos().LlenaCtaCc(ref Dt, Codigo, Nombre, Cuenta, true);
+        }
+
+        // Suma de los debitos (true) o de los creditos (false) de una fila de saldos entre dos meses
+        public long TotCuentaDr(DataRow Dr, int MesD, int MesH, bool Debe)
+        {
+            long Total = 0;
+            for (int m = MesD; m <= MesH; m++)
+            {
+                object Valor = Dr[(Debe ? "PCTDE" : "PCTHA") + mesp(m)];
+                if (Valor != DBNull.Value && Valor.ToString().Trim().Length > 0)
+                    Total += Convert.ToInt64(Math.Round(Convert.ToDouble(Valor)));
+            }
+            return Total;
+        }
+
+        // Saldo (debitos - creditos) de una fila de saldos entre dos meses
+        public long TotCuenta(DataRow Dr, int MesD, int MesH)
+        {
+            return TotCuentaDr(Dr, MesD, MesH, true) - TotCuentaDr(Dr, MesD, MesH, false);
+        }
+
+        // Saldo de una cuenta entre dos meses, sumando todas sus filas de la tabla de saldos
+        public long TotCuenta(ref DataTable Pct, int Cuenta, int MesD, int MesH)
+        {
+            long Total = 0;
+            foreach (DataRow Dr in Pct.Select("PCTCODI=" + Cuenta))
+                Total += TotCuenta(Dr, MesD, MesH);
+            return Total;
+        }
+
+        public void LlenaMatriz(ref long[] Matriz, long Valor)
+        {
+            for (int x = 0; x < Matriz.Length; x++)
+                Matriz[x] = Valor;
+        }
+
+        public void LlenaCeroNulo(string[] Campos, ref System.Windows.Forms.DataGridView Dtg)
+        {
+            for (int x = 0; x < Dtg.Rows.Count; x++)
+                for (int y = 0; y < Campos.Length; y++)
+                    if (Dtg.Rows[x].Cells[Campos[y]].Value == null || Dtg.Rows[x].Cells[Campos[y]].Value == DBNull.Value)
+                        Dtg.Rows[x].Cells[Campos[y]].Value = 0;
+        }
+
+        // Lee una hoja de un libro Excel (.xls o .xlsx): la primera fila da los nombres de las columnas
+        public DataTable RecuperaHojaExcel(string Archivo, string Hoja)
+        {
+            DataTable Dt = new DataTable(Hoja);
+            using (FileStream Fs = File.Open(Archivo, FileMode.Open, FileAccess.Read))
+            using (ExcelDataReader.IExcelDataReader Lector = ExcelDataReader.ExcelReaderFactory.CreateReader(Fs))
+            {
+                while (!string.Equals(Lector.Name, Hoja, StringComparison.OrdinalIgnoreCase))
+                    if (!Lector.NextResult())
+                        throw new ArgumentException("No existe la hoja " + Hoja + " en " + Archivo);
+                bool Titulos = true;
+                while (Lector.Read())
+                {
+                    if (Titulos)
+                    {
+                        for (int c = 0; c < Lector.FieldCount; c++)
+                            Dt.Columns.Add(Convert.ToString(Lector.GetValue(c) ?? ("Columna" + c)).Trim(), typeof(object));
+                        Titulos = false;
+                        continue;
+                    }
+                    DataRow Dr = Dt.NewRow();
+                    for (int c = 0; c < Lector.FieldCount && c < Dt.Columns.Count; c++)
+                        Dr[c] = Lector.GetValue(c) ?? DBNull.Value;
+                    Dt.Rows.Add(Dr);
+                }
+            }
+            return Dt;
+        }
     }
 }
