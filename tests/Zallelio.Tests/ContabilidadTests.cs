@@ -1,0 +1,457 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Zallelio.Tests
+{
+    // Informes contables, correccion monetaria, activo fijo e IPC: los mismos comprobantes y saldos
+    // quedan en los dbf de la empresa (carpeta datos\101) y en las tablas de Zallelio.mdb
+    public class ContabilidadTests
+    {
+        const int Rut = 76543210;
+        static string Datos, Empresa;
+        static readonly object[][] Plan = {
+            new object[] { 1000000, "ACTIVO", 0 }, new object[] { 1001000, "ACTIVO CIRCULANTE", 0 }, new object[] { 1001001, "CAJA", 0 },
+            new object[] { 1001002, "CLIENTES", 0 }, new object[] { 1002001, "MAQUINARIAS", 0 }, new object[] { 2000000, "PASIVO", 1 },
+            new object[] { 2001000, "PASIVO CIRCULANTE", 1 }, new object[] { 2001001, "PROVEEDORES", 1 }, new object[] { 3000000, "PERDIDAS", 2 },
+            new object[] { 3001000, "GASTOS", 2 }, new object[] { 3001001, "SUELDOS", 2 }, new object[] { 4000000, "GANANCIAS", 3 },
+            new object[] { 4001000, "INGRESOS", 3 }, new object[] { 4001001, "VENTAS", 3 } };
+        // tipo, numero, linea, fecha, cuenta, centro de costo, debe, haber, rut, documento, glosa (el 3-1 esta descuadrado)
+        static readonly object[][] Cbt = {
+            V(1, 1, 1, 1, 10, 1001002, 0, 1000, 0, 11111111, 501, "FACTURA 501"), V(1, 1, 2, 1, 10, 4001001, 1, 0, 1000, 11111111, 501, "FACTURA 501"),
+            V(1, 2, 1, 2, 5, 1001001, 0, 400, 0, 11111111, 501, "ABONO 501"), V(1, 2, 2, 2, 5, 1001002, 0, 0, 400, 11111111, 501, "ABONO 501"),
+            V(1, 3, 1, 2, 20, 1001002, 0, 500, 0, 22222222, 601, "FACTURA 601"), V(1, 3, 2, 2, 20, 4001001, 2, 0, 500, 22222222, 601, "FACTURA 601"),
+            V(2, 1, 1, 3, 1, 3001001, 1, 300, 0, 0, 0, "SUELDOS MARZO"), V(2, 1, 2, 3, 1, 1001001, 0, 0, 300, 0, 0, "SUELDOS MARZO"),
+            V(3, 1, 1, 3, 15, 3001001, 2, 200, 0, 33333333, 77, "ARRIENDO BODEGA"), V(3, 1, 2, 3, 15, 2001001, 0, 0, 150, 33333333, 77, "ARRIENDO BODEGA") };
+        const string CamposCbt = "CODETIP N 2,CODENUM N 6,CODELIN N 3,CODEFEC D 8,CODECUE N 7,CODECEN N 3,CODEDEB N 12,CODEHAB N 12,CODEANA N 9,CODENUE N 9," +
+            "CODEGLO C 30,CODENOM C 30,CODEFVE D 8,CODEGLGR C 30,CODEDUF N 12,CODEHUF N 12,CODEVUF N 12,CODEIND N 12,BOR N 1";
+
+        static object[] V(int Tipo, int Num, int Lin, int Mes, int Dia, int Cta, int Cc, long Debe, long Haber, int RutA, int Doc, string Glosa)
+        {
+            return new object[] { Tipo, Num, Lin, new DateTime(2024, Mes, Dia), Cta, Cc, Debe, Haber, RutA, Doc, Glosa };
+        }
+
+        static object[,] Campos(string Lista)
+        {
+            string[] C = Lista.Split(',');
+            object[,] R = new object[C.Length, 4];
+            for (int i = 0; i < C.Length; i++)
+            {
+                string[] P = C[i].Split(' ');
+                R[i, 0] = P[0]; R[i, 1] = P[1][0]; R[i, 2] = int.Parse(P[2]); R[i, 3] = P.Length > 3 ? int.Parse(P[3]) : 0;
+            }
+            return R;
+        }
+
+        // INSERT por SqlGraba y ClassBaseDatos.Graba, como graban las clases
+        static void Inserta(string Tabla, params object[] Pares)
+        {
+            Subruti Sr = new Subruti();
+            string[,] D = new string[Pares.Length / 2, 3];
+            for (int i = 0; i < D.GetLength(0); i++)
+            {
+                object Valor = Pares[2 * i + 1];
+                D[i, 0] = (string)Pares[2 * i];
+                D[i, 1] = Valor is DateTime ? ((DateTime)Valor).ToString("yyyy-MM-dd") : Convert.ToString(Valor);
+                D[i, 2] = Sr.CampoTipo(Valor.GetType().ToString());
+            }
+            Assert.True(new ClassBaseDatos().Graba(Sr.SqlGraba(Tabla, D, "INSERT", "")), ClassParametros.Mensaje);
+        }
+
+        // Debitos (0..11) y creditos (12..23) por mes de cada cuenta y centro de costo (llave cuenta*1000+cc)
+        static SortedDictionary<long, long[]> Saldos(IEnumerable<object[]> Lineas)
+        {
+            SortedDictionary<long, long[]> S = new SortedDictionary<long, long[]>();
+            foreach (object[] L in Lineas)
+            {
+                long K = Convert.ToInt64(L[4]) * 1000 + Convert.ToInt64(L[5]);
+                if (!S.ContainsKey(K)) S[K] = new long[24];
+                int M = ((DateTime)L[3]).Month - 1;
+                S[K][M] += Convert.ToInt64(L[6]); S[K][12 + M] += Convert.ToInt64(L[7]);
+            }
+            return S;
+        }
+
+        static void GrabaSaldos(int RutE, int Año, SortedDictionary<long, long[]> S)
+        {
+            foreach (KeyValuePair<long, long[]> K in S)
+            {
+                List<object> P = new List<object> { "PctEmpresa", RutE, "PctAño", Año, "PCTCODI", K.Key / 1000, "PCTCCOS", K.Key % 1000 };
+                for (int m = 0; m < 24; m++) { P.Add((m < 12 ? "PCTDE" : "PCTHA") + (m % 12 + 1).ToString("00")); P.Add(K.Value[m]); }
+                Inserta("PCTSALDOS", P.ToArray());
+            }
+        }
+
+        static object[] Cuenta(long Codigo) { return Plan.First(p => Convert.ToInt64(p[0]) == Codigo); }
+        static long Ppto(long Llave) { return Llave == 4001001001 ? 1000 : Llave == 3001001001 ? 400 : 0; }
+
+        // PCT: una fila por cuenta con sus madres (AA00000 y AABB000); PTO: una por cuenta de resultado y centro de
+        // costo (PCTDEBE), con el presupuesto en PCTDE y lo real en PCTHA
+        static void EscribePct(string Archivo, bool Pto, SortedDictionary<long, long[]> S)
+        {
+            SortedDictionary<long, long[]> F = new SortedDictionary<long, long[]>();
+            foreach (KeyValuePair<long, long[]> K in S)
+            {
+                long Cta = K.Key / 1000;
+                int Tipo = Convert.ToInt32(Cuenta(Cta)[2]);
+                if (Pto && Tipo < 2) continue;
+                foreach (long C in Pto ? new[] { K.Key } : new[] { Cta * 1000, Cta / 100000 * 100000000, Cta / 1000 * 1000000 })
+                {
+                    if (!F.ContainsKey(C)) F[C] = new long[24];
+                    for (int m = 0; m < 12; m++)
+                        if (Pto)
+                        {
+                            F[C][m] = Ppto(C);
+                            F[C][12 + m] = (K.Value[m] - K.Value[12 + m]) * (Tipo == 2 ? 1 : -1);
+                        }
+                        else { F[C][m] += K.Value[m]; F[C][12 + m] += K.Value[12 + m]; }
+                }
+            }
+            StringBuilder Lista = new StringBuilder("PCTCODI N 7,PCTNOMB C 30,PCTTIPO N 1" + (Pto ? ",PCTDEBE N 3" : ""));
+            for (int m = 0; m < 24; m++) Lista.Append((m < 12 ? ",PCTDE" : ",PCTHA") + (m % 12 + 1).ToString("00") + " N 12");
+            Entorno.EscribeDbf(Archivo, Campos(Lista.ToString()), F.Select(K =>
+            {
+                object[] C = Cuenta(K.Key / 1000);
+                return new object[] { C[0], C[1], C[2] }.Concat(Pto ? new object[] { K.Key % 1000 } : new object[0]).Concat(K.Value.Cast<object>()).ToArray();
+            }).ToArray());
+        }
+
+        static void Prepara()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL");
+            Datos = Entorno.Inicia(Rut.ToString());
+            ClassInicioSesion Sesion = new ClassInicioSesion();
+            Sesion.CodigoCliente_ = 101;
+            Assert.True(Sesion.Graba("CODIGOEMPRESA"));
+            new ClassInicioSesion();
+            Empresa = Datos + "\\101";
+            Directory.CreateDirectory(Empresa);
+            Entorno.EscribeDbf(Path.Combine(Datos, "PLCUENT.DBF"), Campos("PCTCODI N 7,PCTNOMB C 30,PCTTIPO N 1"), Plan);
+            foreach (object[] P in Plan)
+                Inserta("PLCUENT", "PCTCODI", P[0], "PCTNOMB", P[1], "PCTTIPO", P[2]);
+            Entorno.EscribeDbf(Path.Combine(Datos, "MAEP_10.DBF"), Campos("MAEPRUT N 9,MAEPCOD N 4,MAEPRAS C 30,MAEPAPE C 20,MAEPAPM C 20,MAEPDIR C 30," +
+                "MAEPNUM C 6,MAEPOFI C 6,MAEPCOM C 20,MAEPCIU C 20,MAEPREG C 20,MAEPFON C 12,MAEPRRL N 9,MAEPDRL C 1,MAEPRLN C 20,MAEPREL C 20,MAEPRLM C 20"),
+                new object[] { Rut, 101, "ZALLELIO SPA", "", "", "AV. PRAT", "120", "5", "IQUIQUE", "IQUIQUE", "TARAPACA", "572123456", 12345678, "5", "JUAN", "PEREZ", "SOTO" },
+                new object[] { 77777777, 102, "FILIAL SPA", "", "", "", "", "", "", "", "", "", 0, "", "", "", "" },
+                new object[] { 11111111, 0, "COMERCIAL NORTE", "", "", "", "", "", "", "", "", "", 0, "", "", "COMERCIAL NORTE", "" },
+                new object[] { 22222222, 0, "DISTRIBUIDORA SUR", "", "", "", "", "", "", "", "", "", 0, "", "", "DISTRIBUIDORA SUR", "" });
+            Inserta("Empresas", "EmRut", Rut, "EmCodigo", 101, "EmNombreRs", "ZALLELIO SPA", "EmCalle", "AV. PRAT", "EmNumero", "120", "EmOficina", "5",
+                "EmComunaNombre", "IQUIQUE", "EmCiudadNombre", "IQUIQUE", "EmTelefono", "572123456", "EmRepLegRut", 12345678, "EmRepLegDv", "5",
+                "EmRepLegNombres", "JUAN", "EmRepLegApPat", "PEREZ", "EmRepLegApMat", "SOTO");
+            Inserta("Empresas", "EmRut", 77777777, "EmCodigo", 102, "EmNombreRs", "FILIAL SPA");
+            foreach (object[] C in new[] { new object[] { 11111111, "COMERCIAL NORTE" }, new object[] { 22222222, "DISTRIBUIDORA SUR" } })
+            {
+                ClassClientes Cli = new ClassClientes();
+                Cli.C_CRut = (int)C[0]; Cli.C_CNombreRs = (string)C[1];
+                Assert.True(Cli.Graba());
+            }
+            Entorno.EscribeDbf(Path.Combine(Datos, "CECOSTO.DBF"), Campos("COSCODI N 3,COSNOMB C 20"), new object[] { 1, "VENTAS NORTE" }, new object[] { 2, "VENTAS SUR" });
+            Inserta("CentroCosto", "CcCodigo", 1, "CcNombre", "VENTAS NORTE");
+            Inserta("CentroCosto", "CcCodigo", 2, "CcNombre", "VENTAS SUR");
+            Func<object[], object[]> Dbf = L => new object[] { L[0], L[1], L[2], L[3], L[4], L[5], L[6], L[7], L[8], L[9], L[10], L[10],
+                ((DateTime)L[3]).AddDays(30), L[10], 0, 0, 0, 0, 0 };
+            Entorno.EscribeDbf(Path.Combine(Empresa, "CBT10124.DBF"), Campos(CamposCbt), Cbt.Select(Dbf).ToArray());
+            Entorno.EscribeDbf(Path.Combine(Datos, "COMPROBA.DBF"), Campos(CamposCbt));
+            foreach (object[] L in Cbt)
+                GrabaComprobante(L);
+            SortedDictionary<long, long[]> S = Saldos(Cbt);
+            GrabaSaldos(Rut, 2024, S);
+            EscribePct(Path.Combine(Empresa, "PCT10124.DBF"), false, S);
+            EscribePct(Path.Combine(Empresa, "PTO10124.DBF"), true, S);
+            foreach (long K in new[] { 4001001001, 3001001001 })
+            {
+                List<object> P = new List<object> { "PctEmpresa", Rut, "PctAño", 2024, "PCTCODI", K / 1000, "PCTCCOS", K % 1000 };
+                for (int m = 1; m <= 12; m++) { P.Add("PCTPT" + m.ToString("00")); P.Add(Ppto(K)); }
+                Inserta("PPTO", P.ToArray());
+            }
+        }
+
+        static void GrabaComprobante(object[] L)
+        {
+            Inserta("Comprobantes", "cbtEmpresa", Rut, "cbtAño", ((DateTime)L[3]).Year, "cbtTipo", L[0], "cbtNumero", L[1], "cbtLinea", L[2], "cbtFechaEmi", L[3],
+                "cbtCuenta", L[4], "cbtCcosto", L[5], "cbtDebe", L[6], "cbtHaber", L[7], "cbtRut", L[8], "cbtDocum", L[9], "cbtGlosa", L[10], "cbtNombre", L[10],
+                "cbtGlosaGral", L[10], "cbtFechaVen", ((DateTime)L[3]).AddDays(30), "cbtDebeUf", 0.0, "cbtHaberUf", 0.0, "cbtValorUf", 0.0);
+        }
+
+        // Informe como lo arma su pantalla: año 2024, meses, pesos, centro de costo, cuentas y proveedor
+        static ClassContabInformes Informe(bool Dbf, int MesD, int MesH, string Desde = "1000000", string Hasta = "4999999",
+            bool Cc = false, string Ccosto = "0", string Proveedor = "")
+        {
+            ClassContabInformes Ci = new ClassContabInformes(new[] { "2024", "1", MesD.ToString(), MesH.ToString() },
+                new[] { true, Cc, false }, new[] { Desde, Hasta, Ccosto, Proveedor }, Dbf);
+            Ci.Rutemp_ = Rut.ToString();
+            return Ci;
+        }
+
+        static DataRow Fila(DataTable Dt, string Filtro) { return Dt.Select(Filtro).Single(); }
+        static long N(object Valor) { return Convert.ToInt64(Valor); }
+        static readonly bool[] Ambos = { true, false };
+
+        [Fact]
+        public void EncabezadoDelInformeTraeLaEmpresaDelDbfYDeLaTabla()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                ClassContabInformes Ci = new ClassContabInformes { DBf = Dbf, Rutemp_ = Rut.ToString() };
+                Assert.Equal("AV. PRAT 120 Of. 5", Ci.Direccion);
+                Assert.Equal("12.345.678-5", Ci.RutRlegal);
+                Assert.Equal("JUAN PEREZ SOTO", Ci.NombRlegal);
+                Assert.Equal("IQUIQUE", Ci.Comuna);
+            }
+        }
+
+        [Fact]
+        public void DescuadradoSumaDebeYHaberPorComprobante()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable Dt = Informe(Dbf, 1, 12).Descuadrado("2024");
+                Assert.Equal(5, Dt.Rows.Count);
+                DataRow[] Malos = Dt.Rows.Cast<DataRow>().Where(r => N(r["DEBE"]) != N(r["HABER"])).ToArray();
+                Assert.Single(Malos);
+                Assert.Equal(new long[] { 3, 1, 200, 150 }, new[] { N(Malos[0][0]), N(Malos[0][1]), N(Malos[0]["DEBE"]), N(Malos[0]["HABER"]) });
+            }
+        }
+
+        [Fact]
+        public void BalanceDeOchoColumnas()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable B = Informe(Dbf, 1, 3).BceGral().Tables["BALANCE"];
+                Assert.Equal(new long[] { 1001001, 1001002, 2001001, 3001001, 4001001 }, B.Rows.Cast<DataRow>().Select(r => N(r["CUENTA"])).OrderBy(x => x));
+                string[] Col = { "DEBITOS", "CREDITOS", "DEUDOR", "ACREEDOR", "ACTIVO", "PASIVO", "PERDIDA", "GANANCIA" };
+                Assert.Equal(new long[] { 1500, 400, 1100, 0, 1100, 0, 0, 0 }, Col.Select(c => N(Fila(B, "CUENTA=1001002")[c])));
+                Assert.Equal(new long[] { 0, 1500, 0, 1500, 0, 0, 0, 1500 }, Col.Select(c => N(Fila(B, "CUENTA=4001001")[c])));
+                Assert.Equal("CLIENTES", Fila(B, "CUENTA=1001002")["NOMBRE"].ToString().Trim());
+                Assert.Equal(new long[] { 1200, 150, 500, 1500 }, Col.Skip(4).Select(c => B.Rows.Cast<DataRow>().Sum(r => N(r[c]))));
+            }
+        }
+
+        [Fact]
+        public void FiltroDeCentroDeCostoEnLosSaldos()
+        {
+            Prepara();
+            ClassContabInformes Ci = Informe(false, 1, 3, Cc: true, Ccosto: "1");
+            DataTable B = Ci.BceGral().Tables["BALANCE"];
+            Assert.Equal(new long[] { 3001001, 4001001 }, B.Rows.Cast<DataRow>().Select(r => N(r["CUENTA"])).OrderBy(x => x));
+            Assert.Equal(1000, N(Fila(B, "CUENTA=4001001")["GANANCIA"]));
+            DataTable Pct = Ci.ArchPct(false, "", true, 2);
+            Assert.Equal(new long[] { 500, 200 }, new[] { N(Fila(Pct, "PCTCODI=4001001")["PCTHA02"]), N(Fila(Pct, "PCTCODI=3001001")["PCTDE03"]) });
+            Assert.Equal(2, Ci.RecuperaSaldos(false, "2").Rows.Count);
+        }
+
+        [Fact]
+        public void BalanceDeActivosYPasivosConAjustesIfrs()
+        {
+            Prepara();
+            DataTable Sin = Informe(true, 1, 3).BceActPas(false);
+            Assert.Equal(9, Sin.Rows.Count);
+            Assert.Equal(new long[] { 1200, 0 }, new[] { N(Fila(Sin, "CUENTA=1001000")["SALDO"]), N(Fila(Sin, "CUENTA=1001000")["SALDOACUM"]) });
+            Assert.Equal(1100, N(Fila(Sin, "CUENTA=1001002")["SALDOACUM"]));
+            Assert.Equal(-1500, N(Fila(Sin, "CUENTA=4001000")["SALDO"]));
+            GrabaComprobante(V(5, 1, 1, 12, 31, 3001001, 0, 100, 0, 0, 0, "DETERIORO"));
+            GrabaComprobante(V(5, 1, 2, 12, 31, 1001002, 0, 0, 100, 0, 0, "DETERIORO"));
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable Ifrs = Informe(Dbf, 1, 3).BceActPas(true);
+                Assert.Equal(5, Ifrs.Rows.Count);
+                Assert.Equal(new long[] { 1100, -100, 1000 }, new[] { "SALDO", "SALDOIFRS", "SALDOACUM" }.Select(c => N(Fila(Ifrs, "CUENTA=1001002")[c])));
+                Assert.Equal(600, N(Fila(Ifrs, "CUENTA=3001001")["SALDOACUM"]));
+                Assert.Equal(-150, N(Fila(Ifrs, "CUENTA=2001001")["SALDOACUM"]));
+            }
+        }
+
+        [Fact]
+        public void BalancePorMesConProyeccionDelPresupuesto()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataSet Ds = Informe(Dbf, 1, 3).BalancePorMes(new[] { false, false, true });
+                DataTable Real = Ds.Tables["Real"];
+                Assert.Equal(5, Real.Rows.Count);
+                Assert.Equal(new long[] { 1100, 1000, 100, 0 }, new[] { "SALDO", "ENERO", "FEBRERO", "MARZO" }.Select(c => N(Fila(Real, "CUENTA=1001002")[c])));
+                Assert.Equal(new long[] { 1000, 500, -500, 1000 }, new[] { "ENERO", "FEBRERO", "MARZO", "SALDO" }.Select(c => N(Fila(Ds.Tables["Resumen"], "NOMBRE='RESULTADO'")[c])));
+                Assert.Equal(1000, N(Fila(Ds.Tables["Ppto"], "CUENTA=4001001")["DICIEMBRE"]));
+                Assert.Equal(new long[] { -500, -1000 }, new[] { "FEBRERO", "ABRIL" }.Select(c => N(Fila(Ds.Tables["RealMasPpto"], "CUENTA=4001001")[c])));
+                DataRow Res = Fila(Ds.Tables["RealMasPtRes"], "NOMBRE='RESULTADO'");
+                Assert.Equal(new long[] { 600, 6400 }, new[] { N(Res["ABRIL"]), N(Res["SALDO"]) });
+            }
+        }
+
+        [Fact]
+        public void BalanceClasificadoYSuImpresion()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataSet Ds = Informe(Dbf, 1, 3).ArchBceClas(Dbf, false, "", false, 0, new[] { "2024", "1", "1", "3" });
+                DataTable Act = Ds.Tables["ACTIVO"];
+                Assert.Equal(4, Act.Rows.Count);
+                Assert.Equal(new long[] { 1200, 1200, 100, 1100 }, new[] { "CUENTA=1000000", "CUENTA=1001000" }.Select(f => N(Fila(Act, f)["SALDO"]))
+                    .Concat(new[] { "CUENTA=1001001", "CUENTA=1001002" }.Select(f => N(Fila(Act, f)["SALDOACUM"]))));
+                Assert.Equal(150, N(Fila(Ds.Tables["PASIVO"], "CUENTA=2000000")["SALDO"]));
+                Assert.Equal(500, N(Fila(Ds.Tables["PERDIDA"], "CUENTA=3001001")["SALDOACUM"]));
+                Assert.Equal(1500, N(Fila(Ds.Tables["GANANCIA"], "CUENTA=4001001")["SALDOACUM"]));
+                DataGridView GAct = Grilla(Act), GPas = Grilla(Ds.Tables["PASIVO"]);
+                DataTable Imp = new ClassContabInformes().ClasifActPas(ref GAct, ref GPas).Tables["BALANCECLASIFICADO"];
+                Assert.Equal(4, Imp.Rows.Count);
+                Assert.Equal(new long[] { 1000000, 1200, 2000000, 150 }, new[] { "ACODIGOCUENTA", "APARCIAL", "RCODIGOCUENTA", "RPARCIAL" }.Select(c => N(Imp.Rows[0][c])));
+                Assert.Equal(new long[] { 1100, 0 }, new[] { N(Imp.Rows[3]["AACUMULADO"]), N(Imp.Rows[3]["RACUMULADO"]) });
+            }
+        }
+
+        [Fact]
+        public void BalanceClasificadoConsolidaLasEmpresasDelGrupo()
+        {
+            Prepara();
+            SortedDictionary<long, long[]> Filial = Saldos(new[] { V(1, 1, 1, 1, 2, 1001001, 0, 5000, 0, 0, 0, "APORTE"), V(1, 1, 2, 1, 2, 2001001, 0, 0, 5000, 0, 0, "APORTE") });
+            Directory.CreateDirectory(Datos + "\\102");
+            EscribePct(Path.Combine(Datos + "\\102", "PCT10224.DBF"), false, Filial);
+            GrabaSaldos(77777777, 2024, Filial);
+            Entorno.EscribeDbf(Path.Combine(Datos, "CONSOLIDADO.DBF"), Campos("CONNOMBRE C 20,CONRUT N 9"), new object[] { "GRUPO", Rut }, new object[] { "GRUPO", 77777777 });
+            Inserta("CONSOLIDADO", "CONNOMBRE", "GRUPO", "CONRUT", Rut);
+            Inserta("CONSOLIDADO", "CONNOMBRE", "GRUPO", "CONRUT", 77777777);
+            foreach (bool Dbf in Ambos)
+            {
+                DataSet Ds = Informe(Dbf, 1, 3).ArchBceClas(Dbf, true, "GRUPO", false, 0, new[] { "2024", "1", "1", "3" });
+                Assert.Equal(new long[] { 6200, 5100 }, new[] { N(Fila(Ds.Tables["ACTIVO"], "CUENTA=1000000")["SALDO"]), N(Fila(Ds.Tables["ACTIVO"], "CUENTA=1001001")["SALDOACUM"]) });
+                Assert.Equal(5150, N(Fila(Ds.Tables["PASIVO"], "CUENTA=2001001")["SALDOACUM"]));
+                Assert.Equal(1500, N(Fila(Ds.Tables["GANANCIA"], "CUENTA=4001001")["SALDOACUM"]));
+            }
+        }
+
+        [Fact]
+        public void LibroDiarioDeLosMeses()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable D = Informe(Dbf, 2, 3).LibroDiario(Dbf).Tables["LIBRODIARIO"];
+                Assert.Equal(8, D.Rows.Count);
+                Assert.Equal(new long[] { 2051000002, 2051000002, 2201000003, 2201000003, 3012000001, 3012000001, 3153000001, 3153000001 },
+                    D.Rows.Cast<DataRow>().Select(r => N(r["CODEIND"])));
+                Assert.Equal(new long[] { 1400, 1350 }, new[] { "CODEDEB", "CODEHAB" }.Select(c => D.Rows.Cast<DataRow>().Sum(r => N(r[c]))));
+                Assert.Equal("PROVEEDORES", Fila(D, "CODECUE=2001001")["CODENCT"]);
+            }
+        }
+
+        [Fact]
+        public void LibroMayorYSuImpresionConSaldoInicial()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable M = Informe(Dbf, 1, 3, "1001002", "1001002").LibroMayor(Dbf).Tables[0];
+                Assert.Equal(new long[] { 1000, 600, 1100 }, M.Rows.Cast<DataRow>().Select(r => N(r["SALDO"])));
+                Assert.Equal("CLIENTES", M.Rows[0]["CODENCT"]);
+                DataTable I = Informe(Dbf, 2, 3, "1001002", "1001002").MayorImpresion(Dbf).Tables["LIBRODIARIO"];
+                Assert.Equal(new long[] { 1000, 1000 }, I.Rows.Cast<DataRow>().Select(r => N(r["CODELIN"])));
+                Assert.Equal(new long[] { 600, 1100 }, I.Rows.Cast<DataRow>().Select(r => N(r["CODEIND"])));
+            }
+        }
+
+        [Fact]
+        public void CuentaCorrientePorDocumentoYSuImpresion()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataSet Ds = Informe(Dbf, 1, 3, "1001002", "1001002").CtaCte(new[] { true, false, false }, new[] { false, false, false }, "");
+                DataTable Sum = Ds.Tables["CTACTE"], Det = Ds.Tables["CtaCte"];
+                Assert.Equal(new long[] { 11111111, 501, 600, 600, 22222222, 601, 500, 500 },
+                    Sum.Rows.Cast<DataRow>().SelectMany(r => new[] { N(r["RUT"]), N(r["DOCUMENTO"]), N(r["SALDO"]), N(r["ACUM"]) }));
+                Assert.Equal("COMERCIAL NORTE", Sum.Rows[0]["NOMBRE"].ToString().Trim());
+                Assert.Equal(new long[] { 1000, 600, 500 }, Det.Rows.Cast<DataRow>().Select(r => N(r["ACUM"])));
+                Assert.Equal(new long[] { 600, 500 }, new[] { N(Det.Rows[1]["SALDO"]), N(Det.Rows[2]["SALDO"]) });
+                DataGridView G = Grilla(Sum);
+                DataTable Imp = new ClassContabInformes().CtaCteImpresion(Dbf, new[] { true, false, false }, ref G).Tables["CTACTE"];
+                Assert.Equal(new long[] { 22222222, 601, 500, 500 }, new[] { "CODEANA", "CODENUE", "SALDO", "SALDOAC" }.Select(c => N(Imp.Rows[1][c])));
+                Assert.Equal("DISTRIBUIDORA SUR", Imp.Rows[1]["CODENOM"].ToString().Trim());
+            }
+        }
+
+        [Fact]
+        public void BuscarDatoPorDocumentoMontoYGlosa()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                ClassContabInformes Ci = Informe(Dbf, 1, 12);
+                DataTable D = Ci.BuscarDato(new[] { "", "501", "", "", "", "" }, new[] { false, false, false }, false, "2024");
+                Assert.Equal(4, D.Rows.Count);
+                Assert.Equal(new[] { "CAJA", "CLIENTES", "CLIENTES", "VENTAS" }, D.Rows.Cast<DataRow>().Select(r => r["CUENTA"].ToString().Trim()).OrderBy(x => x));
+                Assert.All(D.Rows.Cast<DataRow>(), r => Assert.Equal("COMERCIAL NORTE", r["NOMBRE"].ToString().Trim()));
+                Assert.Equal(2, Ci.BuscarDato(new[] { "", "", "350", "450", "", "" }, new[] { false, false, false }, false, "2024").Rows.Count);
+                Assert.Equal(2, Ci.BuscarDato(new[] { "", "", "", "", "", "bodega" }, new[] { false, false, true }, true, "2024").Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void PresupuestoVsRealConLosDosAñosAnteriores()
+        {
+            Prepara();
+            SortedDictionary<long, long[]> Ant = Saldos(new[] { V(1, 1, 1, 3, 9, 4001001, 1, 0, 700, 0, 0, "VENTA 2023") });
+            GrabaSaldos(Rut, 2023, Ant);
+            EscribePct(Path.Combine(Empresa, "PTO10123.DBF"), true, Ant);
+            EscribePct(Path.Combine(Empresa, "PTO10122.DBF"), true, new SortedDictionary<long, long[]>());
+            string[] Col = { "PPTOMES", "REALMES", "VARMES", "PPTOACU", "REALACU", "VARACU", "PPTOTOTAL", "REALANO", "ANOANT", "ANOACANT" };
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable P = Informe(Dbf, 1, 3).PptoVsReal(false);
+                Assert.Equal(new long[] { 400, 500, -100, 1200, 500, 700, 4800, 500, 0, 0 }, Col.Select(c => N(Fila(P, "CODIGO=3001001")[c])));
+                Assert.Equal(new long[] { 1000, 0, 1000, 3000, 1500, 1500, 12000, 1500, 700, 700 }, Col.Select(c => N(Fila(P, "CODIGO=4001001")[c])));
+                Assert.Equal(-25.0, (double)Fila(P, "CODIGO=3001001")["PORMES"], 6);
+                Assert.Equal(50.0, (double)Fila(P, "CODIGO=4001001")["PORACU"], 6);
+                Assert.Equal("3001 GASTOS", Fila(P, "CODIGO=3001001")["FAM"]);
+            }
+        }
+
+        [Fact]
+        public void ResultadoPorCentroDeCostoPorMes()
+        {
+            Prepara();
+            foreach (bool Dbf in Ambos)
+            {
+                DataSet Ds = Informe(Dbf, 1, 3).ResulPorCc(true, Dbf);
+                DataTable G = Ds.Tables["Por Mes"];
+                Assert.Equal(new object[] { "VENTAS NORTE", 700L, 1000L, 0L, -300L }, new[] { "DESCRIPCION", "TOTALES", "ENERO", "FEBRERO", "MARZO" }.Select(c => Fila(G, "CODIGO=1")[c]));
+                Assert.Equal(new object[] { "VENTAS SUR", 300L, 0L, 500L, -200L }, new[] { "DESCRIPCION", "TOTALES", "ENERO", "FEBRERO", "MARZO" }.Select(c => Fila(G, "CODIGO=2")[c]));
+            }
+            DataTable R = Informe(false, 1, 3).ResulPorCc(true, false).Tables["Resumen"];
+            Assert.Equal(new object[] { "VENTAS SUR", 500L, 200L, 300L, 40.0 }, new[] { "Nombre", "Ingresos", "Gastos", "Resultado", "Porc" }.Select(c => Fila(R, "Cc=2")[c]));
+        }
+
+        static Process Pantalla;
+        // Las grillas de WinForms piden un servidor X: sin DISPLAY se abre un Xvfb que se cierra cuando termina este proceso
+        static DataGridView Grilla(DataTable Dt)
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")) && Pantalla == null && Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                int X = 90;
+                while (File.Exists("/tmp/.X" + X + "-lock")) X++;
+                Pantalla = Process.Start(new ProcessStartInfo("sh", "-c \"Xvfb :" + X + " -nolisten tcp & P=$!; while kill -0 " + Process.GetCurrentProcess().Id
+                    + " 2>/dev/null; do sleep 1; done; kill $P\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+                Pantalla.BeginOutputReadLine(); Pantalla.BeginErrorReadLine();
+                for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + X); i++) Thread.Sleep(100);
+                Environment.SetEnvironmentVariable("DISPLAY", ":" + X);
+            }
+            DataGridView G = new DataGridView { AllowUserToAddRows = false, BindingContext = new BindingContext() };
+            G.DataSource = Dt;
+            return G;
+        }
+    }
+}
