@@ -435,6 +435,135 @@ namespace Zallelio.Tests
             Assert.Equal(new object[] { "VENTAS SUR", 500L, 200L, 300L, 40.0 }, new[] { "Nombre", "Ingresos", "Gastos", "Resultado", "Porc" }.Select(c => Fila(R, "Cc=2")[c]));
         }
 
+        [Fact]
+        public void SumaSaldoGrabaLasSumasMensualesDeLaCuenta()
+        {
+            Prepara();
+            ClassBaseDatos Bd = new ClassBaseDatos();
+            DataTable Dt = Bd.TablaTodaWere("Fut", "");
+            DataRow Dr = Dt.Rows.Add();
+            foreach (DataColumn C in Dt.Columns) Dr[C] = 0;
+            Dr["PctEmpresa"] = Rut; Dr["PctAño"] = 2024; Dr["PCTCODI"] = 4001001; Dr["PCTCCOS"] = 1; Dr["PCTHA01"] = 1000; Dr["PCTPT01"] = 1200;
+            ClassSumaSaldo Ss = new ClassSumaSaldo();
+            Ss.LlenaClase(ref Dt, 0, "1");
+            Assert.True(Ss.Graba());
+            Dr["PCTHA02"] = 500;
+            Ss.LlenaClase(ref Dt, 0, "2");
+            Assert.True(Ss.Graba());
+            DataTable Fut = Bd.TablaTodaWere("Fut", Ss.Were());
+            Assert.Single(Fut.Rows);
+            Assert.Equal(new long[] { 1000, 500, 1200 }, new[] { "PCTHA01", "PCTHA02", "PCTPT01" }.Select(c => N(Fut.Rows[0][c])));
+        }
+
+        [Fact]
+        public void CorreccionMonetariaDelDbfPasaPorLaGrillaALaTabla()
+        {
+            Prepara();
+            Func<int, int, double, double, double, object[]> Fac = (A, M, F1, F2, Kp) => new object[] { A, M, F1, F2 }
+                .Concat(Enumerable.Repeat((object)0, 10)).Concat(new object[] { Kp }).ToArray();
+            Entorno.EscribeDbf(Path.Combine(Datos, "CORMONET.DBF"), Campos("CORANO N 4,CORMES N 2," + string.Join(",", Enumerable.Range(1, 13).Select(n => "COMES" + n + " N 8 4"))),
+                Fac(2024, 1, 1.0, 0, 1.01), Fac(2024, 3, 1.025, 1.018, 1.03), Fac(2023, 3, 1.5, 1.5, 1.5));
+            ClassCorMon Dbf = new ClassCorMon(true) { Ano_ = 2024 };
+            Dbf.RecupDbf();
+            Dbf.LlenaClaseDbf();
+            Assert.Equal(new[] { 1.0, 1.01 }, new[] { Dbf.Mes01_, Dbf.Mes13_ });
+            Assert.Equal(1025, Dbf.ValorReajustado(1000, "3", "2024", "1"), 6);
+            DataTable Grid = Dbf.TablaDtg();
+            Assert.Equal(new[] { 1.025, 1.03 }, new[] { (double)Fila(Grid, "Cod=1")["Mes03"], (double)Fila(Grid, "Cod=0")["Mes03"] });
+            ClassCorMon Sql = new ClassCorMon(false) { Ano_ = 2024, DtGrid_ = Grid };
+            Assert.True(Sql.Graba());
+            Sql.Recupera();
+            Assert.Equal(12, Sql.DtCmAño_.Rows.Count);
+            Assert.Equal(1.03, Sql.Factor("3", "2024", "13"), 6);
+            Assert.Equal(2.5, Sql.Porcentaje("3", "2024", "1"), 6);
+            Assert.Equal(0.018, Sql.FactorDecimal("3", "2024", "2"), 6);
+            Sql.Mes_ = 3; Sql.Mes01_ = 1.1;
+            Assert.True(Sql.GrabaLinea());
+            Sql.Recupera();
+            Assert.Equal(1.1, Sql.Factor("3", "2024", "1"), 6);
+            Assert.True(Sql.Elimina());
+            Assert.Equal(11, Sql.Recupera().Rows.Count);
+        }
+
+        [Fact]
+        public void TraspasoDeLaPlanillaDelSiiGrabaSusFactores()
+        {
+            Prepara();
+            string Libro = Path.Combine(Datos, "cm2024.xlsx");
+            object[] Titulos = new object[] { "Mes" }.Concat(new[] { "Ene", "Feb", "Mar", "Abr", "May", "Jun", "Jul", "Ago", "Sep", "Oct", "Nov", "Dic" }).ToArray();
+            Planilla(Libro, "CM2024", Titulos, new object[] { "Capital Inicial", 1.05, 1.04 }.Concat(Enumerable.Repeat((object)1.0, 10)).ToArray(),
+                new object[] { "Enero", 1.03, 1.02 }.Concat(Enumerable.Repeat((object)1.0, 10)).ToArray());
+            ClassCorMon Cm = new ClassCorMon(false) { Ano_ = 2024 };
+            Cm.TraspasaSii(Libro, "CM2024");
+            Assert.Equal(12, Cm.Recupera().Rows.Count);
+            Assert.Equal(new[] { 1.05, 1.03, 1.04, 1.02, 0 }, new[] { Cm.Factor("1", "2024", "13"), Cm.Factor("1", "2024", "1"), Cm.Factor("2", "2024", "13"),
+                Cm.Factor("2", "2024", "1"), Cm.Factor("2", "2024", "2") });
+        }
+
+        [Fact]
+        public void ConfiguracionDeActivoFijoTraspasadaDelDbf()
+        {
+            Prepara();
+            Entorno.EscribeDbf(Path.Combine(Datos, "CONFAFIJ.DBF"), Campos("AFCTAMAY N 7,AFCTADEP N 7,AFCTADAC N 7,AFCTACMA N 7,AFCTACMD N 7,AFDEPREC N 1"),
+                new object[] { 1002001, 3001001, 1001001, 4001001, 3001001, 1 }, new object[] { 1001002, 0, 0, 4001001, 0, 2 });
+            Assert.Equal(2, new ClassAfijoConf(true).RecuperaTodaDbf().Rows.Count);
+            new ClassAfijoConf(true).TraspasaDbf();
+            ClassAfijoConf Af = new ClassAfijoConf(false) { AfCuenta_ = 1002001 };
+            Af.Recupera();
+            Assert.Equal(new[] { 3001001, 1001001, 4001001, 3001001 }, new[] { Af.AfDeprec_, Af.AfDepAcum_, Af.AfCmCta_, Af.AfCmDep_ });
+            Assert.True(Af.AfSeDepre_);
+            Af.AfCuenta_ = 1001002;
+            Af.Recupera();
+            Assert.False(Af.AfSeDepre_);
+            Assert.Equal("MAQUINARIAS", Fila(Af.CboCtas(), "Cod=1002001")["Des"]);
+            Assert.Equal("CLIENTES", Fila(Af.TablaCombo(), "Cod=1001002")["Des"]);
+            Assert.True(Af.Elimina());
+            Af.RecuperaToda();
+            Assert.Equal(1002001, N(Af.AfDts_.Rows.Cast<DataRow>().Single()["AfCuenta"]));
+        }
+
+        [Fact]
+        public void IpcTraspasadoDelDbfYSumaDeUnPeriodo()
+        {
+            Prepara();
+            Entorno.EscribeDbf(Path.Combine(Datos, "IPC.DBF"), Campos("IPANO N 4,IPMES N 2,IPFAC N 6 2"),
+                new object[] { 2023, 12, 0.5 }, new object[] { 2024, 1, 0.3 }, new object[] { 2024, 2, 0.6 });
+            ClassIpc Ipc = new ClassIpc();
+            Ipc.TraspasoDbf();
+            Ipc.IpcAño_ = 2024; Ipc.IpcMes_ = 2;
+            Ipc.Recupera();
+            Assert.Equal(0.6, Ipc.IpcVal_, 6);
+            Ipc.IpcUf_ = 36800.5;
+            Assert.True(Ipc.Graba());
+            Assert.Equal(1.4, Ipc.RecuperaIPC(new[] { 2023, 12, 2024, 2 }), 6);
+            DataTable T = Ipc.RecuperaToda(true);
+            Assert.Equal(new[] { 2.0, 36800.5 }, new[] { Convert.ToDouble(T.Rows[0]["IpcMes"]), Convert.ToDouble(T.Rows[0]["IpcUf"]) });
+            Assert.Equal(3, T.Rows.Count);
+        }
+
+        // Un .xlsx minimo de una hoja, con textos en linea, como la planilla del SII
+        static void Planilla(string Archivo, string Hoja, params object[][] Filas)
+        {
+            string Ns = "http://schemas.openxmlformats.org/", Tipo = "application/vnd.openxmlformats-officedocument.spreadsheetml.";
+            Func<string, string, string> Rel = (T, Destino) => "<Relationships xmlns=\"" + Ns + "package/2006/relationships\"><Relationship Id=\"rId1\" Type=\""
+                + Ns + "officeDocument/2006/relationships/" + T + "\" Target=\"" + Destino + "\"/></Relationships>";
+            Func<object, string> Celda = V => V is string ? "<c t=\"inlineStr\"><is><t>" + V + "</t></is></c>" : "<c><v>" + Convert.ToString(V, CultureInfo.InvariantCulture) + "</v></c>";
+            string[,] Partes = {
+                { "[Content_Types].xml", "<Types xmlns=\"" + Ns + "package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/>"
+                    + "<Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"" + Tipo + "sheet.main+xml\"/>"
+                    + "<Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"" + Tipo + "worksheet+xml\"/></Types>" },
+                { "_rels/.rels", Rel("officeDocument", "xl/workbook.xml") },
+                { "xl/workbook.xml", "<workbook xmlns=\"" + Ns + "spreadsheetml/2006/main\" xmlns:r=\"" + Ns + "officeDocument/2006/relationships\"><sheets><sheet name=\""
+                    + Hoja + "\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
+                { "xl/_rels/workbook.xml.rels", Rel("worksheet", "worksheets/sheet1.xml") },
+                { "xl/worksheets/sheet1.xml", "<worksheet xmlns=\"" + Ns + "spreadsheetml/2006/main\"><sheetData>"
+                    + string.Concat(Filas.Select(F => "<row>" + string.Concat(F.Select(Celda)) + "</row>")) + "</sheetData></worksheet>" } };
+            using (ZipArchive Zip = new ZipArchive(File.Create(Archivo), ZipArchiveMode.Create))
+                for (int i = 0; i < Partes.GetLength(0); i++)
+                    using (StreamWriter W = new StreamWriter(Zip.CreateEntry(Partes[i, 0]).Open()))
+                        W.Write(Partes[i, 1]);
+        }
+
         static Process Pantalla;
         // Las grillas de WinForms piden un servidor X: sin DISPLAY se abre un Xvfb que se cierra cuando termina este proceso
         static DataGridView Grilla(DataTable Dt)
