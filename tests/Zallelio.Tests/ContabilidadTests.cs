@@ -15,8 +15,12 @@ namespace Zallelio.Tests
 {
     // Informes contables, correccion monetaria, activo fijo e IPC: los mismos comprobantes y saldos
     // quedan en los dbf de la empresa (carpeta datos\101) y en las tablas de Zallelio.mdb
-    public class ContabilidadTests
+    public class ContabilidadTests : IDisposable
     {
+        // Las pruebas corren con la cultura del programa (es-CL); al terminar se devuelve la del hilo
+        readonly CultureInfo Cultura = Thread.CurrentThread.CurrentCulture;
+        public void Dispose() { Thread.CurrentThread.CurrentCulture = Cultura; }
+
         const int Rut = 76543210;
         static string Datos, Empresa;
         static readonly object[][] Plan = {
