@@ -1078,6 +1078,8 @@ namespace Zallelio
                         Resp = new string[,] {
                                 {"Comuna", "CARACTER", "255", ""},
                                 {"Nombre", "CARACTER", "255", ""}
+                        };
+                        break;
                 case "PCTSALDOS":
                         Resp = new string[,] {
                                 {"PctEmpresa", "ENTERO", "0", ""},

@@ -176,6 +176,8 @@ namespace Zallelio
             {
                 return false;
             }
+        }
+
         // Nombre de cuenta (true) o de centro de costo (false) desde los dbf del sistema
         public void LlenaCtaCc(ref DataTable Dt, string Codigo, string Nombre, bool Cuenta)
         {

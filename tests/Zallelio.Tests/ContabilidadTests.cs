@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
@@ -568,20 +567,9 @@ namespace Zallelio.Tests
                         W.Write(Partes[i, 1]);
         }
 
-        static Process Pantalla;
-        // Las grillas de WinForms piden un servidor X: sin DISPLAY se abre un Xvfb que se cierra cuando termina este proceso
+        // Las grillas de WinForms piden un servidor X (.ci/run corre las pruebas bajo xvfb-run)
         static DataGridView Grilla(DataTable Dt)
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")) && Pantalla == null && Environment.OSVersion.Platform == PlatformID.Unix)
-            {
-                int X = 90;
-                while (File.Exists("/tmp/.X" + X + "-lock")) X++;
-                Pantalla = Process.Start(new ProcessStartInfo("sh", "-c \"Xvfb :" + X + " -nolisten tcp & P=$!; while kill -0 " + Process.GetCurrentProcess().Id
-                    + " 2>/dev/null; do sleep 1; done; kill $P\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-                Pantalla.BeginOutputReadLine(); Pantalla.BeginErrorReadLine();
-                for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + X); i++) Thread.Sleep(100);
-                Environment.SetEnvironmentVariable("DISPLAY", ":" + X);
-            }
             DataGridView G = new DataGridView { AllowUserToAddRows = false, BindingContext = new BindingContext() };
             G.DataSource = Dt;
             return G;
