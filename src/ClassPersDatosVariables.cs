@@ -949,7 +949,7 @@ namespace Zallelio
                         }
                         else
                         {
-                            numtipo=su.TipoCampo(dw[Enum.Key].GetType().ToString());
+                            numtipo=su.CampoTipo(DtMaep.Columns[Enum.Key].DataType.ToString());
                             if (numtipo == Zallelio.TiposCampos.Numero.ToString())
                             {
                                 Int64.TryParse(Per.DtToda_.Rows[i][Enum.Value].ToString(), out Lmonto);

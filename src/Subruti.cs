@@ -157,5 +157,130 @@ namespace Zallelio
         {
             return mespal(Mes).ToUpper();
         }
+            // Cantidad en palabras (castellano), en mayusculas, con la palabra PESOS
+        public string Cantpal(long Numero)
+        {
+            if (Numero == 0)
+                return "CERO PESOS";
+            string Texto = (Numero < 0 ? "MENOS " : "") + Palabras(Math.Abs(Numero));
+            if (Math.Abs(Numero) == 1)
+                return Texto + " PESO";
+            if (Math.Abs(Numero) % 1000000 == 0)
+                return Texto + " DE PESOS";
+            return Texto + " PESOS";
+        }
+
+        private string Palabras(long N)
+        {
+            string[] Unidades = { "", "UN", "DOS", "TRES", "CUATRO", "CINCO", "SEIS", "SIETE", "OCHO", "NUEVE", "DIEZ",
+                "ONCE", "DOCE", "TRECE", "CATORCE", "QUINCE", "DIECISEIS", "DIECISIETE", "DIECIOCHO", "DIECINUEVE", "VEINTE",
+                "VEINTIUN", "VEINTIDOS", "VEINTITRES", "VEINTICUATRO", "VEINTICINCO", "VEINTISEIS", "VEINTISIETE", "VEINTIOCHO", "VEINTINUEVE" };
+            string[] Decenas = { "", "", "", "TREINTA", "CUARENTA", "CINCUENTA", "SESENTA", "SETENTA", "OCHENTA", "NOVENTA" };
+            string[] Centenas = { "", "CIENTO", "DOSCIENTOS", "TRESCIENTOS", "CUATROCIENTOS", "QUINIENTOS", "SEISCIENTOS", "SETECIENTOS", "OCHOCIENTOS", "NOVECIENTOS" };
+            if (N >= 1000000)
+            {
+                long Millones = N / 1000000;
+                string Resto = N % 1000000 > 0 ? " " + Palabras(N % 1000000) : "";
+                return (Millones == 1 ? "UN MILLON" : Palabras(Millones) + " MILLONES") + Resto;
+            }
+            if (N >= 1000)
+            {
+                long Miles = N / 1000;
+                string Resto = N % 1000 > 0 ? " " + Palabras(N % 1000) : "";
+                return (Miles == 1 ? "MIL" : Palabras(Miles) + " MIL") + Resto;
+            }
+            if (N >= 100)
+            {
+                if (N == 100)
+                    return "CIEN";
+                return Centenas[N / 100] + (N % 100 > 0 ? " " + Palabras(N % 100) : "");
+            }
+            if (N < 30)
+                return Unidades[N];
+            return Decenas[N / 10] + (N % 10 > 0 ? " Y " + Unidades[N % 10] : "");
+        }
+
+        // Ultimo dia (dias) del mes
+        public int UltimoDia(int Mes, int Año)
+        {
+            return DateTime.DaysInMonth(Año, Mes);
+        }
+
+        // Mes y año siguientes: {mes, año}
+        public int[] MesSiguiente(string Mes, string Año)
+        {
+            DateTime Fecha = new DateTime(Convert.ToInt32(Año), Convert.ToInt32(Mes), 1).AddMonths(1);
+            return new int[] { Fecha.Month, Fecha.Year };
+        }
+
+        // Texto sin espacios a los lados y de a lo mas Largo caracteres
+        public string RtLargo(string Texto, int Largo)
+        {
+            Texto = (Texto ?? "").Trim();
+            return Texto.Length > Largo ? Texto.Substring(0, Largo) : Texto;
+        }
+
+        // Deja solo los digitos del texto
+        public string DevSoloNumero(string Texto)
+        {
+            StringBuilder Sb = new StringBuilder();
+            foreach (char c in Texto ?? "")
+            {
+                if (char.IsDigit(c))
+                    Sb.Append(c);
+            }
+            return Sb.ToString();
+        }
+
+        // Logo guardado de la empresa (Empresas.EmClogo); nulo si no lo tiene
+        public object ReucuperaLogo(string Rut)
+        {
+            DataTable Dt = new ClassBaseDatos().TablaConFiltro(Tablas.Empresas.ToString(), "SELECT EmClogo FROM Empresas WHERE EmRut=" + Convert.ToInt32(Rut));
+            return Dt.Rows.Count > 0 ? Dt.Rows[0]["EmClogo"] : DBNull.Value;
+        }
+
+        // Encabezado y formato de columnas de la grilla: {columna, encabezado, "n" numero o "c" caracter}
+        public void FormateaColumDatagrid(string[,] Columnas, ref System.Windows.Forms.DataGridView Dtg)
+        {
+            for (int i = 0; i < Columnas.GetLength(0); i++)
+            {
+                System.Windows.Forms.DataGridViewColumn Col = Dtg.Columns[Columnas[i, 0]];
+                if (Col == null)
+                    continue;
+                Col.HeaderText = Columnas[i, 1];
+                if (Columnas[i, 2] == "n")
+                {
+                    Col.DefaultCellStyle.Format = "N0";
+                    Col.DefaultCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight;
+                }
+                else
+                    Col.DefaultCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            }
+        }
+
+        // Escribe la grilla (columnas visibles con su encabezado, en el orden en que se ven) en una planilla
+        public void AExcel(string Carpeta, string Archivo, ref System.Windows.Forms.DataGridView Dtg)
+        {
+            System.Collections.Generic.List<System.Windows.Forms.DataGridViewColumn> Cols = new System.Collections.Generic.List<System.Windows.Forms.DataGridViewColumn>();
+            foreach (System.Windows.Forms.DataGridViewColumn Col in Dtg.Columns)
+            {
+                if (Col.Visible)
+                    Cols.Add(Col);
+            }
+            Cols.Sort((a, b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+            DataTable Dt = new DataTable("Hoja1");
+            foreach (System.Windows.Forms.DataGridViewColumn Col in Cols)
+                Dt.Columns.Add(Col.HeaderText, typeof(object));
+            foreach (System.Windows.Forms.DataGridViewRow Fila in Dtg.Rows)
+            {
+                if (Fila.IsNewRow)
+                    continue;
+                DataRow Dr = Dt.NewRow();
+                for (int i = 0; i < Cols.Count; i++)
+                    Dr[i] = Fila.Cells[Cols[i].Index].Value ?? DBNull.Value;
+                Dt.Rows.Add(Dr);
+            }
+            MiniExcelLibs.MiniExcel.SaveAs(Carpeta + "\\" + Archivo, Dt, true, "Hoja1", MiniExcelLibs.ExcelType.XLSX, null, true);
+        }
     }
 }

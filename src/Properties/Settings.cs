@@ -1,0 +1,6 @@
+namespace Zallelio.Properties
+{
+    internal sealed partial class Settings
+    {
+    }
+}
