@@ -698,6 +698,10 @@ namespace Zallelio
                         case "Afp": Equiv = new string[,] { {"AFCODI", "AfCodigo"}, {"AFNOMB", "AfNombre"}, {"AFRUT", "AfPrevired"}, {"AFFONDO", "AfFondoPension"}, {"AFSEGINV", "AfSeguroInvalidez"}, {"AFCOMIS", "AfComision"}, {"AFRECAU", "AfRecauda"} }; break;
                         case "Isapre": Equiv = new string[,] { {"ISCODIGO", "IsCodigo"}, {"ISNOMBRE", "IsNombre"}, {"ISRUT", "IsPrevired"} }; break;
                         case "HaberesyDesc": Equiv = new string[,] { {"HDCODIG", "HdCodigo"}, {"HDDESCRI", "HdDescripcion"}, {"HDTIPO", "HdTipo"}, {"HDVALOR", "HdCtaContable"}, {"HDCCAF", "HdCcaf"}, {"HDTRIBU", "HdTributable"}, {"HDSEMCOR", "HdSemCorr"}, {"HDTIEMPO", "HdPropDs"} }; break;
+                        case "Personal": Equiv = new string[,] { {"MRUT", "Rut"}, {"MDIG", "Dv"}, {"MAPPAT", "ApPat"}, {"MAPMAT", "ApMat"}, {"MNOMBR", "Nombres"}, {"MCODAF", "AfpCod"}, {"MCODIS", "IsaCodigo"}, {"MFINIC", "FInicio"}, {"MFNACI", "FNacim"}, {"MFTERM", "FTermino"}, {"MCARGO", "CargoCodigo"}, {"MCENCO", "CcCodigo"}, {"MCARGA", "CfNormal"}, {"MCARGA1", "CfInvalida"}, {"MCARGA2", "CfMaternal"}, {"MSUFAM", "CfSueldo"}, {"MTIPSU", "TipoSueldo"}, {"MVALSU", "Sueldo"}, {"MESCIV", "EstadoCivilCodigo"}, {"MTICOT", "PactadoCodigo"}, {"MPACTA", "PactadoVAlor"}, {"MDIREC", "Direcion"}, {"MFONO", "Fono"}, {"MTICON", "ContratoCodigo"}, {"MNACION", "Nacionalidad"}, {"MGRATI", "GratiTipo"}, {"MBONO", "GratiValor"}, {"MMOVIL", "Movilizacion"}, {"MCOLAC", "Colacion"}, {"MFPAGO", "FomaPago"}, {"MJUBILA", "Jubilado"}, {"MSEXO", "Sexo"}, {"MDEPCOM", "DepConvenido"}, {"MGRZON", "GratZona"}, {"MAHOTIP", "ApvTipo"}, {"MAHOINS", "ApvInstituc"}, {"MAHOMON", "ApvValor"}, {"MBANCO", "Banco"}, {"MNUMCT", "CtaBancaria"}, {"MSEGCES", "SegCesantia"}, {"MSEGINS", "SegCesantiaCod"}, {"MSC11", "SegCes11Años"}, {"MAHORR", "AfpAhorro"}, {"MSUEEMP", "SueEmpre"} }; break;
+                        case "PerVariable": Equiv = new string[,] { {"DARUT", "Rut"}, {"DADSTRAT", "DiasTrab"}, {"DAHRSEXT", "Horasextra"}, {"DAHRSEX1", "hora100"}, {"DAHRSEX2", "HorasAtr"}, {"DAHRSEX3", "HorasDgo"}, {"DAHRSEX4", "HorasExDgo"}, {"DABONOT", "Bonos"}, {"DAOTROT", "OtrosI"}, {"DFAMRET", "FamRet"}, {"DAANTIT", "Anticipos"}, {"DAINDEM", "Indemn"}, {"DAVACAC", "Vacaciones"}, {"DAOTRO1", "Desahucio"}, {"DSUELDO", "Sueldo"}, {"DHORASE", "HEnormal"}, {"DGRATIF", "Gratif"}, {"DTOTBAS", "TotImpon"}, {"DCOLACI", "Colacion"}, {"DMOVILI", "Movilizacion"}, {"DFAMILI", "AsigFam"}, {"DTOTGAN", "TotalGan"}, {"DAFP", "Afp"}, {"DISAPRE", "Isapre"}, {"DIMPTO", "ImptoUnico"}, {"DAPREST", "Prestamos"}, {"DOTNOIM", "Apago"} }; break;
+                        case "HaberesyDescVar": Equiv = new string[,] { {"HARUT", "Rut"}, {"HDCODIGO", "HdCodigo"}, {"HDTIPO", "HdTipo"}, {"HDTIEMPO", "HdTiempo"}, {"HDMONEDA", "HdMoneda"}, {"HDMONTO1", "HdMonto1"}, {"HDMONTO", "HdMonto"}, {"HDDESDE", "HdDesde"}, {"HDHASTA", "HdHasta"}, {"HDBASE", "HdBase"} }; break;
+                        case "MovPersonal": Equiv = new string[,] { {"MOVRUT", "Rut"}, {"MOVTIP", "Movtipo"}, {"MOVDES", "Movdesde"}, {"MOVHAS", "Movhasta"}, {"MOVSUB", "MovSubsi"} }; break;
                         }
                         for (int n = 0; n < Equiv.GetLength(0); n++)
                                 Dic.Add(Equiv[n, 0], Equiv[n, 1]);
@@ -960,6 +964,174 @@ namespace Zallelio
                                 {"HdSemCorr", "BOOL", "0", ""},
                                 {"HdTiempo", "ENTERO", "0", ""},
                                 {"HdPropDs", "BOOL", "0", ""}
+                        };
+                        break;
+                case "Personal":
+                        Resp = new string[,] {
+                                {"PerCliente", "ENTERO", "0", ""},
+                                {"PerEmpresa", "ENTERO", "0", ""},
+                                {"PerMes", "ENTERO", "0", ""},
+                                {"PerAño", "ENTERO", "0", ""},
+                                {"Rut", "ENTERO", "0", ""},
+                                {"Dv", "CARACTER", "255", ""},
+                                {"ApPat", "CARACTER", "255", ""},
+                                {"ApMat", "CARACTER", "255", ""},
+                                {"Nombres", "CARACTER", "255", ""},
+                                {"FInicio", "FECHA", "0", ""},
+                                {"FNacim", "FECHA", "0", ""},
+                                {"FTermino", "FECHA", "0", ""},
+                                {"CargoCodigo", "ENTERO", "0", ""},
+                                {"CcCodigo", "ENTERO", "0", ""},
+                                {"EstadoCivilCodigo", "ENTERO", "0", ""},
+                                {"Sexo", "ENTERO", "0", ""},
+                                {"TipoSueldo", "ENTERO", "0", ""},
+                                {"Direcion", "CARACTER", "255", ""},
+                                {"Numero", "CARACTER", "255", ""},
+                                {"Oficina", "CARACTER", "255", ""},
+                                {"ComunaCod", "CARACTER", "255", ""},
+                                {"CiudadCod", "CARACTER", "255", ""},
+                                {"Fono", "CARACTER", "255", ""},
+                                {"Celular", "CARACTER", "255", ""},
+                                {"ContratoCodigo", "ENTERO", "0", ""},
+                                {"Nacionalidad", "BOOL", "0", ""},
+                                {"NacionalNomb", "CARACTER", "255", ""},
+                                {"FomaPago", "ENTERO", "0", ""},
+                                {"Banco", "ENTERO", "0", ""},
+                                {"CtaBancaria", "NUMEROLARGO", "0", ""},
+                                {"TipoCtaBancaria", "ENTERO", "0", ""},
+                                {"Sueldo", "ENTERO", "0", ""},
+                                {"GratiTipo", "ENTERO", "0", ""},
+                                {"GratiValor", "ENTERO", "0", ""},
+                                {"Movilizacion", "ENTERO", "0", ""},
+                                {"Colacion", "ENTERO", "0", ""},
+                                {"CfNormal", "ENTERO", "0", ""},
+                                {"CfInvalida", "ENTERO", "0", ""},
+                                {"CfMaternal", "ENTERO", "0", ""},
+                                {"CfSueldo", "ENTERO", "0", ""},
+                                {"Jubilado", "ENTERO", "0", ""},
+                                {"AfpCod", "ENTERO", "0", ""},
+                                {"IsaCodigo", "ENTERO", "0", ""},
+                                {"PactadoCodigo", "ENTERO", "0", ""},
+                                {"PactadoVAlor", "DECIMAL", "0", ""},
+                                {"SegCesantia", "BOOL", "0", ""},
+                                {"SegCesantiaCod", "ENTERO", "0", ""},
+                                {"SegCes11Años", "BOOL", "0", ""},
+                                {"ApvTipo", "ENTERO", "0", ""},
+                                {"ApvInstituc", "ENTERO", "0", ""},
+                                {"ApvValor", "DECIMAL", "0", ""},
+                                {"DepConvenido", "ENTERO", "0", ""},
+                                {"GratZona", "ENTERO", "0", ""},
+                                {"AfpAhorro", "ENTERO", "0", ""},
+                                {"SueEmpre", "BOOL", "0", ""}
+                        };
+                        break;
+                case "PerVariable":
+                        Resp = new string[,] {
+                                {"PerCliente", "ENTERO", "0", ""},
+                                {"PerEmpresa", "ENTERO", "0", ""},
+                                {"PerMes", "ENTERO", "0", ""},
+                                {"PerAño", "ENTERO", "0", ""},
+                                {"Rut", "ENTERO", "0", ""},
+                                {"DiasTrab", "DECIMAL", "0", ""},
+                                {"Horasextra", "DECIMAL", "0", ""},
+                                {"hora100", "DECIMAL", "0", ""},
+                                {"HorasAtr", "DECIMAL", "0", ""},
+                                {"HorasDgo", "DECIMAL", "0", ""},
+                                {"HorasExDgo", "DECIMAL", "0", ""},
+                                {"DiasScHab", "DECIMAL", "0", ""},
+                                {"DiasScDgo", "DECIMAL", "0", ""},
+                                {"Bonos", "ENTERO", "0", ""},
+                                {"OtrosI", "ENTERO", "0", ""},
+                                {"FamRet", "ENTERO", "0", ""},
+                                {"Anticipos", "ENTERO", "0", ""},
+                                {"Indemn", "ENTERO", "0", ""},
+                                {"Vacaciones", "ENTERO", "0", ""},
+                                {"Desahucio", "ENTERO", "0", ""},
+                                {"Sueldo", "ENTERO", "0", ""},
+                                {"HEnormal", "ENTERO", "0", ""},
+                                {"HE100", "ENTERO", "0", ""},
+                                {"HrsDgo", "ENTERO", "0", ""},
+                                {"HrsExDgo", "ENTERO", "0", ""},
+                                {"Gratif", "ENTERO", "0", ""},
+                                {"OtrosImp", "ENTERO", "0", ""},
+                                {"Hatraso", "ENTERO", "0", ""},
+                                {"TotImpon", "ENTERO", "0", ""},
+                                {"OtHdImp", "ENTERO", "0", ""},
+                                {"AsigFam", "ENTERO", "0", ""},
+                                {"Movilizacion", "ENTERO", "0", ""},
+                                {"Colacion", "ENTERO", "0", ""},
+                                {"OtrosNoImp", "ENTERO", "0", ""},
+                                {"OtHdNiNt", "ENTERO", "0", ""},
+                                {"OtHdNiTr", "ENTERO", "0", ""},
+                                {"TotalGan", "ENTERO", "0", ""},
+                                {"Afp", "ENTERO", "0", ""},
+                                {"AfpAhorro", "ENTERO", "0", ""},
+                                {"Isapre", "ENTERO", "0", ""},
+                                {"AdicIsapre", "ENTERO", "0", ""},
+                                {"Pactado", "ENTERO", "0", ""},
+                                {"ImptoUnico", "ENTERO", "0", ""},
+                                {"OtrosDesc", "ENTERO", "0", ""},
+                                {"OtDescHd", "ENTERO", "0", ""},
+                                {"TotDesc", "ENTERO", "0", ""},
+                                {"Apago", "ENTERO", "0", ""},
+                                {"ImponAfp", "ENTERO", "0", ""},
+                                {"ImponSc", "ENTERO", "0", ""},
+                                {"ImponInd", "ENTERO", "0", ""},
+                                {"TotTribu", "ENTERO", "0", ""},
+                                {"SinvBase", "ENTERO", "0", ""},
+                                {"DepConv", "ENTERO", "0", ""},
+                                {"Apv", "ENTERO", "0", ""},
+                                {"ScApTrab", "ENTERO", "0", ""},
+                                {"ScApEmpl", "ENTERO", "0", ""},
+                                {"Sinvalidez", "ENTERO", "0", ""},
+                                {"Prestamos", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "MovPersonal":
+                        Resp = new string[,] {
+                                {"PerCliente", "ENTERO", "0", ""},
+                                {"PerEmpresa", "ENTERO", "0", ""},
+                                {"PerMes", "ENTERO", "0", ""},
+                                {"PerAño", "ENTERO", "0", ""},
+                                {"Rut", "ENTERO", "0", ""},
+                                {"Movtipo", "ENTERO", "0", ""},
+                                {"Movdesde", "FECHA", "0", ""},
+                                {"Movhasta", "FECHA", "0", ""},
+                                {"MovSubsi", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "HaberesyDescVar":
+                        Resp = new string[,] {
+                                {"PerCliente", "ENTERO", "0", ""},
+                                {"PerEmpresa", "ENTERO", "0", ""},
+                                {"PerMes", "ENTERO", "0", ""},
+                                {"PerAño", "ENTERO", "0", ""},
+                                {"Rut", "ENTERO", "0", ""},
+                                {"HdCodigo", "ENTERO", "0", ""},
+                                {"HdDescripcion", "CARACTER", "255", ""},
+                                {"HdTipo", "ENTERO", "0", ""},
+                                {"HdTiempo", "ENTERO", "0", ""},
+                                {"HdMoneda", "ENTERO", "0", ""},
+                                {"HdMonto1", "DECIMAL", "0", ""},
+                                {"HdMonto", "DECIMAL", "0", ""},
+                                {"HdDesde", "ENTERO", "0", ""},
+                                {"HdHasta", "ENTERO", "0", ""},
+                                {"HdBase", "ENTERO", "0", ""}
+                        };
+                        break;
+                case "Contrato":
+                        Resp = new string[,] {
+                                {"Concodi", "CARACTER", "255", ""},
+                                {"Condesc", "CARACTER", "255", ""},
+                                {"ConPunto", "ENTERO", "0", ""},
+                                {"ConPDesc", "CARACTER", "255", ""},
+                                {"ConTexto", "CARACTERLARGO", "0", ""}
+                        };
+                        break;
+                case "CentroCosto":
+                        Resp = new string[,] {
+                                {"CcCodigo", "ENTERO", "0", ""},
+                                {"CcNombre", "CARACTER", "255", ""}
                         };
                         break;
                 case "UltimaCta":

@@ -151,7 +151,7 @@ namespace Zallelio
             int Numericos = 0;
             DataTable dt, dt2;
             dt = RecuperaDbf();
-            if (dt.Rows.Count >= 0)
+            if (dt.Rows.Count > 0)
             {
                 Utilidades.LlenaCeroNulo(new string[] { "MOVRUT", "MOVTIP" }, 0, ref dt, true);
                 dt2 = RecuperaMes();

@@ -401,7 +401,7 @@ namespace Zallelio
                 if (HdDesde > 200000)
                 {
                     MesDesde = Convert.ToInt32(this.HdDesde.ToString().Substring(4, 2));
-                    AñoDesde = Convert.ToInt32(this.HdDesde.ToString().Substring(0, 2));
+                    AñoDesde = Convert.ToInt32(this.HdDesde.ToString().Substring(0, 4));
                     int[] result = Kcuotas(this.HdDesde, this.HdHasta, PerMes, PerAño);
                     Cuotas = result[1];
                 }
@@ -534,8 +534,8 @@ namespace Zallelio
                 {
                     HdCodigo = Convert.ToInt32(Dt_.Rows[i]["HDCODIGO"].ToString());
                     HdDescripcion = "";
-                    HdTipo = Convert.ToInt32(Dt_.Rows[i]["HDTIEMPO"].ToString());
-                    HdTiempo = Convert.ToInt32(Dt_.Rows[i]["HDTIPO"].ToString());
+                    HdTipo = Convert.ToInt32(Dt_.Rows[i]["HDTIPO"].ToString());
+                    HdTiempo = Convert.ToInt32(Dt_.Rows[i]["HDTIEMPO"].ToString());
                     HdMoneda = Convert.ToInt32(Dt_.Rows[i]["HDMONEDA"].ToString());
                     HdMonto1 = Convert.ToDouble(Dt_.Rows[i]["HDMONTO1"].ToString());
                     HdMonto = Convert.ToDouble(Dt_.Rows[i]["HDMONTO"].ToString());

@@ -516,7 +516,7 @@ namespace Zallelio
             switch (Cual)
             {
                 case "PerVariable":
-                    Isql = new string[19, 3]{
+                    Isql = new string[20, 3]{
                     {"PerCliente",PerCliente.ToString(),su.CampoTipo(PerCliente.GetType().ToString())},
                     {"PerEmpresa",PerEmpresa.ToString(),su.CampoTipo(PerEmpresa.GetType().ToString())},
                     {"PerMes",PerMes.ToString(),su.CampoTipo(PerMes.GetType().ToString())},
@@ -531,6 +531,7 @@ namespace Zallelio
                     {"DiasScHab",DiasScHab.ToString(),su.CampoTipo(DiasScHab.GetType().ToString())},
                     {"DiasScDgo",DiasScDgo.ToString(),su.CampoTipo(DiasScDgo.GetType().ToString())},
                     {"Bonos",Bonos.ToString(),su.CampoTipo(Bonos.GetType().ToString())},
+                    {"OtrosI",OtrosI.ToString(),su.CampoTipo(OtrosI.GetType().ToString())},
                     {"FamRet",FamRet.ToString(),su.CampoTipo(FamRet.GetType().ToString())},
                     {"Anticipos",Anticipos.ToString(),su.CampoTipo(Anticipos.GetType().ToString())},
                     {"Indemn",Indemn.ToString(),su.CampoTipo(Indemn.GetType().ToString())},
@@ -555,7 +556,9 @@ namespace Zallelio
         {
             string[,] Isql = new string[1, 0];
             Subruti su = new Subruti();
-            Isql = new string[41, 3]{
+            Isql = new string[43, 3]{
+                    {"PerCliente",PerCliente.ToString(),su.CampoTipo(PerCliente.GetType().ToString())},
+                    {"PerEmpresa",PerEmpresa.ToString(),su.CampoTipo(PerEmpresa.GetType().ToString())},
                     {"PerMes",PerMes.ToString(),su.CampoTipo(PerMes.GetType().ToString())},
                     {"PerAño",PerAño.ToString(),su.CampoTipo(PerAño.GetType().ToString())},
                     {"Rut",Rut.ToString(),su.CampoTipo(Rut.GetType().ToString())},

@@ -2223,10 +2223,11 @@ namespace Zallelio
             Subruti SubRutina = new Subruti();
             DataTable Dt = new DataTable();
             DataTable Dt1 = new DataTable();
-            string[] LibProc = {SubRutina.NombreLibro("" + Libros.Personal, PerMes.ToString(), PerAño.ToString()), "" };
-            LibProc[1] = "D"+LibProc[0].Substring(1, 7);
+            string[] LibProc = { "", "" };
             if (Dbf)
             {
+                LibProc[0] = SubRutina.NombreLibro("" + Libros.Personal, PerMes.ToString(), PerAño.ToString());
+                LibProc[1] = "D"+LibProc[0].Substring(1, 7);
                 if (SubRutina.ExisteArchivo(false,LibProc[0]))
                 { 
                
