@@ -86,7 +86,6 @@ namespace Zallelio
             Subruti subruti = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = were(false, true, true);
-            StringBuilder stringbuilder = new StringBuilder(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             ClassBaseDatos classbasedatos = new ClassBaseDatos();
             if (!classbasedatos.EliminaRegistro(Tabla, Were))
             {

@@ -863,6 +863,7 @@ namespace Zallelio
                 }
             }
             long dif = 0;
+            Db.LlenaCeroNulo(new string[] { "Ofired" }, 0, ref Dt, true);
             for (int i = 0; i < Dt.Rows.Count; i++)
             {
                 dif = 0;
@@ -952,7 +953,7 @@ namespace Zallelio
                         }
                         else
                         {
-                            numtipo=su.CampoTipo(DtMaep.Columns[Enum.Key].DataType.ToString());
+                            numtipo=su.CampoTipo(dw[Enum.Key].GetType().ToString());
                             if (numtipo == Zallelio.TiposCampos.Numero.ToString())
                             {
                                 Int64.TryParse(Per.DtToda_.Rows[i][Enum.Value].ToString(), out Lmonto);
@@ -1402,7 +1403,7 @@ namespace Zallelio
                     Int64.TryParse(Dt.Rows[0]["HrsExDgo"].ToString(), out Apago[3]);
                     Int64.TryParse(Dt.Rows[0]["DiasTrab"].ToString(), out Apago[4]);
                     Tot[0] = Tot[0] + Apago[0];
-                    Tot[1] = Tot[1] + Apago[1] + Apago[2] + Apago[2] + Apago[3];
+                    Tot[1] = Tot[1] + Apago[1] + Apago[2] + Apago[3];
                     Tot[2] = Tot[2] + Apago[4];
 
                 }

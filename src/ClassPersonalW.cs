@@ -1704,7 +1704,7 @@ namespace Zallelio
                 GratZona = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "GratZona", false)].ToString());
                 ApvTipo = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvTipo", false)].ToString());
                 ApvInstituc = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvInstituc", false)].ToString());
-                ApvValor = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvValor", false)].ToString());
+                ApvValor = Convert.ToDouble(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvValor", false)].ToString());
                 AfpAhorro = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "AfpAhorro", false)].ToString());
                 if (dt1.Columns.Contains("MSUEEMP"))
                 {
@@ -1751,6 +1751,7 @@ namespace Zallelio
             SegCesantiaCod = Convert.ToInt32(Dt.Rows[Reg]["SegCesantiaCod"].ToString());
             FTermino = Convert.ToDateTime(Dt.Rows[Reg]["FTermino"].ToString());
             Nacionalidad = CLBD.DevBooleano(Dt.Rows[Reg], "Nacionalidad");
+            NacionalNomb = Dt.Rows[Reg]["NacionalNomb"].ToString();
             GratiTipo = Convert.ToInt32(Dt.Rows[Reg]["GratiTipo"].ToString());
             GratiValor = Convert.ToInt32(Dt.Rows[Reg]["GratiValor"].ToString());
             Movilizacion = Convert.ToInt32(Dt.Rows[Reg]["Movilizacion"].ToString());
@@ -1763,7 +1764,7 @@ namespace Zallelio
             GratZona = Convert.ToInt32(Dt.Rows[Reg]["GratZona"].ToString());
             ApvTipo = Convert.ToInt32(Dt.Rows[Reg]["ApvTipo"].ToString());
             ApvInstituc = Convert.ToInt32(Dt.Rows[Reg]["ApvInstituc"].ToString());
-            ApvValor = Convert.ToInt32(Dt.Rows[Reg]["ApvValor"].ToString());
+            ApvValor = Convert.ToDouble(Dt.Rows[Reg]["ApvValor"].ToString());
             AfpAhorro = Convert.ToInt32(Dt.Rows[Reg]["AfpAhorro"].ToString());
             SueEmpre = CLBD.DevBooleano(Dt.Rows[Reg], "SueEmpre");
             SegCes11Años = CLBD.DevBooleano(Dt.Rows[Reg], "SegCes11Años");
@@ -1866,7 +1867,7 @@ namespace Zallelio
                     ApvTipo = 0; Int32.TryParse(Dt.Rows[i]["MAHOTIP"].ToString(), out ApvTipo);
                     if (ApvTipo > 0) ApvTipo--;
                     ApvInstituc = Convert.ToInt32(Dt.Rows[i]["MAHOINS"].ToString());
-                    ApvValor = Convert.ToInt32(Dt.Rows[i]["MAHOMON"].ToString());
+                    ApvValor = Convert.ToDouble(Dt.Rows[i]["MAHOMON"].ToString());
                     Banco = Convert.ToInt32(Dt.Rows[i]["MBANCO"].ToString());
                     CtaBancaria = 0; Int64.TryParse(SubRutina.DevSoloNumero(Dt.Rows[i]["MNUMCT"].ToString()), out CtaBancaria);
                     TipoCtaBancaria = 0;

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Zallelio.Tests
@@ -22,6 +26,9 @@ namespace Zallelio.Tests
             A.AfMes_ = 6; A.AfAño_ = 2024; A.AfCodigo_ = 8; A.AfNombre_ = "PROVIDA";
             A.AfFondoPension_ = 10; A.AfComision_ = 1.45; A.AfSeguroInvalidez_ = 1.49;
             Assert.True(A.Graba());
+            ClassIsapre S = new ClassIsapre();
+            S.IsMes_ = 6; S.IsAño_ = 2024; S.IsCodigo_ = 3; S.IsNombre_ = "BANMEDICA";
+            Assert.True(S.Graba());
             int[,] Af = { { 1, 0, 539328, 20328 }, { 2, 539329, 787746, 12475 }, { 3, 787747, 1228614, 3942 }, { 4, 1228615, 99999999, 0 } };
             for (int i = 0; i < 4; i++)
             {
@@ -40,17 +47,18 @@ namespace Zallelio.Tests
             ClassImpUnico P = new ClassImpUnico();
             P.IuMes_ = 6; P.IuAño_ = 2024;
             P.CalculoPesos(false);
-            Assert.True(new ClassBaseDatos().Graba("INSERT INTO Empresas (EmRut, EmDv, EmNombreRs, EmCalcGrat, EmCalcHr50, EmCalHr100, EmMesLab) VALUES ("
-                + ClassParametros.RutCliente + ", '0', 'COMERCIAL SUR', 1, 1, 1, 1)"));
+            Assert.True(new ClassBaseDatos().Graba("INSERT INTO Empresas (EmRut, EmDv, EmNombreRs, EmCalle, EmNumero, EmCiudadNombre, EmRepLegRut, EmRepLegDv, EmRepLegNombres,"
+                + " EmRepLegApPat, EmCalcGrat, EmCalcHr50, EmCalHr100, EmMesLab) VALUES (" + ClassParametros.RutCliente
+                + ", '0', 'COMERCIAL SUR', 'AHUMADA', '11', 'SANTIAGO', 7654321, '6', 'PEDRO', 'PEREZ', 1, 1, 1, 1)"));
             Maestro(1, "BONO PRODUCCION", 1, false);
             Maestro(2, "VIATICO", 2, false);
             Maestro(3, "PRESTAMO", 3, false);
         }
 
-        static void Maestro(int Codigo, string Nombre, int Tipo, bool Tributable)
+        static void Maestro(int Codigo, string Nombre, int Tipo, bool Proporcional)
         {
             ClassHaberesyDescuentos H = new ClassHaberesyDescuentos();
-            H.HdCodigo_ = Codigo; H.HdDescripcion_ = Nombre; H.HdTipo_ = Tipo; H.HdTiempo_ = 1; H.HdTributable_ = Tributable;
+            H.HdCodigo_ = Codigo; H.HdDescripcion_ = Nombre; H.HdTipo_ = Tipo; H.HdTiempo_ = 1; H.HdPropDs_ = Proporcional;
             Assert.True(H.Graba());
         }
 
@@ -63,17 +71,35 @@ namespace Zallelio.Tests
             P.P_FInicio = new DateTime(2020, 3, 1); P.P_FNacimi = new DateTime(1985, 7, 9);
             P.P_TipoSueldo = 1; P.P_Sueldo = 1500000; P.P_GratiTipo = 1; P.P_Colacion = 60000; P.P_Movilizacion = 40000;
             P.P_CfNormal = 2; P.CfSueldo_ = 700000; P.P_AfpCod = 8; P.P_IsCodigo = 3; P.P_PactadoCodigo = 2; P.P_PactadoVAlor = 4;
-            P.P_ContratoCodigo = 1; P.SegCesantia_ = true; P.Jubilado_ = 1; P.GratZona_ = 1;
+            P.P_ContratoCodigo = 1; P.SegCesantia_ = true; P.Jubilado_ = 1; P.GratZona_ = 1; P.P_CcCodigo = 2; P.NacionalNomb_ = "CHILENA";
             Assert.True(P.Graba());
             return P;
         }
 
-        static void OtroHd(int Codigo, int Tipo, double Monto)
+        static ClassOtrosHd OtroHd(int Codigo, int Tipo, double Monto, int Tiempo = 1, int Desde = 0, int Hasta = 0)
         {
             ClassOtrosHd O = new ClassOtrosHd();
             O.PerEmpresa_ = ClassParametros.RutCliente; O.PerMes_ = 6; O.PerAño_ = 2024; O.Rut_ = Rut;
-            O.HdCodigo_ = Codigo; O.HdDescripcion_ = ""; O.HdTipo_ = Tipo; O.HdTiempo_ = 1; O.HdMoneda_ = 1; O.HdMonto1_ = Monto;
+            O.HdCodigo_ = Codigo; O.HdDescripcion_ = ""; O.HdTipo_ = Tipo; O.HdTiempo_ = Tiempo; O.HdMoneda_ = 1; O.HdMonto1_ = Monto;
+            O.HdDesde_ = Desde; O.HdHasta_ = Hasta;
             Assert.True(O.Graba());
+            return O;
+        }
+
+        // Mes liquidado: 30 dias, 5 horas extras, bonos 50.100, anticipo 100.000, bono produccion 80.000 (imponible),
+        // viatico 30.000 (no imponible ni tributable) y cuota de prestamo 25.000
+        static void Liquidado()
+        {
+            Parametros();
+            Empleado();
+            ClassPersDatosVariables V = Variables();
+            V.RecuperaDatosVar();
+            V.DiasTrab_ = 30; V.Horasextra_ = 5; V.Bonos_ = 50100; V.Anticipos_ = 100000;
+            Assert.True(V.GrabaParam());
+            OtroHd(1, 1, 80000);
+            OtroHd(2, 2, 30000);
+            OtroHd(3, 3, 25000);
+            Assert.True(Variables().Calculo(true));
         }
 
         static DataRow Una(DataTable Dt)
@@ -93,18 +119,7 @@ namespace Zallelio.Tests
         public void LiquidacionDelMesSeCalculaConLosParametrosYHaberesDelEmpleado()
         {
             Entorno.Inicia();
-            Parametros();
-            Empleado();
-            ClassPersDatosVariables V = Variables();
-            V.RecuperaDatosVar();
-            V.DiasTrab_ = 30; V.Horasextra_ = 5; V.Bonos_ = 50100; V.Anticipos_ = 100000;
-            Assert.True(V.GrabaParam());
-            OtroHd(1, 1, 80000);   // bono imponible
-            OtroHd(2, 2, 30000);   // viatico no imponible ni tributable
-            OtroHd(3, 3, 25000);   // cuota de prestamo
-
-            Assert.True(Variables().Calculo(true));
-
+            Liquidado();
             DataRow L = Una(Variables().RecuperaRut());
             // sueldo: 30 de 30 dias = 1.500.000; horas extras 1.500.000 x 0,0077777 x 5 = 58.332,75 -> 58.333
             Assert.Equal(1500000.0, L["Sueldo"]);
@@ -139,6 +154,440 @@ namespace Zallelio.Tests
             DataSet Libro = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024").RecuperaToda(false);
             Assert.Equal("SOTO", Una(Libro.Tables["Encabezamiento"])["ApPat"]);
             Assert.Equal(25342.0, Una(Libro.Tables["Detalle"])["ImptoUnico"]);
+        }
+            // Libros dbf de Ofired: campos numericos, de texto y de fecha; cada fila "CAMPO=valor;..." (lo que falta va en 0 o blanco)
+        const string PN = "MRUT,MESCIV,MCARGO,MCENCO,MTICON,MTIPSU,MVALSU,MGRATI,MCARGA,MCARGA1,MCARGA2,MBONO,MCODAF,MAHORR,MCODIS,MTICOT,MPACTA,MSEXO,"
+            + "MMOVIL,MCOLAC,MSUFAM,MFPAGO,MNUMCT,MBANCO,MGRZON,MAHOTIP,MAHOINS,MAHOMON,MSEGCES,MDEPCOM,MSEGINS,MJUBILA,MNACION,MSC11,MSUEEMP";
+        const string PT = "MDIG,MAPPAT,MAPMAT,MNOMBR,MDIREC,MCOMUN,MCIUDA,MFONO", PF = "MFINIC,MFTERM,MFNACI,MFECAMB";
+        const string DN = "DARUT,DADSTRAT,DAHRSEXT,DAHRSEX1,DAHRSEX2,DAHRSEX3,DAHRSEX4,DABONOT,DAOTROT,DFAMRET,DAANTIT,DAINDEM,DAVACAC,DAOTRO1,DAOTRO4,"
+            + "DSUELDO,DHORASE,DGRATIF,DTOTBAS,DCOLACI,DMOVILI,DFAMILI,DTOTGAN,DAFP,DISAPRE,DIMPTO,DAPREST,DOTNOIM,DABONO1,DAMERCT,DADISIS,DAOTRODT,"
+            + "DAMERC5,DAOTROD1,DIMPINI,D2PORCI,DAANTI5,DAOTROD2,DBONOS,DAOTROD4,DAMERC4,DAOTROD5";
+        const string HN = "HARUT,HDCODIGO,HDTIPO,HDTIEMPO,HDMONEDA,HDMONTO1,HDMONTO,HDDESDE,HDHASTA,HDBASE";
+        const string MN = "MOVRUT,MOVTIP,MOVSUB", MF = "MOVDES,MOVHAS";
+
+        static void Dbf(string Archivo, string Num, string Tex, string Fec, params string[] Filas)
+        {
+            List<string[]> C = new List<string[]>();
+            foreach (string[] T in new[] { new[] { Num, "N" }, new[] { Tex, "C" }, new[] { Fec, "D" } })
+                foreach (string Nom in T[0].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                    C.Add(new[] { Nom, T[1] });
+            object[,] Campos = new object[C.Count, 4];
+            for (int i = 0; i < C.Count; i++)
+            {
+                Campos[i, 0] = C[i][0]; Campos[i, 1] = C[i][1][0];
+                Campos[i, 2] = C[i][1] == "N" ? 12 : C[i][1] == "C" ? 40 : 8; Campos[i, 3] = C[i][1] == "N" ? 2 : 0;
+            }
+            object[][] Datos = Filas.Select(F =>
+            {
+                Dictionary<string, string> V = F.Split(';').Where(x => x.Length > 0).ToDictionary(x => x.Split('=')[0], x => x.Split('=')[1]);
+                return C.Select(c => !V.ContainsKey(c[0]) ? (c[1] == "N" ? (object)0 : "") : c[1] == "N" ? double.Parse(V[c[0]], CultureInfo.InvariantCulture)
+                    : c[1] == "D" ? (object)DateTime.Parse(V[c[0]], CultureInfo.InvariantCulture) : V[c[0]]).ToArray();
+            }).ToArray();
+            Entorno.EscribeDbf(Archivo, Campos, Datos);
+        }
+
+        // Codigo de cliente 101: sus libros van en la carpeta "<datos>\101" (nombre con barra invertida, como lo escribe el programa)
+        static string Cliente(string Datos)
+        {
+            ClassInicioSesion S = new ClassInicioSesion();
+            S.CodigoCliente_ = 101;
+            Assert.True(S.Graba("CODIGOEMPRESA"));
+            new ClassInicioSesion();
+            Directory.CreateDirectory(Datos + "\\101");
+            return Datos + "\\101" + Path.DirectorySeparatorChar;
+        }
+
+        // Mes de Ofired (junio 2024): plantillas del sistema, maestro HABDESC y libros P, D, H y M del cliente
+        static void Ofired(string Datos, string[] P, string[] D, string[] H, string[] M)
+        {
+            string C = Cliente(Datos);
+            Plantillas(Datos);
+            Dbf(Path.Combine(Datos, "HABDESC.DBF"), "HDCODIG,HDTIPO,HDVALOR,HDCCAF,HDTRIBU,HDSEMCOR,HDTIEMPO", "HDDESCRI", "", "HDCODIG=3;HDTIPO=3;HDDESCRI=PRESTAMO");
+            Dbf(C + "P1010624.DBF", PN, PT, PF, P);
+            Dbf(C + "D1010624.DBF", DN, "DANOMB", "", D);
+            Dbf(C + "H1010624.DBF", HN, "", "", H);
+            Dbf(C + "M1010624.DBF", MN, "", MF, M);
+        }
+
+        // Plantillas vacias de los libros, en la carpeta del sistema
+        static void Plantillas(string Datos)
+        {
+            Dbf(Path.Combine(Datos, "PCODMMAA.DBF"), PN, PT, PF);
+            Dbf(Path.Combine(Datos, "DCODMMAA.DBF"), DN, "DANOMB", "");
+            Dbf(Path.Combine(Datos, "HD.DBF"), HN + ",HDCODIG", "", "");
+            Dbf(Path.Combine(Datos, "HDCODAA.DBF"), "HDCODIG,HDTIPO", "HDDESCRI", "");
+            Dbf(Path.Combine(Datos, "MOVPERS.DBF"), MN, "", MF);
+        }
+
+        [Fact]
+        public void EmpleadoSeGrabaLeeCuentaBuscaYEliminaConSusDatosDelMes()
+        {
+            Entorno.Inicia();
+            Parametros();
+            ClassPersonalW P = Empleado();
+            P.P_Sueldo = 1600000; P.ApvTipo_ = 2; P.ApvValor_ = 1.5;   // APV de 1,5 UF
+            Assert.True(P.Graba());
+            ClassPersonalW Q = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
+            Q.P_Rut = 9876543; Q.P_ApPaterno = "ALVAREZ"; Q.P_Nombres = "LUIS"; Q.P_Sueldo = 600000;
+            Assert.True(Q.Graba());
+
+            ClassPersonalW R = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
+            R.P_Rut = Rut;
+            R.Recupera(false);
+            Assert.Equal("SOTO", R.P_ApPaterno);
+            Assert.Equal(1600000, R.P_Sueldo);
+            Assert.Equal(1.5, R.ApvValor_);
+            Assert.Equal(new DateTime(2020, 3, 1), R.P_FInicio);
+            Assert.True(R.SegCesantia_);
+            Assert.Equal("PROVIDA", R.P_AfpNomb.Trim());
+            Assert.Equal("Indefinido", R.P_ContratoNombre);
+            Assert.Equal(2, R.TotalEmpleados());
+            R.RecuperaAyuda();
+            Assert.Equal("ALVAREZ", R.PerDts_.Rows[0]["ApPat"]);
+            Assert.Equal(2, R.DtToda_.Rows.Count);
+            Assert.Equal(1, Variables().RecuperaRut().Rows.Count);
+
+            Assert.True(R.Elimina());
+            Assert.Equal(1, R.TotalEmpleados());
+            Assert.Equal(0, Variables().RecuperaRut().Rows.Count);
+        }
+
+        [Fact]
+        public void EmpleadosSeImportanDelLibroDePersonalYPasanAlMesSiguienteSalvoLosRetirados()
+        {
+            string C = Cliente(Entorno.Inicia());
+            Dbf(C + "P1010524.DBF", PN, PT, PF,
+                "MRUT=12345678;MDIG=5;MAPPAT=SOTO;MAPMAT=ROJAS;MNOMBR=ANA;MTIPSU=1;MVALSU=900000;MTICON=1;MNACION=1;MSEGCES=2;MJUBILA=2;MAHOTIP=3;MAHOMON=1.5;MFINIC=2020-03-01",
+                "MRUT=9876543;MDIG=2;MAPPAT=ALVAREZ;MNOMBR=LUIS;MTIPSU=1;MVALSU=600000;MTICON=2;MSEGCES=1;MFINIC=2023-01-02");
+            ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "5", "2024");
+            P.RecuperaDbf(true);
+            P.P_Rut = Rut;
+            P.Recupera(true);   // vista del libro dbf
+            Assert.Equal(900000, P.P_Sueldo);
+            Assert.Equal(1.5, P.ApvValor_);
+            P.Recupera(false);
+            Assert.Equal("SOTO", P.P_ApPaterno.Trim());
+            Assert.Equal(900000, P.P_Sueldo);
+            Assert.True(P.SegCesantia_);
+            Assert.Equal(3, P.Jubilado_);     // jubilado que cotiza
+            Assert.Equal(2, P.ApvTipo_);      // APV en UF
+            Assert.Equal(1.5, P.ApvValor_);
+            Assert.Equal("Chilena", P.NacionalNomb_);
+            Assert.Equal(2, P.TotalEmpleados());
+
+            ClassMovPer M = new ClassMovPer();
+            M.PerEmpresa_ = ClassParametros.RutCliente; M.PerMes_ = 5; M.PerAño_ = 2024; M.Rut_ = 9876543;
+            M.Movtipo_ = 2; M.Movdesde_ = new DateTime(2024, 5, 31); M.Movhasta_ = new DateTime(2024, 5, 31);
+            Assert.True(M.Graba());   // retiro en mayo
+            ClassPersonalW J = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
+            J.TraspasoMesAnt(Variables().RecuperaParaDvar());
+            Assert.Equal(1, J.TotalEmpleados());
+            J.P_Rut = Rut;
+            J.Recupera(false);
+            Assert.Equal(900000, J.P_Sueldo);
+            Assert.Equal(1, Variables().RecuperaRut().Rows.Count);
+        }
+
+        [Fact]
+        public void MesDeOfiredSeImportaConOtrosImponiblesHaberesPorTipoYMovimientos()
+        {
+            string Datos = Entorno.Inicia();
+            Ofired(Datos, new[] { "MRUT=12345678;MAPPAT=SOTO;MNOMBR=ANA" },
+                new[] { "DARUT=12345678;DANOMB=SOTO ROJAS ANA;DADSTRAT=28;DAHRSEXT=4;DAHRSEX1=2;DAHRSEX2=1.5;DAHRSEX3=3;DABONOT=15000;DAOTROT=20000;DFAMRET=5000;DAANTIT=50000;DAOTRO1=7000" },
+                new[] { "HARUT=12345678;HDCODIGO=3;HDTIPO=3;HDTIEMPO=2;HDMONEDA=1;HDMONTO1=25000;HDMONTO=25000;HDDESDE=202403;HDHASTA=202408" },
+                new[] { "MOVRUT=12345678;MOVTIP=3;MOVSUB=1;MOVDES=2024-06-10;MOVHAS=2024-06-14" });
+            Variables().TraspasaDesdeOfired(true, "");
+            ClassPersDatosVariables V = Variables();
+            V.RecuperaDatosVar();
+            Assert.Equal(28, V.DiasTrab_);
+            Assert.Equal(1.5, V.HorasAtr_);
+            Assert.Equal(3, V.HorasDgo_);
+            Assert.Equal(15000, V.Bonos_);
+            Assert.Equal(20000, V.OtrosI_);
+            Assert.Equal(7000, V.Desahucio_);
+
+            ClassOtrosHd O = new ClassOtrosHd();
+            O.PerEmpresa_ = ClassParametros.RutCliente; O.PerMes_ = 6; O.PerAño_ = 2024; O.Rut_ = Rut;
+            O.TraspasoDbf();
+            DataRow H = Una(O.RecuperaTabla());
+            Assert.Equal(3.0, H["HdTipo"]);     // descuento
+            Assert.Equal(2.0, H["HdTiempo"]);   // en cuotas
+            O.RecuperaDatosRut(true);
+            Assert.Equal("Desc", Una(O.Dts_)["Tipo"]);
+            Assert.Equal("Cuotas", Una(O.Dts_)["Durac."]);
+
+            ClassMovPer M = new ClassMovPer();
+            M.PerEmpresa_ = ClassParametros.RutCliente; M.PerMes_ = 6; M.PerAño_ = 2024; M.Rut_ = Rut;
+            M.TraspasoDbf();
+            M.RecuperaRut(false);
+            Assert.Equal("Subsidios", Una(M.MvDts_)["Tipo"]);
+            Assert.Equal(new DateTime(2024, 6, 14), Una(M.MvDts_)["Movhasta"]);
+        }
+
+        [Fact]
+        public void DatosVariablesSeEditanEnMasaYSeEliminan()
+        {
+            Entorno.Inicia();
+            Empleado();
+            ClassPersDatosVariables V = Variables();
+            V.RecuperaDatosVar();
+            Assert.Equal("ANA MARIA SOTO ROJAS", V.Nombre_);
+            V.DiasTrab_ = 20; V.Bonos_ = 10000;
+            Assert.True(V.GrabaParam());
+            V.DiasTrab_ = 25; V.Bonos_ = 0;
+            Assert.True(V.GrabaMasivo("DiasTrab"));
+            V = Variables();
+            V.RecuperaDatosVar();
+            Assert.Equal(25, V.DiasTrab_);
+            Assert.Equal(10000, V.Bonos_);
+            Assert.Equal("SOTO ROJAS ANA MARIA", Variables().RecuperaParaDvar().Rows[0]["Nombre"]);
+            Assert.False(V.Vacio());
+            Assert.True(V.Elimina());
+            Assert.True(V.Vacio());
+        }
+
+        [Fact]
+        public void LiquidacionImpresaYLibroDeRemuneracionesMuestranLoCalculado()
+        {
+            string Datos = Entorno.Inicia();
+            Liquidado();
+            Assert.True(new ClassBaseDatos().Graba("INSERT INTO CentroCosto (CcCodigo, CcNombre) VALUES (2, 'VENTAS')"));
+            Entorno.EscribeDbf(Path.Combine(Datos, "CLIENTES.DBF"), new object[,] { { "MAEPRUT", 'N', 10, 0 }, { "MAEPLOG", 'C', 20, 0 } });
+            Plantillas(Datos);
+            ClassPersDatosVariables V = Variables();
+            DataSet Ds = V.VerLiqTodas(true, false, 0, false);
+            DataTable L = Ds.Tables["LIQSUEL"];
+            Func<string, string, string> Valor = (Col, Texto) => L.Select(Col + "DES='" + Texto + "'")[0][Col + "MON"].ToString();
+            Assert.Equal(1500000.ToString("n0"), Valor("LIQHAB", "  SUELDO BASE"));
+            Assert.Equal(80000.ToString("n0"), Valor("LIQHAB", "   BONO PRODUCCION"));
+            Assert.Equal(1886350.ToString("n0"), Valor("LIQHAB", "TOTAL IMPONIBLE"));
+            Assert.Equal(30000.ToString("n0"), Valor("LIQHAB", "   VIATICO"));
+            Assert.Equal(25342.ToString("n0"), Valor("LIQDES", "   IMPUESTO UNICO"));
+            Assert.Equal(425647.ToString("n0"), Valor("LIQDES", "TOTAL DESCUENTOS"));
+            Assert.Equal(Rut, L.Rows[0]["LIQRUT"]);
+            Assert.Equal(2, L.Rows[0]["LIQCC"]);
+            Assert.Equal("UN MILLON QUINIENTOS QUINCE MIL SEISCIENTOS CINCUENTA Y TRES PESOS", Una(Ds.Tables["Personal"])["Direcion"]);
+            Assert.Equal("COMERCIAL SUR", Una(Ds.Tables["Empresas"])["EmNombreRs"]);
+            Assert.Equal("VENTAS", Una(Ds.Tables["CentroCosto"])["CcNombre"]);
+
+            V.RecuperaDatos(false);
+            DataTable Des = V.VerLiq(true, false).Tables[1];
+            Assert.Equal(1515653.ToString("n0"), Des.Select("DESC='A PAGO  '")[0]["VALOR"]);
+
+            DataSet Libro = V.LibroRem(false, false, "0");
+            DataRow D = Una(Libro.Tables["PerVariable"]);
+            Assert.Equal("SOTO ROJAS ANA MARIA", D["NOMBRE"]);
+            Assert.Equal("VENTAS", D["DNOMCC"]);
+            Assert.Equal(25342.0, D["DIMPTO"]);
+            Assert.Equal(1515653.0, D["DOTNOIM"]);
+            Assert.Equal(1500000.0, Una(Libro.Tables["Personal"])["MVALSU"]);
+        }
+
+        [Fact]
+        public void LiquidoSeComparaConOfiredAunqueElEmpleadoNoEsteEnElLibro()
+        {
+            string Datos = Entorno.Inicia();
+            Empleado();
+            ClassPersDatosVariables V = Variables();
+            V.Apago_ = 1515653;
+            Assert.True(V.GrabaCálculo());
+            Ofired(Datos, new[] { "MRUT=9876543" }, new[] { "DARUT=9876543;DOTNOIM=400000" }, new string[0], new string[0]);
+            DataTable Dt = Variables().DifDbf();
+            Assert.Equal(2, Dt.Rows.Count);
+            DataRow A = Dt.Select("Rut=" + Rut)[0], B = Dt.Select("Rut=9876543")[0];
+            Assert.Equal("SOTO ROJAS ANA MARIA", A["Nombre"]);
+            Assert.Equal(1515653L, A["Dif"]);
+            Assert.Equal(-400000L, B["Dif"]);
+        }
+
+        [Fact]
+        public void UltimosTresMesesSumanImponibleHorasYDiasDeCadaMes()
+        {
+            Entorno.Inicia();
+            for (int m = 3; m <= 5; m++)
+            {
+                ClassPersDatosVariables V = new ClassPersDatosVariables();
+                V.PerMes_ = m; V.PerAño_ = 2024; V.Rut_ = Rut;
+                V.TotImpon_ = 1000000 + m; V.HEnormal_ = 10000; V.HE100_ = 5000; V.HrsExDgo_ = 2000;
+                Assert.True(V.GrabaCálculo());   // sin datos del mes: se agrega la fila calculada de la empresa
+                V.DiasTrab_ = 30;
+                Assert.True(V.GrabaParam());
+            }
+            Assert.Equal(new long[] { 3000012, 51000, 90 }, Variables().UltimosTresMeses(new[] { 3, 2024 }, new[] { 5, 2024 }));
+        }
+
+        [Fact]
+        public void HaberesDelEmpleadoSeProrrateanCuentanCuotasYPasanAlMesSiguiente()
+        {
+            Entorno.Inicia();
+            Maestro(1, "BONO ASISTENCIA", 1, true);
+            Maestro(3, "PRESTAMO", 3, false);
+            Maestro(4, "AGUINALDO", 2, false);
+            OtroHd(1, 1, 90000);
+            OtroHd(3, 3, 25000, 2, 202403, 202408);
+            OtroHd(4, 2, 40000, 3);
+            ClassOtrosHd O = new ClassOtrosHd();
+            O.PerEmpresa_ = ClassParametros.RutCliente; O.PerMes_ = 6; O.PerAño_ = 2024; O.Rut_ = Rut;
+            O.CalculoProporcional(15, 37000, 30, 0, new double[] { 0, 0 });
+            O.RecuperaDatosRut(false);
+            Assert.Equal(45000.0, O.Dts_.Select("HdCodigo=1")[0]["HdMonto"]);   // 90.000 / 30 x 15 dias
+            Assert.Equal(25000.0, O.Dts_.Select("HdCodigo=3")[0]["HdMonto"]);
+            Assert.Equal("Una vez", O.Dts_.Select("HdCodigo=4")[0]["Durac."]);
+
+            O.HdCodigo_ = 3; O.HdTipo_ = 3;
+            O.Recupera();
+            Assert.Equal(3, O.MesDesde_);
+            Assert.Equal(2024, O.AñoDesde_);
+            Assert.Equal(new[] { 4, 6 }, O.Kcuotas(O.HdDesde_, O.HdHasta_, 6, 2024));   // cuota 4 de 6
+
+            ClassOtrosHd J = new ClassOtrosHd();
+            J.PerEmpresa_ = ClassParametros.RutCliente; J.PerMes_ = 7; J.PerAño_ = 2024;
+            J.TraspasoMesAnt(true, "");   // pasan el permanente y la cuota, no el de una vez
+            Assert.Equal(new[] { 1.0, 3.0 }, J.RecuperaTabla().Rows.Cast<DataRow>().Select(r => (double)r["HdCodigo"]));
+            J.PerMes_ = 8;
+            J.TraspasoMesAnt(true, "");
+            J.PerMes_ = 9;
+            J.TraspasoMesAnt(true, "");   // las cuotas terminaron en agosto
+            Assert.Equal(1.0, Una(J.RecuperaTabla())["HdCodigo"]);
+
+            O.HdCodigo_ = 1;
+            Assert.True(O.Elimina());
+            Assert.Equal(2, O.RecuperaTabla().Rows.Count);
+        }
+
+        [Fact]
+        public void MovimientosSeLeenPorRutYMesSeEliminanYSinLibroDelMesNoSeBorran()
+        {
+            Entorno.Inicia();
+            ClassMovPer M = new ClassMovPer();
+            M.PerEmpresa_ = ClassParametros.RutCliente; M.PerMes_ = 6; M.PerAño_ = 2024; M.Rut_ = 9876543;
+            M.Movtipo_ = 2; M.Movdesde_ = new DateTime(2024, 6, 30); M.Movhasta_ = new DateTime(2024, 6, 30);
+            Assert.True(M.Graba());
+            M.Rut_ = Rut; M.Movtipo_ = 3; M.Movdesde_ = new DateTime(2024, 6, 10); M.Movhasta_ = new DateTime(2024, 6, 14); M.MovSubsi_ = 1;
+            Assert.True(M.Graba());
+
+            ClassMovPer R = new ClassMovPer();
+            R.PerEmpresa_ = ClassParametros.RutCliente; R.PerMes_ = 6; R.PerAño_ = 2024; R.Rut_ = Rut;
+            R.RecuperaRut(false);
+            Assert.Equal("Subsidios", Una(R.MvDts_)["Tipo"]);
+            R.Movtipo_ = 3; R.Movdesde_ = new DateTime(2024, 6, 10); R.Movhasta_ = new DateTime(2024, 6, 14);
+            R.Recupera();
+            Assert.Equal(1, R.MovSubsi_);
+            Assert.Equal(5, new ClassPersDatosVariables().Licencias(R.Movdesde_, R.Movhasta_, true));
+            DataTable Mes = R.RecuperaMes();
+            Assert.Equal(2, Mes.Rows.Count);
+            Assert.Equal(new DateTime(2024, 6, 10), Mes.Rows[0]["Movdesde"]);
+
+            R.TraspasoDbf();   // no hay libro M del mes: quedan los movimientos
+            Assert.Equal(2, R.RecuperaMes().Rows.Count);
+            Assert.True(R.Elimina());
+            Assert.Equal(1, R.RecuperaMes().Rows.Count);
+            Assert.True(R.EliminaMes());
+            Assert.Equal(0, R.RecuperaMes().Rows.Count);
+        }
+
+        static void Maep10(string Datos)
+        {
+            Dbf(Path.Combine(Datos, "MAEP_10.DBF"), "MAEPRUT,MAEPRRL", "MAEPDIR,MAEPNUM,MAEPOFI,MAEPCOM,MAEPCIU,MAEPDRL", "",
+                "MAEPRUT=" + ClassParametros.RutCliente + ";MAEPDIR=AHUMADA;MAEPNUM=11;MAEPCOM=SANTIAGO;MAEPCIU=SANTIAGO;MAEPRRL=7654321;MAEPDRL=6");
+        }
+
+        [Fact]
+        public void ClausulasSeImportanYGrabanYElContratoDelEmpleadoLasIncluye()
+        {
+            string Datos = Entorno.Inicia();
+            Dbf(Path.Combine(Datos, "CONTRATO.DBF"), "", "CONCODI,CONDESC,CONANE1,CONANE2,CONANE3,CONANE4,CONANE5,CONANE6,CONANE7", "",
+                "CONCODI=A;CONDESC=ADMINISTRATIVO;CONANE1=QUINTO: El trabajador guardara reserva.;CONANE2=SEXTO: Se firma en dos ejemplares.");
+            ClassContrato T = new ClassContrato();
+            T.TraspDbf();
+            T.Concodi_ = "A";
+            Assert.Equal(2, T.RecuperaCont().Rows.Count);
+            Assert.Equal("A ADMINISTRATIVO", Una(T.CboContrato())["Des"]);
+            T.Condesc_ = "ADMINISTRATIVO"; T.ConPunto_ = 300; T.ConTexto_ = "SEPTIMO: Vigencia.";
+            Assert.True(T.Graba());
+            Assert.Equal("SEPTIMO: Vigencia.", Una(T.Recupera())["ConTexto"]);
+            Assert.Equal(3, T.FormatoContrato().Tables["LIQSUEL"].Rows.Count);
+            Assert.True(T.EliminaRegistro());
+            Assert.Equal(2, T.RecuperaTodo().Rows.Count);
+
+            Parametros();
+            Maep10(Datos);
+            Empleado();
+            ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
+            P.P_Rut = Rut;
+            P.Recupera(false);
+            DataTable C = P.Contrato("A", new string[7] { "", "09:00", "18:00", "", "", "", "" }, "AHUMADA 11").Tables["LIQSUEL"];
+            string Texto = string.Join("|", C.Rows.Cast<DataRow>().Select(r => r["LIQHABDES"].ToString()));
+            Assert.Contains("En SANTIAGO, a 01 de marzo de 2020, entre", Texto);
+            Assert.Contains("representada por PEDRO PEREZ", Texto);
+            Assert.Contains("don(ña) ANA MARIA SOTO ROJAS, en adelante el TRABAJADOR", Texto);
+            Assert.Contains("de nacionalidad CHILENA", Texto);
+            Assert.Contains("(UN MILLON QUINIENTOS MIL PESOS)", Texto);
+            Assert.Contains("desde las 09:00 hrs.", Texto);
+            Assert.Contains("contrato es de duracion Indefinido.", Texto);
+            Assert.Contains("QUINTO: El trabajador guardara reserva.|             SEXTO:", Texto);
+            Assert.EndsWith("afiliado a: PROVIDA y BANMEDICA", Texto);
+        }
+
+        [Fact]
+        public void FiniquitoArmaSusTextosYSeListanLosDelMes()
+        {
+            string Datos = Entorno.Inicia();
+            Parametros();
+            Maep10(Datos);
+            Empleado();
+            Ofired(Datos, new[] { "MRUT=12345678" }, new[] { "DARUT=12345678;DSUELDO=1500000" }, new string[0], new string[0]);
+            Dbf(Path.Combine(Datos, "FINIQUIT.DBF"), "FINEMP,FINTRA,FINMES", "FINLEG,FINLES", "FINFEF,FINFET",
+                "FINEMP=" + ClassParametros.RutCliente + ";FINTRA=12345678;FINMES=202406;FINFEF=2024-07-05;FINFET=2024-06-30;FINLEG=ART. 159 N 2;FINLES=RENUNCIA VOLUNTARIA",
+                "FINEMP=" + ClassParametros.RutCliente + ";FINTRA=9876543;FINMES=202405;FINFEF=2024-05-31;FINFET=2024-05-31");
+            ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
+            P.P_Rut = Rut;
+            P.Recupera(false);
+            P.Finiquito1(Rut.ToString(), "", "6", "2024");
+            Assert.StartsWith("        En SANTIAGO, a 5 de julio de 2024, entre", P.P_En);
+            Assert.Contains("en calidad de  desde el 1 de marzo de 2020 hasta el 30 de junio de 2024", P.P_Primero);
+            Assert.EndsWith("ART. 159 N 2, RENUNCIA VOLUNTARIA", P.P_Primero);
+            Assert.Equal(1500000.0, Una(P.P_Dcodmmaa)["DSUELDO"]);
+            Assert.Equal(12345678.0, Una(P.ListadoFiniquito("", "6", "2024"))["FINTRA"]);
+            Assert.Equal(2, P.ListadoFiniquito("", "", "").Rows.Count);
+        }
+
+        [Fact]
+        public void IngresosParaLaCajaSumanElSemestreYSeEscribenEnCsvYPlanilla()
+        {
+            string Datos = Entorno.Inicia();
+            string C = Cliente(Datos);
+            Maep10(Datos);
+            Dbf(C + "P1010624.DBF", PN, PT, PF, "MRUT=12345678;MAPPAT=SOTO;MAPMAT=ROJAS;MNOMBR=ANA;MTICON=1;MCARGA=1", "MRUT=9876543;MAPPAT=ALVAREZ;MAPMAT=DIAZ;MNOMBR=LUIS;MTICON=1");
+            for (int m = 1; m <= 6; m++)
+                Dbf(C + "D101" + m.ToString("00") + "24.DBF", "DARUT,DTOTBAS", "", "", "DARUT=12345678;DTOTBAS=800000", m >= 3 ? "DARUT=9876543;DTOTBAS=500000" : "DARUT=1");
+            ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
+            DataTable T = P.CcafIngresos("2024", false);
+            Assert.Equal(2, T.Rows.Count);
+            Assert.Equal(new object[] { 4800000L, 6, 800000L, 1 }, new[] { T.Rows[0]["RemE"], T.Rows[0]["Mese"], T.Rows[0]["Prom"], T.Rows[0]["Tcon"] });
+            Assert.Equal(new object[] { 2000000L, 4, 500000L }, new[] { T.Rows[1]["RemE"], T.Rows[1]["Mese"], T.Rows[1]["Prom"] });
+            Assert.Equal("SOTO ROJAS ANA", Una(P.CcafIngresos("2024", true))["Nomb"]);
+            DataTable Dj = P.DjCcaf("2024", "Totalizado", false);
+            Assert.Equal(500000L, Dj.Rows[1]["RemT03"]);
+            Assert.Equal(0L, Dj.Rows[1]["RemT02"]);
+
+            DataGridView G = null;
+            P.ArchivoIngCcaf("Los Heroes", ".CSV (virtual)", "2024", ref G, false);
+            string[] Csv = File.ReadAllLines(Datos + "\\999\\" + ClassParametros.RutCliente + ".csv");
+            Assert.Equal("12345678;" + new Subruti().validarut(Rut) + ";SOTO;ROJAS;ANA;4800000;0;0;0;0;4800000;1;6;800000;1", Csv[0]);
+
+            Form F = new Form();
+            G = new DataGridView();
+            F.Controls.Add(G);
+            P.ArchivoIngCcaf("La Araucana", ".XLS", "2024", ref G, false);
+            List<IDictionary<string, object>> X = MiniExcelLibs.MiniExcel.Query(Datos + "\\999\\" + ClassParametros.RutCliente + ".XLS", true, null, MiniExcelLibs.ExcelType.XLSX)
+                .Cast<IDictionary<string, object>>().ToList();
+            Assert.Equal(2, X.Count);
+            Assert.Equal(202406.0, X[0]["PERIODO"]);
+            Assert.Equal(9876543.0, X[1]["RUTAFILIADO"]);
+            Assert.Equal("ALVAREZ", X[1]["APELLIDOPA"]);
+            Assert.Equal("LUIS", X[1]["NOMBREAFIL"]);
+            Assert.Equal(2000000.0, X[1]["TOTALINGR"]);
         }
     }
 }
