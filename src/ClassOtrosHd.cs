@@ -711,8 +711,8 @@ namespace Zallelio
                             this.HdTipo = Convert.ToInt32(Filas[i]["HdTipo"].ToString());
                             this.HdMoneda = Convert.ToInt32(Filas[i]["HdMoneda"].ToString());
                             this.HdTiempo = Tiempo;
-                            this.HdMonto1 = Convert.ToInt32(Filas[i]["HdMonto1"].ToString());
-                            this.HdMonto = Convert.ToInt32(Filas[i]["HdMonto"].ToString());
+                            this.HdMonto1 = Convert.ToDouble(Filas[i]["HdMonto1"].ToString());
+                            this.HdMonto = Convert.ToDouble(Filas[i]["HdMonto"].ToString());
                             this.HdDesde = Convert.ToInt32(Filas[i]["HdDesde"].ToString());
                             this.HdHasta = Convert.ToInt32(Filas[i]["HdHasta"].ToString());
                             this.HdBase = Convert.ToInt32(Filas[i]["HdBase"].ToString());

@@ -2395,6 +2395,9 @@ namespace Zallelio
         public bool TraspasoHdMesAnt(bool Todos, string Rut)
         {
             bool Devu = true;
+            ClassOtrosHd CLOH = new ClassOtrosHd();
+            CLOH.PerEmpresa_ = PerEmpresa; CLOH.PerMes_ = PerMes; CLOH.PerAño_ = PerAño;
+            CLOH.TraspasoMesAnt(Todos, Rut);
             return Devu;
         }
 

@@ -76,10 +76,10 @@ namespace Zallelio.Tests
             return P;
         }
 
-        static ClassOtrosHd OtroHd(int Codigo, int Tipo, double Monto, int Tiempo = 1, int Desde = 0, int Hasta = 0)
+        static ClassOtrosHd OtroHd(int Codigo, int Tipo, double Monto, int Tiempo = 1, int Desde = 0, int Hasta = 0, int Mes = 6)
         {
             ClassOtrosHd O = new ClassOtrosHd();
-            O.PerEmpresa_ = ClassParametros.RutCliente; O.PerMes_ = 6; O.PerAño_ = 2024; O.Rut_ = Rut;
+            O.PerEmpresa_ = ClassParametros.RutCliente; O.PerMes_ = Mes; O.PerAño_ = 2024; O.Rut_ = Rut;
             O.HdCodigo_ = Codigo; O.HdDescripcion_ = ""; O.HdTipo_ = Tipo; O.HdTiempo_ = Tiempo; O.HdMoneda_ = 1; O.HdMonto1_ = Monto;
             O.HdDesde_ = Desde; O.HdHasta_ = Hasta;
             Assert.True(O.Graba());
@@ -279,6 +279,9 @@ namespace Zallelio.Tests
             M.PerEmpresa_ = ClassParametros.RutCliente; M.PerMes_ = 5; M.PerAño_ = 2024; M.Rut_ = 9876543;
             M.Movtipo_ = 2; M.Movdesde_ = new DateTime(2024, 5, 31); M.Movhasta_ = new DateTime(2024, 5, 31);
             Assert.True(M.Graba());   // retiro en mayo
+            ClassOtrosHd O = OtroHd(5, 1, 1.5, Mes: 5);   // bono permanente de 1,5 UF en mayo
+            O.HdMoneda_ = 2;
+            Assert.True(O.Graba());
             ClassPersonalW J = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
             J.TraspasoMesAnt(Variables().RecuperaParaDvar());
             Assert.Equal(1, J.TotalEmpleados());
@@ -286,6 +289,10 @@ namespace Zallelio.Tests
             J.Recupera(false);
             Assert.Equal(900000, J.P_Sueldo);
             Assert.Equal(1, Variables().RecuperaRut().Rows.Count);
+            O.PerMes_ = 6;
+            DataRow H = Una(O.RecuperaTabla());   // el bono pasa con el empleado
+            Assert.Equal(1.5, H["HdMonto1"]);
+            Assert.Equal(2.0, H["HdMoneda"]);
         }
 
         [Fact]
