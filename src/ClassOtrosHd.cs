@@ -86,7 +86,6 @@ namespace Zallelio
             Subruti subruti = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = were(false, true, true);
-            StringBuilder stringbuilder = new StringBuilder(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             ClassBaseDatos classbasedatos = new ClassBaseDatos();
             if (!classbasedatos.EliminaRegistro(Tabla, Were))
             {
@@ -401,7 +400,7 @@ namespace Zallelio
                 if (HdDesde > 200000)
                 {
                     MesDesde = Convert.ToInt32(this.HdDesde.ToString().Substring(4, 2));
-                    AñoDesde = Convert.ToInt32(this.HdDesde.ToString().Substring(0, 2));
+                    AñoDesde = Convert.ToInt32(this.HdDesde.ToString().Substring(0, 4));
                     int[] result = Kcuotas(this.HdDesde, this.HdHasta, PerMes, PerAño);
                     Cuotas = result[1];
                 }
@@ -534,8 +533,8 @@ namespace Zallelio
                 {
                     HdCodigo = Convert.ToInt32(Dt_.Rows[i]["HDCODIGO"].ToString());
                     HdDescripcion = "";
-                    HdTipo = Convert.ToInt32(Dt_.Rows[i]["HDTIEMPO"].ToString());
-                    HdTiempo = Convert.ToInt32(Dt_.Rows[i]["HDTIPO"].ToString());
+                    HdTipo = Convert.ToInt32(Dt_.Rows[i]["HDTIPO"].ToString());
+                    HdTiempo = Convert.ToInt32(Dt_.Rows[i]["HDTIEMPO"].ToString());
                     HdMoneda = Convert.ToInt32(Dt_.Rows[i]["HDMONEDA"].ToString());
                     HdMonto1 = Convert.ToDouble(Dt_.Rows[i]["HDMONTO1"].ToString());
                     HdMonto = Convert.ToDouble(Dt_.Rows[i]["HDMONTO"].ToString());
@@ -712,8 +711,8 @@ namespace Zallelio
                             this.HdTipo = Convert.ToInt32(Filas[i]["HdTipo"].ToString());
                             this.HdMoneda = Convert.ToInt32(Filas[i]["HdMoneda"].ToString());
                             this.HdTiempo = Tiempo;
-                            this.HdMonto1 = Convert.ToInt32(Filas[i]["HdMonto1"].ToString());
-                            this.HdMonto = Convert.ToInt32(Filas[i]["HdMonto"].ToString());
+                            this.HdMonto1 = Convert.ToDouble(Filas[i]["HdMonto1"].ToString());
+                            this.HdMonto = Convert.ToDouble(Filas[i]["HdMonto"].ToString());
                             this.HdDesde = Convert.ToInt32(Filas[i]["HdDesde"].ToString());
                             this.HdHasta = Convert.ToInt32(Filas[i]["HdHasta"].ToString());
                             this.HdBase = Convert.ToInt32(Filas[i]["HdBase"].ToString());

@@ -516,7 +516,7 @@ namespace Zallelio
             switch (Cual)
             {
                 case "PerVariable":
-                    Isql = new string[19, 3]{
+                    Isql = new string[20, 3]{
                     {"PerCliente",PerCliente.ToString(),su.CampoTipo(PerCliente.GetType().ToString())},
                     {"PerEmpresa",PerEmpresa.ToString(),su.CampoTipo(PerEmpresa.GetType().ToString())},
                     {"PerMes",PerMes.ToString(),su.CampoTipo(PerMes.GetType().ToString())},
@@ -531,6 +531,7 @@ namespace Zallelio
                     {"DiasScHab",DiasScHab.ToString(),su.CampoTipo(DiasScHab.GetType().ToString())},
                     {"DiasScDgo",DiasScDgo.ToString(),su.CampoTipo(DiasScDgo.GetType().ToString())},
                     {"Bonos",Bonos.ToString(),su.CampoTipo(Bonos.GetType().ToString())},
+                    {"OtrosI",OtrosI.ToString(),su.CampoTipo(OtrosI.GetType().ToString())},
                     {"FamRet",FamRet.ToString(),su.CampoTipo(FamRet.GetType().ToString())},
                     {"Anticipos",Anticipos.ToString(),su.CampoTipo(Anticipos.GetType().ToString())},
                     {"Indemn",Indemn.ToString(),su.CampoTipo(Indemn.GetType().ToString())},
@@ -555,7 +556,9 @@ namespace Zallelio
         {
             string[,] Isql = new string[1, 0];
             Subruti su = new Subruti();
-            Isql = new string[41, 3]{
+            Isql = new string[43, 3]{
+                    {"PerCliente",PerCliente.ToString(),su.CampoTipo(PerCliente.GetType().ToString())},
+                    {"PerEmpresa",PerEmpresa.ToString(),su.CampoTipo(PerEmpresa.GetType().ToString())},
                     {"PerMes",PerMes.ToString(),su.CampoTipo(PerMes.GetType().ToString())},
                     {"PerAño",PerAño.ToString(),su.CampoTipo(PerAño.GetType().ToString())},
                     {"Rut",Rut.ToString(),su.CampoTipo(Rut.GetType().ToString())},
@@ -860,6 +863,7 @@ namespace Zallelio
                 }
             }
             long dif = 0;
+            Db.LlenaCeroNulo(new string[] { "Ofired" }, 0, ref Dt, true);
             for (int i = 0; i < Dt.Rows.Count; i++)
             {
                 dif = 0;
@@ -949,7 +953,7 @@ namespace Zallelio
                         }
                         else
                         {
-                            numtipo=su.TipoCampo(dw[Enum.Key].GetType().ToString());
+                            numtipo=su.CampoTipo(dw[Enum.Key].GetType().ToString());
                             if (numtipo == Zallelio.TiposCampos.Numero.ToString())
                             {
                                 Int64.TryParse(Per.DtToda_.Rows[i][Enum.Value].ToString(), out Lmonto);
@@ -1399,7 +1403,7 @@ namespace Zallelio
                     Int64.TryParse(Dt.Rows[0]["HrsExDgo"].ToString(), out Apago[3]);
                     Int64.TryParse(Dt.Rows[0]["DiasTrab"].ToString(), out Apago[4]);
                     Tot[0] = Tot[0] + Apago[0];
-                    Tot[1] = Tot[1] + Apago[1] + Apago[2] + Apago[2] + Apago[3];
+                    Tot[1] = Tot[1] + Apago[1] + Apago[2] + Apago[3];
                     Tot[2] = Tot[2] + Apago[4];
 
                 }
