@@ -1529,7 +1529,7 @@ namespace Zallelio
                 L0089 = 0;
             }
             L0062 = Convert.ToInt64(L0563 * L0115 / 100);
-            L0595 = (L0089 + L0760 + L0050 + L0048 + L0151 + L0153 + L0054 + L0056 + L0588 + L0589 + L0062 + L0123 + L0703 + L0066 + L0152 + L0703);
+            L0595 = (L0089 + L0760 + L0050 + L0048 + L0151 + L0153 + L0054 + L0056 + L0588 + L0589 + L0062 + L0123 + L0703 + L0066 + L0152 + L0070);
 
             if (L0529 > L0530)
             {
@@ -2110,7 +2110,6 @@ namespace Zallelio
                         L0752 = 0;
                         L0545 = 0;
                         L0546 = 0;
-                        L0115 = 0;
                         L0563 = 0;
                         T = Ds.Tables["Encabezamiento"];
 
@@ -2604,10 +2603,10 @@ namespace Zallelio
                 T.Rows.Add(new object[] {11, "Comp. medios electronicos",758,L0758,759,L0759,"+"});
                 T.Rows.Add(new object[] {12, "Notas de Débito",512,L0512,513,L0513,"+"});
                 T.Rows.Add(new object[] {13, "Notas de Crédito",509,L0509,510,L0510,"-"});
-                T.Rows.Add(new object[] {14, "Notas de Crédito vales máquina",708,L0708,709,L0709,"+"});
-                T.Rows.Add(new object[] {15, "Notas de Crédito no son del giro",733,L0733,734,L0734,"+"});
+                T.Rows.Add(new object[] {14, "Notas de Crédito vales máquina",708,L0708,709,L0709,"-"});
+                T.Rows.Add(new object[] {15, "Notas de Crédito no son del giro",733,L0733,734,L0734,"-"});
                 T.Rows.Add(new object[] {16, "Fact.Compra con ret. parcial",516,L0516,517,L0517,"+"});
-                T.Rows.Add(new object[] {17, "Liquidacion de Factura",503,L0500,501,L0501,"+"});
+                T.Rows.Add(new object[] {17, "Liquidacion de Factura",500,L0500,501,L0501,"+"});
                 T.Rows.Add(new object[] {18, "Adiciones al Débito",0,0,154,L0154,"+"});
                 T.Rows.Add(new object[] {19, "Restituc. Adic. Art. 27",0, 0,518,L0518,"+"});
                 T.Rows.Add(new object[] {20, "Reint.I.T.E.y arrdo.Bs.R.Amoblados",0, 0,713,L0713,"+"});
@@ -2802,7 +2801,7 @@ namespace Zallelio
                 Sb = new StringBuilder("update " + Tabla + " set " + Campo + "=" + Monto);
                 Sb.Append(Were);
                 Ok = lbd.Graba(Sb.ToString());
-                if (Ok) { Totaliza(); }
+                if (Ok) { Recupera(); Totaliza(); }
             }
             return Ok;
         }
@@ -4128,6 +4127,8 @@ namespace Zallelio
                 Int64.TryParse(lDts.Rows[0]["L0020"].ToString(), out L0020);
                 Int64.TryParse(lDts.Rows[0]["L0586"].ToString(), out L0586);
                 Int64.TryParse(lDts.Rows[0]["L0142"].ToString(), out L0142);
+                Int64.TryParse(lDts.Rows[0]["L0731"].ToString(), out L0731);
+                Int64.TryParse(lDts.Rows[0]["L0732"].ToString(), out L0732);
                 Int64.TryParse(lDts.Rows[0]["L0714"].ToString(), out L0714);
                 Int64.TryParse(lDts.Rows[0]["L0715"].ToString(), out L0715);
                 Int64.TryParse(lDts.Rows[0]["L0515"].ToString(), out L0515);

@@ -380,5 +380,21 @@ namespace Zallelio
             }
             MiniExcelLibs.MiniExcel.SaveAs(Carpeta + "\\" + Archivo, Dt, true, "Hoja1", MiniExcelLibs.ExcelType.XLSX, null, true);
         }
+
+        // Suma de los elementos de un arreglo
+        public long Totmatriz(long[] Matriz)
+        {
+            long Suma = 0;
+            for (int i = 0; i < Matriz.Length; i++)
+                Suma += Matriz[i];
+            return Suma;
+        }
+
+        // Factores del IVA a una fecha: [0] tasa, [1] 1 + tasa (19% desde el 1-10-2003, 18% antes)
+        public double[] Piva(DateTime Fecha)
+        {
+            double Tasa = Fecha >= new DateTime(2003, 10, 1) ? 0.19 : 0.18;
+            return new double[] { Tasa, 1 + Tasa };
+        }
     }
 }
