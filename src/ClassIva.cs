@@ -1732,6 +1732,8 @@ namespace Zallelio
                         L0127 = 0;
                         L0744 = 0;
                         L0544 = 0;
+                        L0536 = 0; L0553 = 0; L0556 = 0; L0039 = 0; L0554 = 0; L0575 = 0;
+                        L0574 = 0; L0580 = 0; L0582 = 0; L0753 = 0; L0551 = 0; L0559 = 0;
 
                         T = Ds.Tables["Encabezamiento"];
 
@@ -2846,7 +2848,7 @@ namespace Zallelio
             switch (Cual)
             {
                 case "Compras":
-                    MsXml = new string[42, 3];
+                    MsXml = new string[42 + 10, 3];
 
                     MsXml[0, 0] = "L0511";
                     MsXml[0, 1] = L0511.ToString();
@@ -3015,10 +3017,40 @@ namespace Zallelio
                     MsXml[41,0]="L0757";
                     MsXml[41, 1] = L0757.ToString();
                     MsXml[41, 2] = LCls.CampoTipo(L0757.GetType().ToString());
+                    MsXml[42, 0] = "L0556";
+                    MsXml[42, 1] = L0556.ToString();
+                    MsXml[42, 2] = LCls.CampoTipo(L0556.GetType().ToString());
+                    MsXml[43, 0] = "L0039";
+                    MsXml[43, 1] = L0039.ToString();
+                    MsXml[43, 2] = LCls.CampoTipo(L0039.GetType().ToString());
+                    MsXml[44, 0] = "L0554";
+                    MsXml[44, 1] = L0554.ToString();
+                    MsXml[44, 2] = LCls.CampoTipo(L0554.GetType().ToString());
+                    MsXml[45, 0] = "L0575";
+                    MsXml[45, 1] = L0575.ToString();
+                    MsXml[45, 2] = LCls.CampoTipo(L0575.GetType().ToString());
+                    MsXml[46, 0] = "L0574";
+                    MsXml[46, 1] = L0574.ToString();
+                    MsXml[46, 2] = LCls.CampoTipo(L0574.GetType().ToString());
+                    MsXml[47, 0] = "L0580";
+                    MsXml[47, 1] = L0580.ToString();
+                    MsXml[47, 2] = LCls.CampoTipo(L0580.GetType().ToString());
+                    MsXml[48, 0] = "L0582";
+                    MsXml[48, 1] = L0582.ToString();
+                    MsXml[48, 2] = LCls.CampoTipo(L0582.GetType().ToString());
+                    MsXml[49, 0] = "L0753";
+                    MsXml[49, 1] = L0753.ToString();
+                    MsXml[49, 2] = LCls.CampoTipo(L0753.GetType().ToString());
+                    MsXml[50, 0] = "L0551";
+                    MsXml[50, 1] = L0551.ToString();
+                    MsXml[50, 2] = LCls.CampoTipo(L0551.GetType().ToString());
+                    MsXml[51, 0] = "L0559";
+                    MsXml[51, 1] = L0559.ToString();
+                    MsXml[51, 2] = LCls.CampoTipo(L0559.GetType().ToString());
                     break;
 
                 case "Ventas":
-                    MsXml = new string[41, 3];
+                    MsXml = new string[41 + 8, 3];
 
                     MsXml[0, 0] = "L0585";
                     MsXml[0, 1] = L0585.ToString();
@@ -3183,6 +3215,30 @@ namespace Zallelio
                     MsXml[40, 0] = "L0563";
                     MsXml[40, 1] = L0563.ToString();
                     MsXml[40, 2] = LCls.CampoTipo(L0563.GetType().ToString());
+                    MsXml[41, 0] = "L0126";
+                    MsXml[41, 1] = L0126.ToString();
+                    MsXml[41, 2] = LCls.CampoTipo(L0126.GetType().ToString());
+                    MsXml[42, 0] = "L0577";
+                    MsXml[42, 1] = L0577.ToString();
+                    MsXml[42, 2] = LCls.CampoTipo(L0577.GetType().ToString());
+                    MsXml[43, 0] = "L0032";
+                    MsXml[43, 1] = L0032.ToString();
+                    MsXml[43, 2] = LCls.CampoTipo(L0032.GetType().ToString());
+                    MsXml[44, 0] = "L0150";
+                    MsXml[44, 1] = L0150.ToString();
+                    MsXml[44, 2] = LCls.CampoTipo(L0150.GetType().ToString());
+                    MsXml[45, 0] = "L0146";
+                    MsXml[45, 1] = L0146.ToString();
+                    MsXml[45, 2] = LCls.CampoTipo(L0146.GetType().ToString());
+                    MsXml[46, 0] = "L0752";
+                    MsXml[46, 1] = L0752.ToString();
+                    MsXml[46, 2] = LCls.CampoTipo(L0752.GetType().ToString());
+                    MsXml[47, 0] = "L0545";
+                    MsXml[47, 1] = L0545.ToString();
+                    MsXml[47, 2] = LCls.CampoTipo(L0545.GetType().ToString());
+                    MsXml[48, 0] = "L0546";
+                    MsXml[48, 1] = L0546.ToString();
+                    MsXml[48, 2] = LCls.CampoTipo(L0546.GetType().ToString());
                     break;
 
                 case "Sueldos":

@@ -120,5 +120,108 @@ namespace Zallelio.Tests
             // reverso sin montos: solo lineas en cero
             Assert.Empty(Periodo(7).FormIva(true, true).Tables["IvaDetalle"].Rows);
         }
+
+        [Fact]
+        public void RemanenteDelMesAnteriorPasaEnUtmYElPpmSeCalculaSoloConVentas()
+        {
+            Entorno.Inicia();
+            Empresa();
+            // UTM junio 65.443, julio 65.967
+            foreach (int[] U in new[] { new[] { 6, 65443 }, new[] { 7, 65967 } })
+            {
+                ClassDatosMensuales M = new ClassDatosMensuales();
+                M.MensMes_ = U[0]; M.MensAño_ = 2024; M.MensUtm_ = U[1];
+                Assert.True(M.Graba());
+            }
+            // junio: solo una compra con iva 100.000 -> remanente para el mes siguiente (77) 100.000
+            Libro("LIBROCOMPRAS", 6, "FacTipoSii, FacIva, FacTotal", "33, 100000, 626316");
+            ClassIva Junio = Periodo(6);
+            Junio.Calcula(new[] { true, false, false, false, false });
+            Assert.Equal(100000L, Junio.L0077_);
+            // julio: una venta neta 400.000 (iva 76.000) y el remanente
+            Libro("LIBROVENTAS", 7, "FacTipoSii, FacIva, FacTotal", "33, 76000, 476000");
+            ClassIva Julio = Periodo(7);
+            Assert.Equal(100000L, Julio.RecuperaRemanente());
+            Julio.Calcula(new[] { false, true, false, false, true });
+            // 100.000 / 65.443 = 1,53 UTM x 65.967 = 100.929,51 -> 100.929 (504); remanente 100.929 - 76.000 = 24.929 (77)
+            Assert.Equal(100929L, Julio.L0504_);
+            Assert.Equal(24929L, Julio.L0077_);
+            // PPM 1,5% de 400.000 = 6.000 aunque no se calculen honorarios ni sueldos
+            Assert.Equal(6000L, Julio.L0062_);
+            Assert.Equal(6000L, Julio.L0091_);
+        }
+
+        [Fact]
+        public void CodigoEditadoAManoSeGrabaYRetotaliza()
+        {
+            Entorno.Inicia();
+            Empresa();
+            Libro("LIBROVENTAS", 7, "FacTipoSii, FacIva, FacTotal", "33, 19000, 119000");
+            Periodo(7).Calcula(new[] { false, true, false, false, false });
+            // la pantalla muestra el formulario y se escribe el PPM de taller artesanal (70) y el margen de comercializacion (731)
+            ClassIva Iva = Periodo(7);
+            Iva.FormIva(false, true);
+            Assert.True(Iva.GrabaCampo("70", 5000));
+            Assert.True(Iva.GrabaCampo("731", 40000));
+            // 595 = iva 19.000 + PPM 1,5% de 100.000 (1.500) + taller 5.000 = 25.500
+            Assert.Equal(25500L, Iva.L0595_);
+            DataTable F = Periodo(7).FormIva(false, true).Tables["IvaDetalle"];
+            Assert.Equal(40000L, Fila(F, 3)["Monto1"]);
+            Assert.Equal(5000L, Fila(F, 64)["Monto2"]);
+            Assert.Equal(25500L, Fila(F, 66)["Monto2"]);
+            Assert.False(Iva.GrabaCampo("70; DELETE FROM Ivas", 0));
+        }
+
+        [Fact]
+        public void RegistroDelPeriodoSeCreaUnaVezConElPpmDeLaEmpresaYSeElimina()
+        {
+            Entorno.Inicia();
+            Empresa();
+            Assert.Equal(1.5, new ClassIva(false).L0115_);
+            // abrir dos veces el periodo deja un solo registro (enteros de Access: double)
+            ClassIva Iva = Periodo(3);
+            Periodo(3);
+            DataRow R = Iva.Recupera().Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 76543210.0, 3.0, 2024.0, 1.5 }, new[] { R["IvaEmpresa"], R["IvaMes"], R["IvaAño"], R["L0115"] });
+            Assert.True(Iva.Elimina());
+            Assert.Empty(Iva.Recupera().Rows);
+        }
+
+        [Fact]
+        public void PpmReajustadoSumaElPpmDeCadaMesPorSuFactorDeCorreccion()
+        {
+            string Datos = Entorno.Inicia();
+            // PPM pagado (062) 2023: marzo 100.000 y noviembre 200.000; otra empresa y otro año no entran
+            foreach (string V in new[] { "76543210, 2023, 3, 100000", "76543210, 2023, 11, 200000", "11111111, 2023, 3, 50000", "76543210, 2022, 3, 70000" })
+                Assert.True(new ClassBaseDatos().Graba("INSERT INTO RESUIVA (IVARUT, IVAAÑO, IVAMES, IVA062) VALUES (" + V + ")"));
+            // factores de correccion monetaria de diciembre 2023: COMES1..COMES13 = 1,050 bajando 0,004 por mes
+            object[,] C = new object[15, 4];
+            C[0, 0] = "CORANO"; C[1, 0] = "CORMES";
+            for (int i = 0; i < 15; i++) { if (i > 1) C[i, 0] = "COMES" + (i - 1); C[i, 1] = 'N'; C[i, 2] = 8; C[i, 3] = i > 1 ? 4 : 0; }
+            Func<int, int, object[]> Linea = (Año, Mes) => new object[] { Año, Mes }.Concat(Enumerable.Range(1, 13).Select(n => (object)(1.054 - 0.004 * n))).ToArray();
+            Entorno.EscribeDbf(Path.Combine(Datos, "CORMONET.DBF"), C, Linea(2022, 12), Linea(2023, 6), Linea(2023, 12));
+            // el PPM del mes m se reajusta con COMES(m+1): 100.000 x 1,038 (COMES4) + 200.000 x 1,006 (COMES12) = 103.800 + 201.200
+            Assert.Equal(305000L, new ClassIva(false).PpmReajustado("76543210", "2023"));
+        }
+
+        [Fact]
+        public void RetencionEImpuestoAdicionalSeGuardanYNoSeAcumulanAlRecalcular()
+        {
+            Entorno.Inicia();
+            Empresa();
+            // factura de compra electronica 46 emitida con retencion total del iva 19.000 (39);
+            // venta de licores: factura 33 neto 100.000, iva 19.000, impuesto adicional 31,5% = 31.500 (577)
+            Libro("LIBROCOMPRAS", 7, "FacTipoSii, FacIva, FacTotal, FacRetTotal, FacIvaRet", "46, 19000, 119000, 1, 19000");
+            Libro("LIBROVENTAS", 7, "FacTipoSii, FacIva, FacTotal, FacIl30", "33, 19000, 119000, 31500");
+            ClassIva Iva = Periodo(7);
+            Iva.Calcula(new[] { true, true, false, false, false });
+            Iva.Calcula(new[] { true, true, false, false, false });
+            // 595 = iva 19.000 + PPM 1.500 = 20.500; 547 = art. 42 (506) 31.500 + retenido (596) 19.000 una sola vez = 50.500;
+            // total a pagar 91 = 50.500 + 20.500 = 71.000
+            Assert.Equal(19000L, Iva.L0039_);
+            Assert.Equal(71000L, Iva.L0091_);
+            DataTable R = Periodo(7).FormIva(true, true).Tables["IvaDetalle"];
+            Assert.Equal(new object[] { 31500L, 19000L, 50500L }, new[] { Fila(R, 78)["Monto2"], Fila(R, 104)["Monto1"], Fila(R, 115)["Monto2"] });
+        }
     }
 }
