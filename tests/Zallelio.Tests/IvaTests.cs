@@ -31,7 +31,7 @@ namespace Zallelio.Tests
         }
 
         // Remuneraciones de julio 2024: UF 37.000, UTM 65.000, AFP 8 (10% + comision 1,45%), impuesto unico en UTM;
-        // un empleado con sueldo 1.500.000, sin gratificacion, salud 7%
+        // un empleado con sueldo 1.500.000, sin gratificacion, salud 7%, contrato indefinido (seguro de cesantia 0,6%)
         static void Remuneraciones()
         {
             ClassDatosFijos D = new ClassDatosFijos();
