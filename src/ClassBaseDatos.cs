@@ -668,15 +668,9 @@ namespace Zallelio
                 }
                 public void LlenaCtaCc(ref DataTable Dt, string Codigo, string Nombre, bool Cuenta, bool Dbf)
                 {
-                        DataTable Dn;
-                        string[] Cpo = Cuenta ? new string[] { "PCTCODI", "PCTNOMB" } : DatosCbo(Tablas.CentroCosto.ToString());
-                        string Tabla = Cuenta ? Tablas.PLCUENT.ToString() : Tablas.CentroCosto.ToString();
-                        if (Dbf)
-                                Dn = new Subruti().Tabla(Cuenta ? "PLCUENT" : "CECOSTO", "", ClassParametros.ConexionDbf);
-                        else
-                                Dn = TablaConFiltro(Tabla, "SELECT " + Cpo[0] + "," + Cpo[1] + " FROM " + Tabla);
-                        if (Dbf && !Cuenta)
-                                Cpo = new string[] { "COSCODI", "COSNOMB" };
+                        DataTable Dn = Cuenta ? new ClassPlanCuentas(Dbf).RecuperaDt(Dbf) : new ClassCcosto().RecuperaToda(Dbf);
+                        string[] Cpo = Cuenta ? new string[] { "PCTCODI", "PCTNOMB" }
+                                : Dbf ? new string[] { "COSCODI", "COSNOMB" } : DatosCbo(Tablas.CentroCosto.ToString());
                         if (!Dt.Columns.Contains(Nombre))
                                 Dt.Columns.Add(Nombre, typeof(string));
                         foreach (DataRow Dr in Dt.Rows)

@@ -37,7 +37,7 @@ namespace Zallelio.Tests
                 {
                     byte[] Nombre = new byte[11];
                     Encoding.ASCII.GetBytes(Campos[i, 0].ToString()).CopyTo(Nombre, 0);
-                    W.Write(Nombre); W.Write(Convert.ToChar(Campos[i, 1]) == 'C' ? (byte)'C' : (byte)Convert.ToChar(Campos[i, 1]));
+                    W.Write(Nombre); W.Write((byte)Convert.ToChar(Campos[i, 1]));
                     W.Write(new byte[4]); W.Write((byte)Convert.ToInt32(Campos[i, 2])); W.Write((byte)Convert.ToInt32(Campos[i, 3]));
                     W.Write(new byte[14]);
                 }
