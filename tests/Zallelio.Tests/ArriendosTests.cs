@@ -348,6 +348,7 @@ namespace Zallelio.Tests
             Con.RecuperaContacto();
             Assert.Equal("maria@correo.example", Con.C_DtContacto.Rows[0]["ConCorreo1"].ToString().Trim());
             Assert.True(Con.EliminaContacto());
+            Assert.Equal(new[] { "registro eliminado" }, Entorno.Mensajes);
             Assert.Equal(new[] { "PEDRO" }, Col(Con.RecuperaContactos(), "ConNombre"));
 
             foreach (string Cod in new[] { "01", "02" })
@@ -365,6 +366,7 @@ namespace Zallelio.Tests
             Suc.Recupera();
             Assert.Equal("CASA 01", Suc.S_SucDt.Rows[0]["SucNombre"].ToString().Trim());
             Assert.True(Suc.Elimina());
+            Assert.Equal("Eliminación exitosa", Entorno.Mensajes[1]);
             Assert.Equal(new[] { "02" }, Col(Suc.RecuperaDt(), "SucCodigo"));
         }
 

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,16 +14,34 @@ namespace Zallelio.Tests
     static class Entorno
     {
         public static string Carpeta;
+        // Textos de los MessageBox que la prueba cerro, en orden
+        public static List<string> Mensajes = new List<string>();
 
         public static string Inicia(string Rut = "76543210")
         {
             Carpeta = Path.Combine(Path.GetTempPath(), "zallelio-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Carpeta);
             Directory.SetCurrentDirectory(Carpeta);
+            Mensajes.Clear();
+            Application.Idle -= CierraMensaje;
+            Application.Idle += CierraMensaje;
             string Datos = Path.Combine(Carpeta, "datos");
             Directory.CreateDirectory(Datos);
             Assert.Equal(0, Program.Main(new[] { Datos, Rut }));
             return Datos;
+        }
+
+        // Mientras MessageBox.Show espera, su caja es la forma abierta: se guarda su texto y se pulsa OK, como lo haria el usuario
+        static void CierraMensaje(object Sender, EventArgs E)
+        {
+            foreach (Form Caja in Application.OpenForms)
+            {
+                PropertyInfo Texto = Caja.GetType().GetProperty("UIAMessage", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (Texto == null || Caja.AcceptButton == null) continue;
+                Mensajes.Add((string)Texto.GetValue(Caja, null));
+                ((Button)Caja.AcceptButton).PerformClick();
+                return;
+            }
         }
 
         // Escribe un .dbf de dBASE III: campos {nombre, tipo C/N/D/L, largo, decimales}

@@ -580,6 +580,7 @@ namespace Zallelio.Tests
 
             DataGridView G = null;
             P.ArchivoIngCcaf("Los Heroes", ".CSV (virtual)", "2024", ref G, false);
+            Assert.Equal("ARCHIVO " + ClassParametros.RutCliente + ".csv CREADO EN " + Datos + "\\999", Entorno.Mensajes.Last());
             string[] Csv = File.ReadAllLines(Datos + "\\999\\" + ClassParametros.RutCliente + ".csv");
             Assert.Equal("12345678;" + new Subruti().validarut(Rut) + ";SOTO;ROJAS;ANA;4800000;0;0;0;0;4800000;1;6;800000;1", Csv[0]);
 
