@@ -182,7 +182,7 @@ namespace Zallelio {
             if (Dbf ) {
                 DataRow Dr;
                 Dt.Rows.Clear (); Dt.AcceptChanges ();
-                RecuperaTablaDbf ();
+                AfMes = NMes; AfAño = NAño; RecuperaTablaDbf ();
                 Dictionary<string , string> Campos = Bd.CamposEquiv ( false , Tablas.Afp.ToString () );
                 Bd.LlenaCeroNuloTodo ( ref AfDtDbf );
                 for ( int C = 0 ; C < AfDtDbf.Rows.Count ; C++ ) {

@@ -891,6 +891,7 @@ namespace Zallelio
                                 {"IsPrevired", "ENTERO", "0", ""}
                         };
                         break;
+                case "ImptoGlobal":
                 case "ImptoUnico":
                         Resp = new string[,] {
                                 {"IuMes", "ENTERO", "0", ""},

@@ -224,6 +224,7 @@ namespace Zallelio
                 IuRebajUtm = 0;
                 IuDespePesos = 0;
                 IuHastaPesos = 0;
+                IuRebajaPesos = 0;
             }
         }
         public DataTable RecuperaTabla()

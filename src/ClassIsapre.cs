@@ -173,7 +173,7 @@ namespace Zallelio
 
         public void LlenaClaseDbf()
         {
-            DataTable Dt = IsDbf;
+            DataTable Dt = new DataView(IsDbf, "ISCODIGO=" + IsCodigo, "", DataViewRowState.CurrentRows).ToTable();
             if (Dt.Rows.Count > 0)
             {
                 IsNombre = Dt.Rows[0]["ISNOMBRE"].ToString();
@@ -202,6 +202,7 @@ namespace Zallelio
                 Dictionary<string, string> DiccIsapre = SClase.CamposEquiv(false, Tablas.Isapre.ToString());
 
                 SClase.LlenaCeroNuloTodo(ref DtIsapre);
+                IsDbf = DtIsapre;
 
                 for (int Rr = 0; Rr < DtIsapre.Rows.Count; Rr++)
                 {

@@ -558,6 +558,8 @@ namespace Zallelio
             dtview.Columns.Add("DIF", typeof(int));
             
 
+            PerMes = periodo[0].Month;
+            PerAño = periodo[0].Year;
             DataTable Dt = RecuperaTabla();
             DataView Dv = new DataView(Dt);
             Dv.RowFilter = "HdCodigo=" + Codigo;
@@ -584,6 +586,8 @@ namespace Zallelio
                 if (Filas.Length>0)
                 {
                     dtview.Rows[i]["NOMBRE"] = Filas[0]["ApPat"].ToString().Trim() + " " + Filas[0]["ApMat"].ToString().Trim() + " " + Filas[0]["Nombres"].ToString().Trim();
+                    dtview.Rows[i]["CC"] = Filas[0]["CcCodigo"];
+                    dtview.Rows[i]["CARGO"] = Filas[0]["CargoCodigo"].ToString();
                 }
             }
            
@@ -616,6 +620,7 @@ namespace Zallelio
             obj.RecuperaToda(false, 0);            
             for (int i = 0; i < dtview.Rows.Count; i++)
             {
+                dtview.Rows[i]["DIF"] = (int)dtview.Rows[i]["ACTUAL"] - (int)dtview.Rows[i]["ANTER"];
                 Filas = obj.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
                 if (Filas.Length > 0)
                 {

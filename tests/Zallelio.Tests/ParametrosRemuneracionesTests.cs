@@ -57,10 +57,12 @@ namespace Zallelio.Tests
         {
             string Datos = Entorno.Inicia();
             Afp(1, 9, "SOLO EN TABLA", 1);
-            Entorno.EscribeDbf(Path.Combine(Datos, "AFP0124.DBF"),
-                new object[,] { { "AFCODI", 'N', 3, 0 }, { "AFNOMB", 'C', 20, 0 }, { "AFRUT", 'N', 4, 0 }, { "AFFONDO", 'N', 6, 2 },
-                    { "AFSEGINV", 'N', 6, 2 }, { "AFCOMIS", 'N', 6, 2 }, { "AFRECAU", 'N', 3, 0 } },
+            object[,] Campos = { { "AFCODI", 'N', 3, 0 }, { "AFNOMB", 'C', 20, 0 }, { "AFRUT", 'N', 4, 0 }, { "AFFONDO", 'N', 6, 2 },
+                    { "AFSEGINV", 'N', 6, 2 }, { "AFCOMIS", 'N', 6, 2 }, { "AFRECAU", 'N', 3, 0 } };
+            Entorno.EscribeDbf(Path.Combine(Datos, "AFP0124.DBF"), Campos,
                 new object[] { 8, "PROVIDA", 8, 10, 1.49, 1.45, 1 }, new object[] { 33, "MODELO", 34, 10, 1.49, 0.58, 1 });
+            Entorno.EscribeDbf(Path.Combine(Datos, "AFP0324.DBF"), Campos, new object[] { 5, "HABITAT", 14, 10, 1.49, 1.27, 1 });
+            Assert.Equal("HABITAT", Assert.Single(new ClassAfp().RecuperaTabla("3", "2024", true).Select())["AfNombre"]);
             ClassAfp A = new ClassAfp();
             A.AfMes_ = 1; A.AfAño_ = 2024;
             DataTable Dt = A.RecuperaTabla("1", "2024", true);
@@ -68,6 +70,7 @@ namespace Zallelio.Tests
             Assert.Equal("MODELO", Dt.Rows[1]["AfNombre"]);
             Assert.Equal(0.58, Dt.Rows[1]["AfComision"]);
             Assert.Equal(34.0, Dt.Rows[1]["AfPrevired"]);
+            Assert.Equal(1.27, Assert.Single(A.RecuperaTabla("3", "2024", true).Select())["AfComision"]);   // el objeto seguia en enero
         }
 
         [Fact]
@@ -158,6 +161,8 @@ namespace Zallelio.Tests
             Assert.Equal(4526620, I.IuHastaPesos_);
             Assert.True(I.EliminaRegistro());
             Assert.Equal(2, I.RecuperaTabla().Rows.Count);
+            I.Recupera();   // el tramo 3 ya no esta: no queda la rebaja del tramo leido antes
+            Assert.Equal(0.0, I.IuRebajaPesos_);
         }
 
         [Fact]
@@ -222,6 +227,18 @@ namespace Zallelio.Tests
             R.Recupera();
             Assert.Equal(776000, R.DtUta_);
             Assert.Equal(1, new ClassBaseDatos().TablaRegistros("DatosAno", "", "*"));
+
+            // Tramos anuales del impuesto global: por año, en pesos con la UTA
+            ClassImpUnico G = new ClassImpUnico();
+            G.Tabla_ = Tablas.ImptoGlobal.ToString(); G.IuAño_ = 2024; G.IuTramo_ = 2; G.IuDesdeUtm_ = 13.5; G.IuHastaUtm_ = 30; G.IuRebajUtm_ = 0.54;
+            Assert.True(G.Graba());
+            G.CalculoPesos(false);
+            G.IuDespePesos_ = 0;
+            G.Recupera();
+            Assert.Equal(10476000, G.IuDespePesos_);
+            Assert.Equal(419040, G.IuRebajaPesos_, 6);
+            Assert.True(G.EliminaRegistro());
+            Assert.Empty(G.RecuperaTabla().Rows);
             Assert.True(R.EliminaRegistro());
             R.DtAño_ = 2024;
             R.Recupera();
@@ -295,11 +312,15 @@ namespace Zallelio.Tests
 
             Entorno.EscribeDbf(Path.Combine(Datos, "ISAPRE.DBF"),
                 new object[,] { { "ISCODIGO", 'N', 3, 0 }, { "ISNOMBRE", 'C', 20, 0 }, { "ISRUT", 'N', 4, 0 } },
-                new object[] { 2, "CONSALUD", 9 }, new object[] { 4, "COLMENA", 4 }, new object[] { 12, "VIDA TRES", 12 });
+                new object[] { 2, "CONSALUD", 9 }, new object[] { 3, "COLMENA", 4 }, new object[] { 12, "VIDA TRES", 12 });
             DataTable Dt = I.RecuperaTabla(true);
             Assert.Equal(3, Dt.Rows.Count);
             Assert.Equal("COLMENA", Dt.Rows[1]["IsNombre"]);
             Assert.Equal(9.0, Dt.Rows[0]["IsPrevired"]);
+            I.IsCodigo_ = 3;
+            I.LlenaClaseDbf();
+            Assert.Equal("COLMENA", I.IsNombre_.Trim());
+            Assert.Equal(4, I.IsPrevired_);
         }
 
         [Fact]

@@ -463,6 +463,26 @@ namespace Zallelio.Tests
         }
 
         [Fact]
+        public void HaberSeComparaEntreDosMesesConCentroDeCostoYCargoDelEmpleado()
+        {
+            Entorno.Inicia();
+            ClassPersonalW P = Empleado();
+            P.P_CargoCodigo = 4;
+            Assert.True(P.Graba());
+            Maestro(10, "BONO ASISTENCIA", 1, true);
+            ClassOtrosHd O = OtroHd(10, 1, 100000, Mes: 5);
+            O.CalculoProporcional(30, 37000, 30, 0, new double[] { 0, 0 });
+            O = OtroHd(10, 1, 100000);
+            O.CalculoProporcional(20, 37000, 30, 0, new double[] { 0, 0 });   // 100.000 / 30 x 20 dias
+            for (int i = 0; i < 2; i++)   // la segunda vez, con el objeto dejado en mayo, compara los mismos meses
+            {
+                DataRow F = Una(O.ComparaMeses(new[] { 6, 2024, 5, 2024 }, "10"));
+                Assert.Equal(new object[] { 66667, 100000, -33333, 2, "4" }, new[] { F["ACTUAL"], F["ANTER"], F["DIF"], F["CC"], F["CARGO"] });
+                Assert.Equal("SOTO ROJAS ANA MARIA", F["NOMBRE"]);
+            }
+        }
+
+        [Fact]
         public void MovimientosSeLeenPorRutYMesSeEliminanYSinLibroDelMesNoSeBorran()
         {
             Entorno.Inicia();
