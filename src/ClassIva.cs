@@ -1425,11 +1425,11 @@ namespace Zallelio
             Int64.TryParse(Año, out lAño);
             Int64.TryParse(RutemEmp, out lRut);
 
-            StringBuilder lsb = new StringBuilder("SELECT IVAMES,IVA062 FROM RESUIVA ");
-            lsb.Append(" WHERE IVAAÑO=" + lAño + " AND IVARUT=" + lRut);
+            StringBuilder lsb = new StringBuilder("SELECT IvaMes AS IVAMES,L0062 AS IVA062 FROM " + Tabla);
+            lsb.Append(" WHERE IvaAño=" + lAño + " AND IvaEmpresa=" + lRut);
             lsb.Append(" ORDER BY IVAMES");
 
-            DataTable Dts0 = LCls.Tabla(lsb, ClassParametros.ConexionSisconta);
+            DataTable Dts0 = new ClassBaseDatos().TablaConFiltro(lsb, "");
 
             DataTable dts   = LCls.Tabla("CORMONET", " WHERE CORANO=" + lAño + " and CORMES=12", ClassParametros.ConexionDbf);
 
@@ -1552,7 +1552,7 @@ namespace Zallelio
 
             L0602 = (L0577 + L0032 + L0150 + L0146 + L0752 + L0545 - L0546 - L0710);
 
-            L0603 = (L0576 + L0033 + L0149 + L0085 + L0754 + L0551 - L0559 + L0508 - L0533 + L0532);
+            L0603 = (L0576 + L0033 + L0149 + L0085 + L0754 + L0551 - L0559 + L0508 - L0533 + L0552);
 
             if (L0602 > L0603)
             {
@@ -1584,7 +1584,7 @@ namespace Zallelio
                 }
             }
 
-            L0596 = (L0039 + L0558 + L0736 + L0597 + L0555);
+            L0596 = (L0039 + L0554 - L0736 + L0597 + L0555);
 
             L0727 = (L0725 + L0737);
 
@@ -1684,7 +1684,8 @@ namespace Zallelio
 
             ClassEmpresas Empresa = new ClassEmpresas();
             Empresa.EmRut_ = ClassParametros.RutCliente;
-            Empresa.RecuperaDatos();
+            if (DBF) { Empresa.RecuperaDatosDbf(); }
+            else { Empresa.RecuperaDatos(); }
             L0115 = Empresa.EmPpm_;
 
             switch (libro)
@@ -1983,12 +1984,12 @@ namespace Zallelio
                                     L0761 += 1;
                                     L0762 += (reg[2]);
                                 }
-                                if (reg[7] == 1 && !DocSii.SiNotaCred(reg[0].ToString()))
+                                if (reg[7] == 1 && !DocSii.SiNotaCred(reg[0].ToString()) && reg[0] != 914)
                                 {
                                     L0524 += 1;
                                     L0525 += (reg[2]);
                                 }
-                                if (DocSii.SiFactura(reg[0].ToString()) && reg[7] == 0 && reg[6] == 0)
+                                if ((DocSii.SiFactura(reg[0].ToString()) || DocSii.SiFacturaCompra(reg[0].ToString())) && reg[1] != 1 && reg[7] == 0 && reg[6] == 0)
                                 {
                                     L0519 += 1;
                                     L0520 += (reg[2]);
@@ -2003,7 +2004,7 @@ namespace Zallelio
                                     L0531 += 1;
                                     L0532 += (reg[2]);
                                 }
-                                if (reg[0] == 914)
+                                if (reg[0] == 914 && reg[7] == 0)
                                 {
                                     L0534 += 1;
                                     L0535 += (reg[2]);
@@ -2018,7 +2019,7 @@ namespace Zallelio
                                 {
                                     L0556 += reg[8] * reg[3];
                                 }
-                                if (reg[11] != 0)//petroleo
+                                if (reg[11] != 0 && reg[10] != 1)//petroleo
                                 {
                                     L0742 += reg[11] * reg[3];
                                     L0127 = L0742;
@@ -2177,7 +2178,6 @@ namespace Zallelio
                                         else 
                                         {
                                             L0142 -= reg[4];
-                                            L0563 -= reg[4];
                                         }
                                     }
                                 }
@@ -2260,7 +2260,7 @@ namespace Zallelio
                                         L0501 += (reg[2]);
                                         L0563 += reg[4] - reg[2];
                                     }
-                                    if (reg[2] == 4)
+                                    if (reg[1] == 4)
                                     {
                                         if (reg[0] != 1) { reg[3] = -1; }
                                         L0126 += (reg[5] * reg[3]);
@@ -2327,11 +2327,10 @@ namespace Zallelio
                                     L0585 += 1;
                                     L0020 += reg[4];
                                     L0563 += reg[4];
-                                    L0563 += (reg[4] - reg[2] - reg[8]);
                                 }
                                     if (reg[8] != 0)
                                     {
-                                        if (!DocSii.SiBoleta(reg[0].ToString()))
+                                        if (!DocSii.SiBoleta(reg[0].ToString()) && !DocSii.SiTransbank(reg[0].ToString()))
                                         {
                                             if (!DocSii.SiNotaCred(reg[0].ToString()))
                                             {
@@ -2351,7 +2350,6 @@ namespace Zallelio
                                     {
                                         L0515 += 1;
                                         L0587 += (reg[4] - reg[2]);
-                                        L0563 += reg[4] - reg[2];
                                         L0563 += reg[4] - reg[2];
                                     }
                                     if (DocSii.SiFactura(reg[0].ToString()))
@@ -2409,7 +2407,7 @@ namespace Zallelio
                                         L0563 += (lmatriz2[3] + lmatriz2[10] - lmatriz2[2]);
                                         if (lmatriz2[3] > 0)
                                         {
-                                            L0586 += reg[10]; 
+                                            L0586 += reg[12] - reg[10] + 1; 
                                             L0142 += lmatriz2[3];
                                         }
                                     }
@@ -2421,6 +2419,7 @@ namespace Zallelio
                                     }
                                     if (DocSii.SiNotaCred(reg[0].ToString()))
                                     {
+                                        reg[3] = -1;
                                         L0509 += 1;
                                         L0510 += (reg[2]);
                                         L0563 -= (reg[4] - reg[2]);
@@ -2429,7 +2428,6 @@ namespace Zallelio
                                     {
                                         L0516 += 1;
                                         L0517 += (reg[2] - reg[5]);
-                                        L0563 += reg[4] - reg[2];
                                     }
 
                                     if (reg[5] != 0)
@@ -4377,23 +4375,9 @@ namespace Zallelio
         }
         public DataTable Recupera()
         {
-             Subruti LCls;
-            StringBuilder sb;
-            if (DBF)
-            {
-                LCls = new Subruti();
-                sb = new StringBuilder("SELECT * FROM IVANUE");
-                sb.Append(" WHERE DRUT=" + IvaEmpresa);
-                sb.Append(" AND DANO=" + IvaAño + " AND DMES=" + IvaMes + " ORDER BY DMES");
-                Dts = LCls.Tabla(sb, ClassParametros.ConexionDbf);
-            }
-            else 
-            {
-                ClassBaseDatos lBd = new ClassBaseDatos();
-                Dts = lBd.TablaConFiltro(Tabla, "Select * from " + Tabla + Werep());
-                Llenaclase();
-            
-            }
+            ClassBaseDatos lBd = new ClassBaseDatos();
+            Dts = lBd.TablaConFiltro(Tabla, "Select * from " + Tabla + Werep());
+            Llenaclase();
 
             return Dts;
         }

@@ -23,11 +23,20 @@ namespace Zallelio.Tests
         }
 
         // Formulario del mes como lo abre su pantalla: se fijan empresa, mes y año (crea el registro del periodo)
-        static ClassIva Periodo(int Mes)
+        static ClassIva Periodo(int Mes, int Año = 2024, bool Dbf = false, int Empresa = 0)
         {
-            ClassIva Iva = new ClassIva(false);
-            Iva.IvaEmpresa_ = ClassParametros.RutCliente; Iva.IvaMes_ = Mes; Iva.IvaAño_ = 2024;
+            ClassIva Iva = new ClassIva(Dbf);
+            Iva.IvaEmpresa_ = Empresa > 0 ? Empresa : ClassParametros.RutCliente; Iva.IvaMes_ = Mes; Iva.IvaAño_ = Año;
             return Iva;
+        }
+
+        // .dbf antiguo de campos numericos; cada fila se completa con ceros
+        static void Dbf(string Archivo, string Nombres, params long[][] Filas)
+        {
+            string[] N = Nombres.Split(' ');
+            object[,] C = new object[N.Length, 4];
+            for (int i = 0; i < N.Length; i++) { C[i, 0] = N[i]; C[i, 1] = 'N'; C[i, 2] = 12; C[i, 3] = 0; }
+            Entorno.EscribeDbf(Archivo, C, Filas.Select(F => N.Select((x, i) => (object)(i < F.Length ? F[i] : 0L)).ToArray()).ToArray());
         }
 
         // Remuneraciones de julio 2024: UF 37.000, UTM 65.000, AFP 8 (10% + comision 1,45%), impuesto unico en UTM;
@@ -122,6 +131,32 @@ namespace Zallelio.Tests
         }
 
         [Fact]
+        public void CadaDocumentoDeLosLibrosEntraUnaVezEnSuCodigo()
+        {
+            Entorno.Inicia();
+            Empresa();
+            // compras de mayo: 33 con iva 19.000, 33 sin derecho a credito, factura de compra 46 emitida (9.500), declaracion de
+            // ingreso 914 de activo fijo (38.000), 33 con impuesto al petroleo 3.000 y 33 con petroleo de transporte 5.000
+            foreach (string V in new[] { "33, 0, 19000, 119000, 0, 0, 0", "33, 1, 19000, 119000, 0, 0, 0", "46, 0, 9500, 59500, 0, 0, 0",
+                "914, 0, 38000, 238000, 1, 0, 0", "33, 0, 1900, 14900, 0, 0, 3000", "33, 0, 1900, 16900, 0, 1, 5000" })
+                Libro("LIBROCOMPRAS", 5, "FacTipoSii, FacSerecho, FacIva, FacTotal, FacActFijo, FacDieselTra, FacPetr", V);
+            // ventas: 33 de constructora (65% 12.350), exportacion 110 de 300.000 y su nota de credito 112 de 100.000, factura de
+            // compra 46 neto 50.000, comprobantes 48 exentos 5001-5010 por 20.000, nota de credito 61 neto 10.000 (65% 5.000)
+            foreach (string V in new[] { "33, 19000, 119000, 0, 12350, 1, 1", "110, 0, 300000, 0, 0, 1, 1", "112, 0, 100000, 0, 0, 2, 2",
+                "46, 9500, 59500, 0, 0, 3, 3", "48, 0, 20000, 20000, 0, 5001, 5010", "61, 1900, 11900, 0, 5000, 4, 4" })
+                Libro("LIBROVENTAS", 5, "FacTipoSii, FacIva, FacTotal, FacExento, Fac65Cons, FacNumero, FacNumeroH", V);
+            ClassIva Iva = Periodo(5);
+            Iva.Calcula(new[] { true, true, false, false, false });
+            // credito: facturas recibidas y emitidas 4 / 32.300 (519/520, sin la de sin derecho); la 914 solo en 536/553;
+            // petroleo 3.000 en 127 y el de transporte 5.000 solo en 544: 537 = 32.300 + 38.000 + 3.000 + 5.000 = 78.300
+            Assert.Equal(new[] { 4L, 32300L, 0L, 0L, 38000L, 3000L, 5000L, 78300L },
+                new[] { Iva.L0519_, Iva.L0520_, Iva.L0525_, Iva.L0535_, Iva.L0553_, Iva.L0127_, Iva.L0544_, Iva.L0537_ });
+            // exportaciones 300.000 (020); exentas: 10 comprobantes por 20.000 (586/142); constructoras 12.350 - 5.000 (126);
+            // 563 = 100.000 + 12.350 + 300.000 - 100.000 + 50.000 + 20.000 - 10.000 = 372.350
+            Assert.Equal(new[] { 300000L, 10L, 20000L, 7350L, 372350L }, new[] { Iva.L0020_, Iva.L0586_, Iva.L0142_, Iva.L0126_, Iva.L0563_ });
+        }
+
+        [Fact]
         public void RemanenteDelMesAnteriorPasaEnUtmYElPpmSeCalculaSoloConVentas()
         {
             Entorno.Inicia();
@@ -173,6 +208,46 @@ namespace Zallelio.Tests
         }
 
         [Fact]
+        public void MesDeLibrosDbfUsaElPpmDelMaestroYSeReabreDesdeSuRegistro()
+        {
+            string Datos = Entorno.Inicia();
+            Empresa();
+            ClassInicioSesion Sesion = new ClassInicioSesion();
+            Sesion.CodigoCliente_ = 101;
+            Assert.True(Sesion.Graba("CODIGOEMPRESA"));
+            new ClassInicioSesion();
+            string Cliente = Datos + "\\101";
+            Directory.CreateDirectory(Cliente);
+            // maestro de empresas con PPM 2,0%; credito de julio en IVANUE; libros de agosto 2024 del cliente 101
+            Dbf(Path.Combine(Datos, "MAEP_10.DBF"), "MAEPRUT MAEPRAS MAEPAPE MAEPAPM MAEPPPM", new long[] { 76543210, 0, 0, 0, 2 });
+            Dbf(Path.Combine(Datos, "IVANUE.DBF"), "DRUT DANO DMES L33077", new long[] { 76543210, 2024, 7, 40000 });
+            // compras: factura (1) iva 19.000 y factura de compra (9) iva 38.000 con retencion total
+            Dbf(Path.Combine(Cliente, "LC1010824.DBF"), "LCOTIPO LCOAFEC LCOIVAT LCOTOTA LCOEXEN LCOSUP LCOIVAA LCOPETR LCOIL27 LCOIL15 LCOIL15C LCOIL13 LCOIL18 LCORUTP",
+                new long[] { 1, 1, 19000, 119000 }, new long[] { 9, 1, 38000, 238000 });
+            // ventas: factura de constructora (afecto 4) neto 500.000, 65% 12.350; factura exenta 200.000; nota de credito exenta 50.000
+            Dbf(Path.Combine(Cliente, "LV1010824.DBF"), "VENTIPO VENAFEC VENIVAT VENTOTA VENUSUA VENFEEM VENIVAA VENTOTAE VENEXEN VENEXENE VENNUME VENRUTP VENNUMH VENNUMEE VENIL50 VENIL15 VENIL15C VENIL13 VENIL18",
+                new long[] { 1, 4, 95000, 595000, 12350 }, new long[] { 1, 2, 0, 200000 }, new long[] { 5, 2, 0, 50000 });
+            Dbf(Path.Combine(Cliente, "LH1010824.DBF"), "RERETEN", new long[] { 10000 });
+            Dbf(Path.Combine(Cliente, "P1010824.DBF"), "PRUT", new long[] { 12345678 });
+            Dbf(Path.Combine(Cliente, "D1010824.DBF"), "DIMPTO", new long[] { 13470 });
+
+            ClassIva Iva = Periodo(8, 2024, true);
+            Iva.Calcula(new[] { true, true, true, true, false });
+            // 563 = 512.350 + 200.000 - 50.000 = 662.350 x 2% = 13.247 (62); constructoras 12.350 (126, 571);
+            // 89 = 95.000 - 57.000 = 38.000; 595 = 38.000 + 13.470 + 10.000 + 13.247 = 74.717;
+            // 547 = retenido 38.000 - 12.350 = 25.650; 91 = 100.367
+            Assert.Equal(new[] { 662350L, 13247L, 12350L, 12350L, 25650L, 100367L }, new[] { Iva.L0563_, Iva.L0062_, Iva.L0126_, Iva.L0571_, Iva.L0547_, Iva.L0091_ });
+            // reabierto: muestra lo grabado; el remanente sigue viniendo de IVANUE; el codigo 50 escrito a mano retotaliza
+            ClassIva R = Periodo(8, 2024, true);
+            Assert.Equal(40000L, R.RecuperaRemanente());
+            Assert.Equal(new object[] { 126, 12350L, 571, 12350L, "-" }, Fila(R.FormIva(true, true).Tables["IvaDetalle"], 112).ItemArray.Skip(2));
+            Assert.True(R.GrabaCampo("50", 10000));
+            DataTable F = Periodo(8, 2024, true).FormIva(false, true).Tables["IvaDetalle"];
+            Assert.Equal(new object[] { 563, 662350L, 62, 13247L, "+" }, Fila(F, 58).ItemArray.Skip(2));
+            Assert.Equal(new[] { 10000L, 110367L }, new[] { (long)Fila(F, 50)["Monto2"], (long)Fila(F, 66)["Monto2"] });
+        }
+
+        [Fact]
         public void RegistroDelPeriodoSeCreaUnaVezConElPpmDeLaEmpresaYSeElimina()
         {
             Entorno.Inicia();
@@ -191,9 +266,12 @@ namespace Zallelio.Tests
         public void PpmReajustadoSumaElPpmDeCadaMesPorSuFactorDeCorreccion()
         {
             string Datos = Entorno.Inicia();
-            // PPM pagado (062) 2023: marzo 100.000 y noviembre 200.000; otra empresa y otro año no entran
-            foreach (string V in new[] { "76543210, 2023, 3, 100000", "76543210, 2023, 11, 200000", "11111111, 2023, 3, 50000", "76543210, 2022, 3, 70000" })
-                Assert.True(new ClassBaseDatos().Graba("INSERT INTO RESUIVA (IVARUT, IVAAÑO, IVAMES, IVA062) VALUES (" + V + ")"));
+            Empresa();
+            // PPM (062) de los F29 grabados de 2023, base 563 escrita a mano x 1,5%: marzo 100.000 y noviembre 200.000;
+            // otra empresa y otro año no entran
+            foreach (int[] P in new[] { new[] { 76543210, 2023, 3, 6666667 }, new[] { 76543210, 2023, 11, 13333333 },
+                new[] { 11111111, 2023, 3, 3333333 }, new[] { 76543210, 2022, 3, 4666667 } })
+                Assert.True(Periodo(P[2], P[1], false, P[0]).GrabaCampo("563", P[3]));
             // factores de correccion monetaria de diciembre 2023: COMES1..COMES13 = 1,050 bajando 0,004 por mes
             object[,] C = new object[15, 4];
             C[0, 0] = "CORANO"; C[1, 0] = "CORMES";
@@ -209,19 +287,23 @@ namespace Zallelio.Tests
         {
             Entorno.Inicia();
             Empresa();
-            // factura de compra electronica 46 emitida con retencion total del iva 19.000 (39);
+            // facturas de compra electronicas 46 emitidas con iva 19.000: una con retencion total (39) y otra con retencion
+            // parcial de 11.000 (554); nota de debito recibida 56 con iva 3.800 (532);
             // venta de licores: factura 33 neto 100.000, iva 19.000, impuesto adicional 31,5% = 31.500 (577)
-            Libro("LIBROCOMPRAS", 7, "FacTipoSii, FacIva, FacTotal, FacRetTotal, FacIvaRet", "46, 19000, 119000, 1, 19000");
+            foreach (string V in new[] { "46, 19000, 119000, 1, 0, 19000", "46, 19000, 119000, 0, 1, 11000", "56, 3800, 23800, 0, 0, 0" })
+                Libro("LIBROCOMPRAS", 7, "FacTipoSii, FacIva, FacTotal, FacRetTotal, FacRetParc, FacIvaRet", V);
             Libro("LIBROVENTAS", 7, "FacTipoSii, FacIva, FacTotal, FacIl30", "33, 19000, 119000, 31500");
             ClassIva Iva = Periodo(7);
             Iva.Calcula(new[] { true, true, false, false, false });
             Iva.Calcula(new[] { true, true, false, false, false });
-            // 595 = iva 19.000 + PPM 1.500 = 20.500; 547 = art. 42 (506) 31.500 + retenido (596) 19.000 una sola vez = 50.500;
-            // total a pagar 91 = 50.500 + 20.500 = 71.000
+            // credito: las 46 en facturas recibidas y emitidas 2 / 38.000 (520) + nota de debito 3.800 = 41.800 > debito 19.000;
+            // 595 = PPM 1.500; art. 42: la nota de debito no es credito del impuesto adicional (603 = 0), 506 = 31.500;
+            // 547 = 31.500 + retenido (596) 19.000 + 11.000 una sola vez = 61.500; total a pagar 91 = 61.500 + 1.500 = 63.000
             Assert.Equal(19000L, Iva.L0039_);
-            Assert.Equal(71000L, Iva.L0091_);
+            Assert.Equal(new[] { 38000L, 0L, 63000L }, new[] { Iva.L0520_, Iva.L0603_, Iva.L0091_ });
             DataTable R = Periodo(7).FormIva(true, true).Tables["IvaDetalle"];
-            Assert.Equal(new object[] { 31500L, 19000L, 50500L }, new[] { Fila(R, 78)["Monto2"], Fila(R, 104)["Monto1"], Fila(R, 115)["Monto2"] });
+            Assert.Equal(new object[] { 31500L, 31500L, 19000L, 11000L, 30000L, 61500L },
+                new[] { Fila(R, 78)["Monto2"], Fila(R, 98)["Monto2"], Fila(R, 104)["Monto1"], Fila(R, 105)["Monto1"], Fila(R, 108)["Monto2"], Fila(R, 115)["Monto2"] });
         }
     }
 }
