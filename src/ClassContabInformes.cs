@@ -106,7 +106,7 @@ namespace Zallelio
             }
             SBtemp = new StringBuilder(Calle);
             SBtemp.Append(" " + Nro);
-            if (Of.Length > 0)
+            if (Of != null && Of.Length > 0)
                 SBtemp.Append(" Of. " + Of);
             Direccion = SBtemp.ToString();
         }
@@ -150,9 +150,9 @@ namespace Zallelio
             StringBuilder StbBuscar;
             if (DBF == true)
             {
-                StbBuscar = new StringBuilder("Select CODETIP,CODENUM,SUM(CODEDEB) AS DEBE,SUM(CODEHAB) AS HABER FROM ");
+                StbBuscar = new StringBuilder("Select CODETIP,CODENUM,CODECUE FROM ");
                 StbBuscar.Append(SubRut.NombreLibro(Libros.Comprobantes.ToString(), "12", AñoDesc));
-                StbBuscar.Append(" group by CODETIP,CODENUM order by CODETIP,CODENUM");
+                StbBuscar.Append(" group by CODETIP,CODENUM,CODECUE order by CODETIP,CODENUM");
                 Dt = SubRut.Tabla(StbBuscar, ClassParametros.ConexionCliente);
             }
             else
@@ -160,7 +160,7 @@ namespace Zallelio
                 ClassBaseDatos cBD = new ClassBaseDatos();
                 StbBuscar = new StringBuilder("Select cbtTipo,cbtNumero,CbtCuenta FROM ");
                 StbBuscar.Append(Tablas.Comprobantes.ToString() + " where cbtEmpresa=" + Rutemp + " and cbtAño=" + AñoDesc);
-                StbBuscar.Append(" group by cbtTipo,cbtNumero order by cbtTipo,cbtNumero");
+                StbBuscar.Append(" group by cbtTipo,cbtNumero,CbtCuenta order by cbtTipo,cbtNumero");
                 Dt = cBD.TablaConFiltro(Tablas.Comprobantes.ToString(), StbBuscar.ToString());
             }
             return Dt;
@@ -662,6 +662,25 @@ namespace Zallelio
             for (int k = 0; k < MatCampos.Length; k++) //--resultado
                 Dr[MatCampos[k]] =(DtMenosPpto[k + 1]-DtMasPpto[k + 1]);
             DtPpto.Rows.Add(Dr);
+            //--resumen del ppto: ingresos, gastos y resultado por mes
+            DtMasPpto = new long[15];
+            DtMenosPpto = new long[15];
+            for (int i = 0; i < DtPpto1.Rows.Count; i++)
+                for (int j = 1; j <= 12; j++)
+                    if (TipoCta(DtPpto1.Rows[i]["CUENTA"].ToString()) == 2)
+                        DtMasPpto[j] += Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]]);
+                    else if (TipoCta(DtPpto1.Rows[i]["CUENTA"].ToString()) == 3)
+                        DtMenosPpto[j] += Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]]);
+            DtMasPpto[13] = DtMasPpto.Sum();
+            DtMenosPpto[13] = DtMenosPpto.Sum();
+            foreach (string Nombre in new string[] { "INGRESOS", "GASTOS", "RESULTADO" })
+            {
+                Dr = DtPptoRes.NewRow();
+                Dr["NOMBRE"] = Nombre;
+                for (int k = 0; k < MatCampos.Length; k++)
+                    Dr[MatCampos[k]] = Nombre == "INGRESOS" ? DtMenosPpto[k + 1] : Nombre == "GASTOS" ? DtMasPpto[k + 1] : DtMenosPpto[k + 1] - DtMasPpto[k + 1];
+                DtPptoRes.Rows.Add(Dr);
+            }
 
 //-- calculo ppto v/s RealMasPpto
             DtMasPpto = new long[15];
@@ -1305,7 +1324,7 @@ namespace Zallelio
                             MatTotales[1] -= Convert.ToInt64(Dt.Rows[i]["PCTHA" + SubRut.mesp(j)].ToString());
                         }
                         MatTotales[13] += MatTotales[1];
-                        SumaBce(ref Dsact, ref Dt, i, ref MatTotales,Cc);
+                        SumaBce(ref Dsact, ref Dt, i, ref MatTotales,false);//--debe-haber: los signos de Cc son para el PTO
                     }
                     if (Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString()) >= 0 && Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString()) <= 3)
                         MatTotBce[Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString())] += Convert.ToInt64(MatTotales[1].ToString());
@@ -1674,7 +1693,7 @@ namespace Zallelio
                     DrNueva["CODEGLO"] = DtTemp.Rows[i]["cbtGlosa"].ToString();
                     DrNueva["CODEANA"] = DtTemp.Rows[i]["cbtRut"].ToString();
                     DrNueva["CODENUE"] = DtTemp.Rows[i]["cbtDocum"].ToString();
-                    DrNueva["CODEFVE"] = DtTemp.Rows[i]["cbtFechaVen"].ToString();
+                    DrNueva["CODEFVE"] = DtTemp.Rows[i]["cbtFechaVen"];
                     DrNueva["CODEDEB"] = DtTemp.Rows[i]["cbtDebe"].ToString();
                     DrNueva["CODEHAB"] = DtTemp.Rows[i]["cbtHaber"].ToString();
                     DrNueva["CODEGLGR"] = DtTemp.Rows[i]["cbtGlosaGral"].ToString();
@@ -1732,7 +1751,7 @@ namespace Zallelio
                     Consul.Append(" AND MONTH(CODEFEC)<=" + MesH);
                     if (Cc == true)
                         Consul.Append(" AND CODECEN=" + Ccosto);
-                    Consul.Append(" ORDER BY CODEFEC,CODENUM");
+                    Consul.Append(" ORDER BY CODECUE,CODEFEC,CODENUM");
                     DtMayor = SubRut.Tabla(Consul, ClassParametros.ConexionCliente);
                     string[] MatCampos = new String[1];
                     if (Pesos)
@@ -1767,6 +1786,8 @@ namespace Zallelio
                     {
                         for (int i = 0; i < DtMayor.Rows.Count; i++)
                         {
+                            if (i > 0 && DtMayor.Rows[i]["CODECUE"].ToString() != DtMayor.Rows[i - 1]["CODECUE"].ToString())
+                                MatOpeDB[3] = MatOpe[3] = 0;//--cada cuenta parte de cero
                             dr = DtPlc.Select("PCTCODI=" + DtMayor.Rows[i]["CODECUE"].ToString());
                             if (dr.Length > 0)
                                 DtMayor.Rows[i]["CODENCT"] = dr[0]["PCTNOMB"].ToString();
@@ -1811,7 +1832,7 @@ namespace Zallelio
                 Consul.Append(" and cbtAño=" + Año);
                 if (Cc == true)
                     Consul.Append(" AND cbtCcosto=" + Ccosto);
-                Consul.Append(" ORDER BY cbtFechaEmi,cbtNumero");
+                Consul.Append(" ORDER BY cbtCuenta,cbtFechaEmi,cbtNumero");
                 DtMayor = ClsB.TablaConFiltro(Tablas.Comprobantes.ToString(), Consul.ToString());
                 string[] MatCampos = new String[1];
                 if (Pesos)
@@ -1846,6 +1867,8 @@ namespace Zallelio
                 {
                         for (int i = 0; i < DtMayor.Rows.Count; i++)
                         {
+                            if (i > 0 && DtMayor.Rows[i]["cbtCuenta"].ToString() != DtMayor.Rows[i - 1]["cbtCuenta"].ToString())
+                                MatOpeDB[3] = MatOpe[3] = 0;//--cada cuenta parte de cero
                             dr = DtPlc.Select("PCTCODI=" + DtMayor.Rows[i]["cbtCuenta"].ToString());
                             if (dr.Length > 0)
                                 DtMayor.Rows[i]["CODENCT"] = dr[0]["PCTNOMB"].ToString();
@@ -1962,7 +1985,7 @@ namespace Zallelio
                     DrNueva["CODEGLO"] = DtComproba.Rows[i]["cbtGlosa"].ToString();
                     DrNueva["CODEANA"] = DtComproba.Rows[i]["cbtRut"].ToString();
                     DrNueva["CODENUE"] = DtComproba.Rows[i]["cbtDocum"].ToString();
-                    DrNueva["CODEFVE"] = DtComproba.Rows[i]["cbtFechaVen"].ToString();
+                    DrNueva["CODEFVE"] = DtComproba.Rows[i]["cbtFechaVen"];
                     if (Pesos)
                     {
                         DrNueva["CODEDEB"] = DtComproba.Rows[i]["cbtDebe"].ToString();
@@ -1979,6 +2002,8 @@ namespace Zallelio
                     {
                         DrNueva["CODEDUF"] = DtComproba.Rows[i]["cbtDebeUf"].ToString();
                         DrNueva["CODEHUF"] = DtComproba.Rows[i]["cbtHaberUf"].ToString();
+                        DrNueva["CODEDEB"] = DtComproba.Rows[i]["cbtDebeUf"].ToString();
+                        DrNueva["CODEHAB"] = DtComproba.Rows[i]["cbtHaberUf"].ToString();
                     }
                     DrNueva["CODEIND"] = 0;
                     DrNueva["CODEGLGR"] = DtComproba.Rows[i]["cbtGlosaGral"].ToString();
@@ -2009,12 +2034,12 @@ namespace Zallelio
                     if (dr.Length > 0)
                         DtMayor.Rows[i]["CODENCT"] = dr[0]["PCTNOMB"].ToString();
                     if (DtMayor.Rows[i]["CODECUE"].ToString().Trim() == Anterior)
-                        Aux += (Convert.ToInt64(DtMayor.Rows[i]["CODEDEB"].ToString()) -
-                            Convert.ToInt64(DtMayor.Rows[i]["CODEHAB"].ToString()));
+                        Aux += (Convert.ToInt64(DtMayor.Rows[i]["CODEDEB"]) -
+                            Convert.ToInt64(DtMayor.Rows[i]["CODEHAB"]));
                     else
                     {
-                        Aux = (Saldo + (Convert.ToInt64(DtMayor.Rows[i]["CODEDEB"].ToString()) -
-                            Convert.ToInt64(DtMayor.Rows[i]["CODEHAB"].ToString())));
+                        Aux = (Saldo + (Convert.ToInt64(DtMayor.Rows[i]["CODEDEB"]) -
+                            Convert.ToInt64(DtMayor.Rows[i]["CODEHAB"])));
                         Anterior = DtMayor.Rows[i]["CODECUE"].ToString().Trim();
                     }
                     DtMayor.Rows[i]["CODEIND"] = Aux;
@@ -2640,6 +2665,8 @@ namespace Zallelio
                         Consul.Append(" CODEGLO LIKE '%" + NoEstaNom + "%'");
                     }
                 }
+                if (Consul.ToString().EndsWith(" WHERE "))//--sin criterios: todas las lineas
+                    Consul.Remove(Consul.Length - 7, 7);
                 Dtg = SubRut.Tabla(Consul, ClassParametros.ConexionCliente);
                 Dtg.Columns.Add("CUENTA", typeof(String)).SetOrdinal(1);
                 Dtg.Columns.Add("NOMBRE", typeof(String));
@@ -2850,6 +2877,9 @@ namespace Zallelio
                 Int32.TryParse(Ccosto, out CentroCosto);
                 Ppto.PCTCCOS_ = CentroCosto;
                 TablaEntrega = Ppto.PptoVsReal(MesHasta, Cc);
+                if (SoloResul == true)
+                    foreach (DataRow Dr in TablaEntrega.Select("TIPO<2"))
+                        TablaEntrega.Rows.Remove(Dr);
             }
             return TablaEntrega;
         }
@@ -3075,8 +3105,9 @@ namespace Zallelio
                                 DtOri.Rows[i]["PCTDE" + SubRut.mesp(k)] = 0;
                             if (DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)] == DBNull.Value)
                                 DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)] = 0;
-                            MatOpe[k] += Convert.ToInt64(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)].ToString()) -
-                                Convert.ToInt64(DtOri.Rows[i]["PCTDE" + SubRut.mesp(k)].ToString());
+                            MatOpe[k] += Convert.ToInt64(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)].ToString()) *
+                                (Convert.ToInt32(DtOri.Rows[i]["PCTTIPO"]) == 2 ? -1 : 1);//--PCTHA es lo real, PCTDE el ppto
+                            MatOpe[0] += MatOpe[k];
                         }
 
                         drTemp = DtGen.NewRow();
@@ -3086,10 +3117,17 @@ namespace Zallelio
                         drTemp["CUENTA"] = Convert.ToInt32(DtOri.Rows[i]["PCTCODI"].ToString());
                         drTemp["NOMBRE"] = DtOri.Rows[i]["PCTNOMB"].ToString();
                         drTemp["TIPO"] = Convert.ToInt32(DtOri.Rows[i]["PCTTIPO"].ToString());
+                        drTemp["TOTALES"] = MatOpe[0];
                         for (int k = 1; k <= 12; k++)
                             drTemp[SubRut.mespal(k)] = MatOpe[k];
                         DtGen.Rows.Add(drTemp);
                     }
+                    for (int k = 1; k <= 12; k++)
+                       MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
+                    MatOpe[0] = Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
+                    DtGen.Rows.Add(0, 0, 0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
+                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
+                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 else //--Si es resumido
                 {
@@ -3159,6 +3197,26 @@ namespace Zallelio
                                     MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
                                     MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
+                for (int i = 0; i < DtOri.Rows.Count; i++)//--resumen: lo real de gastos e ingresos esta en PCTHA
+                {
+                    dr = DtPorCc.Select("Cc=" + DtOri.Rows[i]["PCTDEBE"].ToString());
+                    drTemp = dr.Length > 0 ? dr[0] : DtPorCc.Rows.Add(DtOri.Rows[i]["PCTDEBE"], "", 0, 0);
+                    NombCta = DtOri.Rows[i]["PCTTIPO"].ToString() == "2" ? "Gastos" : "Ingresos";
+                    for (int j = 1; j <= Convert.ToInt32(MesH); j++)
+                    {
+                        Int64.TryParse(DtOri.Rows[i]["PCTHA" + SubRut.mesp(j)].ToString(), out MatOpe[13]);
+                        drTemp[NombCta] = Convert.ToInt64(drTemp[NombCta]) + MatOpe[13];
+                    }
+                }
+                for (int i = 0; i < DtPorCc.Rows.Count; i++)
+                {
+                    MatOpe[0] = Convert.ToInt64(DtPorCc.Rows[i]["Ingresos"]);
+                    MatOpe[1] = Convert.ToInt64(DtPorCc.Rows[i]["Gastos"]);
+                    DtPorCc.Rows[i]["Resultado"] = MatOpe[0] - MatOpe[1];
+                    if (MatOpe[0] != 0 && MatOpe[1] != 0)
+                        DtPorCc.Rows[i]["Porc"] = (double)MatOpe[1] / (double)MatOpe[0] * 100;
+                }
+                cBD.LlenaCtaCc(ref DtPorCc, "Cc", "Nombre", false, true);
             }
             else //--NO DBF
             {
@@ -3214,6 +3272,9 @@ namespace Zallelio
                     for (int k = 1; k <= 12; k++)
                        MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
                     MatOpe[0] = Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
+                    DtGen.Rows.Add(0, 0, 0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
+                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
+                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 else //--Si es resumido
                 {
@@ -3270,6 +3331,12 @@ namespace Zallelio
                                     MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
                                     MatOpe[10], MatOpe[11], MatOpe[12]);
                     //--fin grabar                   
+                    for (int k = 1; k <= 12; k++)
+                        MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
+                    MatOpe[0] = Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
+                    DtGen.Rows.Add(0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
+                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
+                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 for (int i = 0; i < DtTmp.Rows.Count; i++)
                 {

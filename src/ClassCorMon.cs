@@ -450,7 +450,11 @@ namespace Zallelio
                 Drl = DtDbf.Select("Mes=" + MesB);
             }
             else
+            {
+                Ano = Convert.ToInt32(Año);
+                Recupera();
                 Drl = DtCmAño.Select("Ano=" + Año + " and Mes=" + MesB);
+            }
 
             if (Drl.Length > 0)
             {

@@ -160,9 +160,7 @@ namespace Zallelio.Tests
             Entorno.EscribeDbf(Path.Combine(Datos, "CECOSTO.DBF"), Campos("COSCODI N 3,COSNOMB C 20"), new object[] { 1, "VENTAS NORTE" }, new object[] { 2, "VENTAS SUR" });
             Inserta("CentroCosto", "CcCodigo", 1, "CcNombre", "VENTAS NORTE");
             Inserta("CentroCosto", "CcCodigo", 2, "CcNombre", "VENTAS SUR");
-            Func<object[], object[]> Dbf = L => new object[] { L[0], L[1], L[2], L[3], L[4], L[5], L[6], L[7], L[8], L[9], L[10], L[10],
-                ((DateTime)L[3]).AddDays(30), L[10], 0, 0, 0, 0, 0 };
-            Entorno.EscribeDbf(Path.Combine(Empresa, "CBT10124.DBF"), Campos(CamposCbt), Cbt.Select(Dbf).ToArray());
+            EscribeCbt(Cbt);
             Entorno.EscribeDbf(Path.Combine(Datos, "COMPROBA.DBF"), Campos(CamposCbt));
             foreach (object[] L in Cbt)
                 GrabaComprobante(L);
@@ -176,6 +174,12 @@ namespace Zallelio.Tests
                 for (int m = 1; m <= 12; m++) { P.Add("PCTPT" + m.ToString("00")); P.Add(Ppto(K)); }
                 Inserta("PPTO", P.ToArray());
             }
+        }
+
+        static void EscribeCbt(IEnumerable<object[]> Lineas)
+        {
+            Entorno.EscribeDbf(Path.Combine(Empresa, "CBT10124.DBF"), Campos(CamposCbt), Lineas.Select(L => new object[] { L[0], L[1], L[2], L[3], L[4], L[5],
+                L[6], L[7], L[8], L[9], L[10], L[10], ((DateTime)L[3]).AddDays(30), L[10], 0, 0, 0, 0, 0 }).ToArray());
         }
 
         static void GrabaComprobante(object[] L)
@@ -210,6 +214,7 @@ namespace Zallelio.Tests
                 Assert.Equal("12.345.678-5", Ci.RutRlegal);
                 Assert.Equal("JUAN PEREZ SOTO", Ci.NombRlegal);
                 Assert.Equal("IQUIQUE", Ci.Comuna);
+                Assert.Equal("", new ClassContabInformes { DBf = Dbf, Rutemp_ = "1" }.Direccion.Trim());
             }
         }
 
@@ -224,6 +229,16 @@ namespace Zallelio.Tests
                 DataRow[] Malos = Dt.Rows.Cast<DataRow>().Where(r => N(r["DEBE"]) != N(r["HABER"])).ToArray();
                 Assert.Single(Malos);
                 Assert.Equal(new long[] { 3, 1, 200, 150 }, new[] { N(Malos[0][0]), N(Malos[0][1]), N(Malos[0]["DEBE"]), N(Malos[0]["HABER"]) });
+            }
+            // una linea con una cuenta que el plan no tiene: cada comprobante lista todas sus cuentas
+            object[] Rara = V(3, 1, 3, 3, 15, 5550001, 0, 0, 50, 0, 0, "CUENTA RARA");
+            GrabaComprobante(Rara);
+            EscribeCbt(Cbt.Concat(new[] { Rara }));
+            foreach (bool Dbf in Ambos)
+            {
+                DataTable C = Informe(Dbf, 1, 12).CompCtasNoCorr("2024");
+                Assert.Equal(11, C.Rows.Count);
+                Assert.Contains(C.Rows.Cast<DataRow>(), r => N(r[0]) == 3 && N(r[1]) == 1 && N(r[2]) == 5550001);
             }
         }
 
@@ -292,6 +307,9 @@ namespace Zallelio.Tests
                 Assert.Equal(new long[] { -500, -1000 }, new[] { "FEBRERO", "ABRIL" }.Select(c => N(Fila(Ds.Tables["RealMasPpto"], "CUENTA=4001001")[c])));
                 DataRow Res = Fila(Ds.Tables["RealMasPtRes"], "NOMBRE='RESULTADO'");
                 Assert.Equal(new long[] { 600, 6400 }, new[] { N(Res["ABRIL"]), N(Res["SALDO"]) });
+                DataTable Pr = Ds.Tables["PptoResumen"];
+                Assert.Equal(new long[] { 1000, 400, 600, 7200 }, new[] { "INGRESOS", "GASTOS", "RESULTADO" }.Select(n => N(Fila(Pr, "NOMBRE='" + n + "'")["MAYO"]))
+                    .Concat(new[] { N(Fila(Pr, "NOMBRE='RESULTADO'")["SALDO"]) }));
             }
         }
 
@@ -314,6 +332,8 @@ namespace Zallelio.Tests
                 Assert.Equal(4, Imp.Rows.Count);
                 Assert.Equal(new long[] { 1000000, 1200, 2000000, 150 }, new[] { "ACODIGOCUENTA", "APARCIAL", "RCODIGOCUENTA", "RPARCIAL" }.Select(c => N(Imp.Rows[0][c])));
                 Assert.Equal(new long[] { 1100, 0 }, new[] { N(Imp.Rows[3]["AACUMULADO"]), N(Imp.Rows[3]["RACUMULADO"]) });
+                DataSet Cc = Informe(Dbf, 1, 3).ArchBceClas(Dbf, false, "", true, 1, new[] { "2024", "1", "1", "3" });
+                Assert.Equal(new long[] { 300, 1000 }, new[] { N(Fila(Cc.Tables["PERDIDA"], "CUENTA=3001001")["SALDOACUM"]), N(Fila(Cc.Tables["GANANCIA"], "CUENTA=4001001")["SALDOACUM"]) });
             }
         }
 
@@ -361,10 +381,29 @@ namespace Zallelio.Tests
                 DataTable M = Informe(Dbf, 1, 3, "1001002", "1001002").LibroMayor(Dbf).Tables[0];
                 Assert.Equal(new long[] { 1000, 600, 1100 }, M.Rows.Cast<DataRow>().Select(r => N(r["SALDO"])));
                 Assert.Equal("CLIENTES", M.Rows[0]["CODENCT"]);
+                DataTable Rango = Informe(Dbf, 1, 3, "1001001", "1001002").LibroMayor(Dbf).Tables[0];
+                Assert.Equal(new long[] { 400, 100, 1000, 600, 1100 }, Rango.Rows.Cast<DataRow>().Select(r => N(r["SALDO"])));
                 DataTable I = Informe(Dbf, 2, 3, "1001002", "1001002").MayorImpresion(Dbf).Tables["LIBRODIARIO"];
                 Assert.Equal(new long[] { 1000, 1000 }, I.Rows.Cast<DataRow>().Select(r => N(r["CODELIN"])));
                 Assert.Equal(new long[] { 600, 1100 }, I.Rows.Cast<DataRow>().Select(r => N(r["CODEIND"])));
             }
+        }
+
+        // En Access una linea puede no tener vencimiento, y el mayor se imprime tambien solo en UF
+        [Fact]
+        public void DiarioYMayorDeAccessConLineaSinVencimientoYEnUf()
+        {
+            Prepara();
+            ClassBaseDatos Bd = new ClassBaseDatos();
+            Assert.True(Bd.Graba("UPDATE Comprobantes SET cbtDebeUf=cbtDebe/250.0, cbtHaberUf=cbtHaber/250.0"));
+            Assert.True(Bd.Graba("UPDATE Comprobantes SET cbtFechaVen=NULL WHERE cbtTipo=1 AND cbtNumero=2"));
+            DataTable D = Informe(false, 2, 3).LibroDiario(false).Tables["LIBRODIARIO"];
+            Assert.Equal(DBNull.Value, Fila(D, "CODETIP=1 AND CODECUE=1001001")["CODEFVE"]);
+            ClassContabInformes Ci = Informe(false, 1, 3, "1001002", "1001002");
+            Assert.Equal(new long[] { 1000, 600, 1100 }, Ci.MayorImpresion(false).Tables["LIBRODIARIO"].Rows.Cast<DataRow>().Select(r => N(r["CODEIND"])));
+            Ci.Pesos = false;
+            DataTable Uf = Ci.MayorImpresion(false).Tables["LIBRODIARIO"];
+            Assert.Equal(new[] { 4, 0, 2, 0, 1.6, 0 }, new[] { "CODEDEB", "CODEHAB" }.SelectMany(c => Uf.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r[c]))));
         }
 
         [Fact]
@@ -400,6 +439,7 @@ namespace Zallelio.Tests
                 Assert.All(D.Rows.Cast<DataRow>(), r => Assert.Equal("COMERCIAL NORTE", r["NOMBRE"].ToString().Trim()));
                 Assert.Equal(2, Ci.BuscarDato(new[] { "", "", "350", "450", "", "" }, new[] { false, false, false }, false, "2024").Rows.Count);
                 Assert.Equal(2, Ci.BuscarDato(new[] { "", "", "", "", "", "bodega" }, new[] { false, false, true }, true, "2024").Rows.Count);
+                Assert.Equal(10, Ci.BuscarDato(new[] { "", "", "", "", "", "" }, new[] { false, false, false }, false, "2024").Rows.Count);
             }
         }
 
@@ -420,6 +460,7 @@ namespace Zallelio.Tests
                 Assert.Equal(-25.0, (double)Fila(P, "CODIGO=3001001")["PORMES"], 6);
                 Assert.Equal(50.0, (double)Fila(P, "CODIGO=4001001")["PORACU"], 6);
                 Assert.Equal("3001 GASTOS", Fila(P, "CODIGO=3001001")["FAM"]);
+                Assert.Equal(new long[] { 3001001, 4001001 }, Informe(Dbf, 1, 3).PptoVsReal(true).Rows.Cast<DataRow>().Select(r => N(r["CODIGO"])).OrderBy(x => x));
             }
         }
 
@@ -433,9 +474,14 @@ namespace Zallelio.Tests
                 DataTable G = Ds.Tables["Por Mes"];
                 Assert.Equal(new object[] { "VENTAS NORTE", 700L, 1000L, 0L, -300L }, new[] { "DESCRIPCION", "TOTALES", "ENERO", "FEBRERO", "MARZO" }.Select(c => Fila(G, "CODIGO=1")[c]));
                 Assert.Equal(new object[] { "VENTAS SUR", 300L, 0L, 500L, -200L }, new[] { "DESCRIPCION", "TOTALES", "ENERO", "FEBRERO", "MARZO" }.Select(c => Fila(G, "CODIGO=2")[c]));
+                string[] Meses = { "TOTALES", "ENERO", "FEBRERO", "MARZO" };
+                Assert.Equal(new long[] { 1000, 1000, 500, -500 }, Meses.Select(c => N(Fila(G, "DESCRIPCION='TOTALES'")[c])));
+                DataTable R = Ds.Tables["Resumen"];
+                Assert.Equal(new object[] { "VENTAS SUR", 500L, 200L, 300L, 40.0 }, new[] { "Nombre", "Ingresos", "Gastos", "Resultado", "Porc" }.Select(c => Fila(R, "Cc=2")[c]));
+                DataTable D = Informe(Dbf, 1, 3).ResulPorCc(false, Dbf).Tables["Por Mes"];
+                Assert.Equal(new long[] { -300, 0, 0, -300 }, Meses.Select(c => N(Fila(D, "CC=1 AND CUENTA=3001001")[c])));
+                Assert.Equal(new long[] { 1000, 1000, 500, -500 }, Meses.Select(c => N(Fila(D, "NOMBRE='TOTALES'")[c])));
             }
-            DataTable R = Informe(false, 1, 3).ResulPorCc(true, false).Tables["Resumen"];
-            Assert.Equal(new object[] { "VENTAS SUR", 500L, 200L, 300L, 40.0 }, new[] { "Nombre", "Ingresos", "Gastos", "Resultado", "Porc" }.Select(c => Fila(R, "Cc=2")[c]));
         }
 
         [Fact]
@@ -475,6 +521,7 @@ namespace Zallelio.Tests
             Assert.Equal(new[] { 1.025, 1.03 }, new[] { (double)Fila(Grid, "Cod=1")["Mes03"], (double)Fila(Grid, "Cod=0")["Mes03"] });
             ClassCorMon Sql = new ClassCorMon(false) { Ano_ = 2024, DtGrid_ = Grid };
             Assert.True(Sql.Graba());
+            Assert.Equal(1.03, new ClassCorMon(false).Factor("3", "2024", "13"), 6);
             Sql.Recupera();
             Assert.Equal(12, Sql.DtCmAño_.Rows.Count);
             Assert.Equal(1.03, Sql.Factor("3", "2024", "13"), 6);
