@@ -101,6 +101,7 @@ namespace Zallelio {
         }
         public bool Autorizado ( string Nod ) {
             bool rbol=false;
+            if ( Usuario.ToString ().Trim ().Length == 0 ) { return rbol; }
             Recupera ();
             DataRow[] DrArr = AuDt.Select ( "Nodo='" + Comilla ( Nod ) + "'" );
             if ( DrArr.Length > 0 ) {

@@ -105,8 +105,6 @@ namespace Zallelio
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = DevuelveWere();
 
-            StringBuilder Sql = new StringBuilder(SubRutinas.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
-
             ClassBaseDatos NClassBaseDatos = new ClassBaseDatos();
 
             if (!NClassBaseDatos.EliminaRegistro(Tabla, Were)) { Ok = false; }

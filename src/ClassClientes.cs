@@ -52,7 +52,7 @@ namespace Zallelio
         private DataTable DtClientes;
         private DataTable DtDbf;
         private String UltimaCta = "";
-        private String Rs;
+        private String Rs = "";
 
         public string UltimaCta_
         {
@@ -740,22 +740,29 @@ namespace Zallelio
                 CCiudadCodigo = "";
                 CCiudadNombre = "";
                 CTelefono = "";
+                CTelefono2 = "";
                 CCelular = "";
                 CCorreo = "";
                 CClieProv = 0;
                 CLineaCredito = 0;
                 CBanco = 0;
                 CBcoCuenta = "";
+                CTipoTipoCta = "";
                 CbcoSucursal = "";
+                CCondPago = "";
                 CFechpago = "";
                 CFpago = "";
                 CHorapago = "";
                 CEncargadoPago = "";
                 CEncargadoTelef = "";
+                CEncargadoTelef2 = "";
                 CEncargadoCelu = "";
                 CEncargadoCorreo = "";
                 CDespDias = "";
                 CCobrarPorSucursal = false;
+                CPlazoPago = 0;
+                UltimaCta = "";
+                Rs = "";
             }
         }
 

@@ -166,7 +166,6 @@ namespace Zallelio
             Subruti Utilidades = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = Werep();
-            StringBuilder Sentencia = new StringBuilder(Utilidades.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             ClassBaseDatos cl = new ClassBaseDatos();
             if (!cl.EliminaRegistro(Tabla, Were))
                 Todook = false;
@@ -231,7 +230,7 @@ namespace Zallelio
             while (NumDesdeHasta[0] <= NumDesdeHasta[1])
             {
                 NombreLibro = "MA" + Utilidades.mesp(FeDesdeHasta[2].Month) + Utilidades.mesp(FeDesdeHasta[2].Year);
-                Sentencia = new StringBuilder("select * from " + NombreLibro + " where MOCOD='" + (PropDesdeHasta[0] ?? "").Replace("'", "''") + "'");
+                Sentencia = new StringBuilder("select * from " + NombreLibro + " where MOCOD>='" + (PropDesdeHasta[0] ?? "").Replace("'", "''") + "' and MOCOD<='" + (PropDesdeHasta[1] ?? "").Replace("'", "''") + "'");
                 dtIngreso = Utilidades.Tabla(Sentencia, ClassParametros.ConexionDbf);
                 if (dtIngreso.Rows.Count > 0)
                 {

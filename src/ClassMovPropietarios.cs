@@ -174,8 +174,6 @@ namespace Zallelio
             Subruti Sr = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = Werep();
-            StringBuilder SbSql = new StringBuilder();
-            SbSql.Append(Sr.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             ClassBaseDatos Bd = new ClassBaseDatos();
 
             if (!Bd.EliminaRegistro(Tabla, Were))

@@ -155,7 +155,8 @@ namespace Zallelio
         {
             bool Correcto = true;
             Subruti objSub = new Subruti();
-            ExisteRegistro();
+            if (!ExisteRegistro())
+                return false;
             ClassBaseDatos conn = new ClassBaseDatos();
             Correcto = conn.Graba(objSub.SqlGraba(Tabla, ISqlStreaj(), InsUpd, Were, true));
             return Correcto;
@@ -493,7 +494,7 @@ namespace Zallelio
             Dicc.Add(("SNTIAGO"), ("13101"));
             Dicc.Add(("TALAGANTE"), ("13601"));
             Dicc.Add(("VINA DEL MAR"), ("05109"));
-            Dicc.Add((""), ("131"));
+            Dicc.Add((""), ("13101"));
 
             return Dicc;
         }
@@ -607,6 +608,7 @@ namespace Zallelio
             PrAvaluo = 0;
             PrPagCont = 0;
             PrSupTot = 0;
+            PrSupConst = 0;
             PrSupPatio = 0;
             Prestacionam = 0;
             PrBodega = 0;

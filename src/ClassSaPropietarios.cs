@@ -164,7 +164,10 @@ namespace Zallelio
         public Boolean Calcula_Saldo()
         {
             ClassMovPropietarios MovAr = new ClassMovPropietarios();  //acumulo movimientos para el mes Mes año Año
+            ClassPropiedades Pr = new ClassPropiedades();  //obtengo el Rut del propietario
            
+            Pr.PrCodigo_ = SaPropiedad;
+            Pr.Recupera();
             MovAr.MpCodPropiedad_ = SaPropiedad;
             MovAr.MpAño_ = SaAño;
             MovAr.MpMes_ = SaMes;
@@ -175,6 +178,7 @@ namespace Zallelio
 
             SaAnterior = SaldoAnterior();  //obtiene el saldo anterior basado en el saldo almacenado en la tabla de saldo del propietario
             SaFinal = SaAnterior + SaCargos - SaAbonos;  //calcula el nuevo saldo
+            SaRutPropiet = Pr.PrRutPropietario_;
            
 
             Boolean Exito = Graba(); //guarda el nuevo saldo en la tabla de saldo

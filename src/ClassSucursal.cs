@@ -292,6 +292,21 @@ namespace Zallelio
 
         public void LlenaClase()
         {
+            if (SucDt.Rows.Count > 0)
+            {
+                SucNombre = SucDt.Rows[0]["SucNombre"].ToString();
+                SucCalle = SucDt.Rows[0]["SucCalle"].ToString();
+                SucNumero = SucDt.Rows[0]["SucNumero"].ToString();
+                SucOficina = SucDt.Rows[0]["SucOficina"].ToString();
+                SucComunaCodigo = SucDt.Rows[0]["SucComunaCodigo"].ToString();
+                SucComunaNombre = SucDt.Rows[0]["SucComunaNombre"].ToString();
+                SucCiudadCodigo = SucDt.Rows[0]["SucCiudadCodigo"].ToString();
+                SucCiudadNombre = SucDt.Rows[0]["SucCiudadNombre"].ToString();
+                SucEncargadoCompra = SucDt.Rows[0]["SucEncargadoCompra"].ToString();
+                SucEncargadoCTelefono = SucDt.Rows[0]["SucEncargadoCTelefono"].ToString();
+                SucEncargadoCCelular = SucDt.Rows[0]["SucEncargadoCCelular"].ToString();
+                SucEncargadoCCorreo = SucDt.Rows[0]["SucEncargadoCCorreo"].ToString();
+            }
         }
 
 
@@ -303,6 +318,7 @@ namespace Zallelio
                 ClassBaseDatos ClBd = new ClassBaseDatos();
                 DataTable Dt = ClBd.TablaConFiltro(Tabla, "SELECT * FROM " + Tabla + Were);
                 SucDt = Dt;
+                LlenaClase();
             }
         }
         public DataTable RecuperaDt()

@@ -81,6 +81,10 @@ namespace Zallelio.Tests
             Assert.Equal(472500, Le.PrPrecioAct_);
             Assert.Equal(450000, Le.PrPrecio_);
             Assert.Equal(new DateTime(2024, 3, 1), Le.PrFecUlreaj_);
+            Le.PrCodigo_ = "P09";
+            Le.Recupera();
+            Assert.Equal(0, Le.PrSupConst_);   // desconocida: no queda la superficie de la anterior
+            Assert.False(Le.GrabaReaj());   // reajusta solo una propiedad que existe
             Le.RecuperaToda(true);
             Assert.Equal(new[] { "P01", "P02" }, Col(Le.DtProps_, "PrCodigo"));
 
@@ -105,7 +109,7 @@ namespace Zallelio.Tests
             ClassClientes Cl = new ClassClientes();
             Cl.C_CRut = 11111111;
             Cl.RecuperaDatos();
-            Cl.C_CCondPago = "30";
+            Cl.C_CCondPago = "30"; Cl.C_CTelefono2 = "2222"; Cl.C_CTipoTipoCta = "CTE"; Cl.C_CEncargadoTelef2 = "3333";
             Assert.True(Cl.Graba());
             Assert.Equal(new DateTime(2024, 3, 31).ToShortDateString(), Cl.FechaVenc(new DateTime(2024, 3, 1), "11111111"));
             Assert.Equal("JUAN PEREZ", Cl.Rs_.Trim());
@@ -122,6 +126,11 @@ namespace Zallelio.Tests
             Assert.Equal("1101005", Cl.RecuperaUltCtaCc("11111111", "Compras"));
             Assert.Equal("1101005", Cl.RecuperaUltCtaCc("11111111", "Ventas"));   // sin la del libro: la del cliente
             Assert.Equal("1101005", Cl.RecuperaUltCtaCc());
+
+            // un cliente desconocido no se queda con los datos del anterior
+            Assert.Equal("1301001", Cl.RecuperaUltCtaCc("99999999", "Compras"));
+            Assert.Equal(new[] { "", "", "", "", "", "0" }, new[] { Cl.Rs_, Cl.C_CCondPago, Cl.C_CTelefono2, Cl.C_CTipoTipoCta, Cl.C_CEncargadoTelef2, Cl.CPlazoPago_.ToString() });
+            Assert.Equal("", new ClassBaseDatos().Nombres("Clientes", "99999999"));
 
             DataTable Dueños = new ClassPropiedades().RecuperaCliArren(true);
             Assert.Equal("JUAN PEREZ", Dueños.Rows[0]["CNombreRs"]);
@@ -175,7 +184,7 @@ namespace Zallelio.Tests
             Pr.PrCodigo_ = "P02";
             Pr.Recupera();
             Assert.Equal("131", Pr.PrCiudad_.Trim());
-            Assert.Equal("131", Pr.PrComuna_.Trim());   // comuna desconocida: el valor por omision del diccionario
+            Assert.Equal("13101", Pr.PrComuna_.Trim());   // comuna desconocida: el valor por omision del diccionario
 
             ClassClientes Cl = new ClassClientes();
             Cl.TraspasoPropietariosDBF();
@@ -216,6 +225,10 @@ namespace Zallelio.Tests
             Assert.Equal(new[] { "P01", "P01", "P01", "P02" }, Col(Ma.RecuperaMesAño(), "MaCodPropiedad"));
             Assert.True(Ma.Elimina());
             Assert.Equal(new long[] { 485000, 0 }, Ma.Totales_movimientos());
+            ClassMovArrendatarios Luz = new ClassMovArrendatarios();   // solo con la llave
+            Luz.MaCodPropiedad_ = "P01"; Luz.MaAño_ = 2024; Luz.MaMes_ = 3; Luz.MaTipoMov_ = 1; Luz.MaCodMov_ = 2;
+            Assert.True(Luz.Elimina());
+            Assert.Equal(new long[] { 450000, 0 }, Ma.Totales_movimientos());
 
             MovPro("P01", 3, 1, 0, 450000);
             ClassMovPropietarios Mp = MovPro("P01", 3, 2, 45000, 0);
@@ -226,6 +239,10 @@ namespace Zallelio.Tests
             Assert.Equal("MOV 2", Mp.MpDesc_);
             Assert.True(Mp.Elimina());
             Assert.Equal(new long[] { 0, 450000 }, Mp.Totales_movimientos());
+            ClassMovPropietarios Arr = new ClassMovPropietarios();   // solo con la llave
+            Arr.MpCodPropiedad_ = "P01"; Arr.MpAño_ = 2024; Arr.MpMes_ = 3; Arr.MpTipoMov_ = 2; Arr.MpCodMov_ = 1;
+            Assert.True(Arr.Elimina());
+            Assert.Equal(new long[] { 0, 0 }, Mp.Totales_movimientos());
         }
 
         [Fact]
@@ -261,6 +278,7 @@ namespace Zallelio.Tests
         public void SaldoDelPropietarioUsaLosMovimientosDelMesYNoLosDelAnterior()
         {
             Entorno.Inicia();
+            Propiedad("P01", "CASA LOS ALAMOS", 11111111, 22222222, 450000);
             ClassSaPropietarios Feb = new ClassSaPropietarios();
             Feb.SaPropiedad_ = "P01"; Feb.SaAño_ = 2024; Feb.SaMes_ = 2;
             Feb.SaCargos_ = 300000; Feb.SaAbonos_ = 200000; Feb.SaFinal_ = 100000;
@@ -273,6 +291,7 @@ namespace Zallelio.Tests
             Assert.True(Sa.Calcula_Saldo());
             Sa.Recupera();
             Assert.Equal(new long[] { 100000, 50000, 450000, -300000 }, new[] { Sa.SaAnterior_, Sa.SaCargos_, Sa.SaAbonos_, Sa.SaFinal_ });
+            Assert.Equal(11111111, Sa.SaRutPropiet_);
             Assert.Equal(1, Sa.Recupera_Saldo().Rows.Count);
         }
 
@@ -291,6 +310,8 @@ namespace Zallelio.Tests
 
             DataTable Dt = new ClassMovArrendatarios().RecuperaDbf(new[] { "02", "2024", "03", "2024" }, new[] { "P01", "P01" });
             Assert.Equal(new[] { "450000", "472500" }, Col(Dt, "MOMONTO"));
+            Dt = new ClassMovArrendatarios().RecuperaDbf(new[] { "02", "2024", "03", "2024" }, new[] { "P01", "P02" });
+            Assert.Equal(new[] { "450000", "300000", "472500" }, Col(Dt, "MOMONTO"));
 
             ClassSaArrendatarios Sa = new ClassSaArrendatarios();
             Assert.Equal(25000, Sa.SaldoAntDbf("03", "2024", "P01"));
@@ -319,6 +340,7 @@ namespace Zallelio.Tests
             Bc.B_BcCodigo = 37;
             Bc.Recupera();
             Assert.Equal("BANCO SANTANDER", Bc.B_BcNombre.Trim());
+            Bc = new ClassBancos();   // solo con la llave
             Bc.B_BcCodigo = 12;
             Assert.True(Bc.Elimina());
             Assert.Equal(new[] { "1", "37" }, Col(Bc.RecuperaTabla(), "BcCodigo"));
@@ -365,6 +387,7 @@ namespace Zallelio.Tests
             Suc.S_SucRut = 11111111; Suc.S_SucCodigo = "01";
             Suc.Recupera();
             Assert.Equal("CASA 01", Suc.S_SucDt.Rows[0]["SucNombre"].ToString().Trim());
+            Assert.Equal(new[] { "CASA 01", "ALAMEDA", "13101" }, new[] { Suc.S_SucNombre, Suc.S_SucCalle, Suc.S_SucComunaCodigo });
             Assert.True(Suc.Elimina());
             Assert.Equal("Eliminación exitosa", Entorno.Mensajes[1]);
             Assert.Equal(new[] { "02" }, Col(Suc.RecuperaDt(), "SucCodigo"));
@@ -393,6 +416,7 @@ namespace Zallelio.Tests
             Assert.True(Au.EliminaRegistro());
             Assert.False(Au.Autorizado("Arriendos"));
             Assert.Equal(2, Au.Recupera().Rows.Count);
+            Assert.False(new ClassAutorizaciones { Usuario_ = "" }.Autorizado("Sueldos"));   // sin usuario no hay permiso
         }
 
         // Datos de marzo 2024 de dos propiedades, con ciudad y comuna
