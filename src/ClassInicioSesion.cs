@@ -115,6 +115,13 @@ namespace Zallelio
                     ClassParametros.RutCliente = RutEmpresa;
                     ClassParametros.CodigoCliente = CodigoCliente;
                     ClassParametros.CarpetaSistema = ClassParametros.BaseDatosCarpeta;
+                    ClassEmpresas Empresa = new ClassEmpresas();
+                    Empresa.EmRut_ = RutEmpresa;
+                    if (File.Exists(ClassParametros.BaseDatosCarpeta + "\\" + ClassParametros.BaseDatosNombre))
+                        Empresa.RecuperaDatos();
+                    RazonSocialCliente = Empresa.EmRs_;
+                    if (Empresa.EmDt_.Rows.Count > 0)
+                        ClassParametros.RazonSocialCliente = RazonSocialCliente;
                     
                      Dt = new DataTable();
                      Dt = sub.Tabla("ULTIMOSINGRESOS", "",ConexionInicio );

@@ -245,8 +245,8 @@ namespace Zallelio
                     sb.Append(" AND Movtipo=" + Movtipo);
                     if (ClassParametros.BaseDatosDefecto == TipoBd.Access.ToString())
                     {
-                        sb.Append(" AND Movdesde =#" + Movdesde + "#");
-                        sb.Append(" AND Movhasta=#" + Movhasta + "#");
+                        sb.Append(" AND Movdesde =#" + Bd.ConvfechaAno(Movdesde) + "#");
+                        sb.Append(" AND Movhasta=#" + Bd.ConvfechaAno(Movhasta) + "#");
                     }
                     else
                     {

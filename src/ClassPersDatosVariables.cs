@@ -629,6 +629,8 @@ namespace Zallelio
                     Bonos = 0; FamRet = 0;
                     Vacaciones = 0; Anticipos = 0; Indemn = 0; Vacaciones = 0;
                     Desahucio = 0;
+                    HorasDgo = 0; HorasExDgo = 0; DiasScHab = 0; DiasScDgo = 0;
+                    OtrosI = 0;
                 }
             }
         }
@@ -1386,6 +1388,7 @@ namespace Zallelio
         public Int64[] UltimosTresMeses(int[] Desde,int[] Hasta)
         {
             int Mes = PerMes, Año = PerAño; Int64[] Apago = new Int64[5];Int64[] Tot= new Int64[3];
+            double[] Dias = new double[2];
             Subruti su=new Subruti();
             DataTable Dt = new DataTable();
             int d=System.Convert.ToInt32(Desde[1].ToString() + su.mesp(Desde[0])), h = System.Convert.ToInt32(Hasta[1].ToString() + su.mesp(Hasta[0]));
@@ -1401,16 +1404,17 @@ namespace Zallelio
                     Int64.TryParse(Dt.Rows[0]["HEnormal"].ToString(), out Apago[1]);
                     Int64.TryParse(Dt.Rows[0]["HE100"].ToString(), out Apago[2]);
                     Int64.TryParse(Dt.Rows[0]["HrsExDgo"].ToString(), out Apago[3]);
-                    Int64.TryParse(Dt.Rows[0]["DiasTrab"].ToString(), out Apago[4]);
+                    double.TryParse(Dt.Rows[0]["DiasTrab"].ToString(), out Dias[0]);
                     Tot[0] = Tot[0] + Apago[0];
                     Tot[1] = Tot[1] + Apago[1] + Apago[2] + Apago[3];
-                    Tot[2] = Tot[2] + Apago[4];
+                    Dias[1] = Dias[1] + Dias[0];
 
                 }
                 Desde = su.MesSiguiente(Desde[0].ToString(), Desde[1].ToString());
                 d=System.Convert.ToInt32(Desde[1].ToString() + su.mesp(Desde[0]));
             }
             PerMes = Mes; PerAño = Año;
+            Tot[2] = (Int64)Dias[1];
             return Tot;
         }
         public bool Vacio()
@@ -1620,8 +1624,8 @@ namespace Zallelio
                     {
                         //Antes se dividia por 200 horas, pero existen contratos q han pasado a 180 horas en el pais(Ej:contrato x horas
                         //en el depto de Impuestos Internos
-                        if (IngMinimo > Per.P_Sueldo)
-                            HEnormal = (int)Math.Round((IngMinimo * FactorHe[2] * Horasextra), 0);
+                        if (IngMinimo / 30d > Per.P_Sueldo)
+                            HEnormal = (int)Math.Round((IngMinimo / 30d * FactorHe[2] * Horasextra), 0);
                         else
                             HEnormal = (int)Math.Round((Per.P_Sueldo * FactorHe[2] * Horasextra), 0);
                     }
@@ -1630,7 +1634,7 @@ namespace Zallelio
                         //Antes se dividia por 200 horas, pero existen contratos q han pasado a 180 horas en el pais(Ej:contrato x horas
                         //en el depto de Impuestos Internos
                         if (IngMinimo > ((int)Per.P_Sueldo * UltimoDia) + Bonos + OtrosI)
-                            HEnormal = (int)Math.Round((IngMinimo * FactorHe[2] * Horasextra), 0);
+                            HEnormal = (int)Math.Round((IngMinimo / 30d * FactorHe[2] * Horasextra), 0);
                         else
                             HEnormal = (int)Math.Round((((double)Per.P_Sueldo * (double)UltimoDia) + (double)Bonos + (double)OtrosI) * FactorHe[2] * Horasextra, 0);
                     }
@@ -1642,8 +1646,8 @@ namespace Zallelio
                     {
                         //Antes se dividia por 200 horas, pero existen contratos q han pasado a 180 horas en el pais(Ej:contrato x horas
                         //en el depto de Impuestos Internos
-                        if (IngMinimo > Per.P_Sueldo)
-                            HE100 = (int)Math.Round((IngMinimo * FactorHe[3] * hora100), 0);
+                        if (IngMinimo / 30d > Per.P_Sueldo)
+                            HE100 = (int)Math.Round((IngMinimo / 30d * FactorHe[3] * hora100), 0);
                         else
                             HE100 = (int)Math.Round((Per.P_Sueldo * FactorHe[3] * hora100), 0);
                     }
@@ -1651,8 +1655,8 @@ namespace Zallelio
                     {
                         //Antes se dividia por 200 horas, pero existen contratos q han pasado a 180 horas en el pais(Ej:contrato x horas
                         //en el depto de Impuestos Internos
-                        if (IngMinimo > Per.P_Sueldo + Bonos + OtrosI)
-                            HE100 = (int)Math.Round((IngMinimo * FactorHe[3] * hora100), 0);
+                        if (IngMinimo / 30d > Per.P_Sueldo + Bonos + OtrosI)
+                            HE100 = (int)Math.Round((IngMinimo / 30d * FactorHe[3] * hora100), 0);
                         else
                             HE100 = (int)Math.Round((((double)Per.P_Sueldo + (double)Bonos + (double)OtrosI) * FactorHe[3] * hora100), 0);
                     }
@@ -1763,6 +1767,8 @@ namespace Zallelio
                     Mv.Movhasta_ = Per.P_FechaTermino;
                 }
                 Mv.Graba();
+                Mv.RecuperaRut(false);
+                DtMovPer = Mv.MvDts_;
             }
 
             /*************************************************

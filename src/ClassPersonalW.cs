@@ -720,7 +720,7 @@ namespace Zallelio
             Sb.Append(" (" + SubRutina.Cantpal(Convert.ToInt64(Sueldo)) + ") ");
             Sb.Append(TipoSueldoNom + " que se liquidará y pagará por mensualidades vencidas.");
 
-            if (GratiTipo != 3)
+            if (GratiTipo != 2)
             {
                 Sb.Append("  Por concepto de gratificación, el empleador pagará junto con el sueldo ");
                 if (GratiTipo == 1)
@@ -1056,7 +1056,7 @@ namespace Zallelio
                     Dr = Dt.Select("RutA=" + Dt1.Rows[j]["MRUT"].ToString());
                     if (Dr.Length > 0)
                     {
-                        if (Dt1.Rows[j]["MTICON"].ToString() == "1")
+                        if (Dt1.Rows[j]["MTICON"].ToString() != "1")
                         {
                             Dr[0]["Tcon"] = 1;
                         }
@@ -1085,7 +1085,7 @@ namespace Zallelio
                         Dr1["Mese"] = 0;
                         Dr1["Prom"] = 0;
                         Dr1["Djur"] = 1;
-                        if (Dt1.Rows[j]["MTICON"].ToString() == "1")
+                        if (Dt1.Rows[j]["MTICON"].ToString() != "1")
                         {
                             Dr1["Tcon"] = 1;
                         }
@@ -1200,7 +1200,7 @@ namespace Zallelio
                     Dr = Dt.Select("RutA=" + Dt1.Rows[j]["MRUT"].ToString());
                     if (Dr.Length > 0)
                     {
-                        if (Dt1.Rows[j]["MTICON"].ToString() == "1")
+                        if (Dt1.Rows[j]["MTICON"].ToString() != "1")
                         {
                             Dr[0]["Tcon"] = 1;
                         }
@@ -1227,7 +1227,7 @@ namespace Zallelio
                             Dr1["RemP" + SubRutina.mesp(m1)] = 0;
                             Dr1["RemT" + SubRutina.mesp(m1)] = 0;
                         }
-                        if (Dt1.Rows[j]["MTICON"].ToString() == "1")
+                        if (Dt1.Rows[j]["MTICON"].ToString() != "1")
                         {
                             Dr1["Tcon"] = 1;
                         }
@@ -1689,7 +1689,7 @@ namespace Zallelio
                 PactadoVAlor = Convert.ToDouble(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "PactadoVAlor", false)].ToString());
                 Direcion = dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Direcion", false)].ToString();
                 Fono = dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Fono", false)].ToString();
-                SegCesantia = CLBD.DevBooleano(dt1.Rows[I], CLBD.DevDic(DictCampoEquiv, "SegCesantia", false));
+                SegCesantia = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "SegCesantia", false)].ToString()) == 2;
                 DateTime.TryParse(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "FTermino", false)].ToString(), out FTermino);
                 Nacionalidad = CLBD.DevBooleano(dt1.Rows[I], CLBD.DevDic(DictCampoEquiv, "Nacionalidad", false));
                 GratiTipo = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "GratiTipo", false)].ToString());
@@ -1697,12 +1697,12 @@ namespace Zallelio
                 Movilizacion = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Movilizacion", false)].ToString());
                 Colacion = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Colacion", false)].ToString());
                 FomaPago = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "FomaPago", false)].ToString());
-                Jubilado = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Jubilado", false)].ToString());
+                Jubilado = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Jubilado", false)].ToString()) == 2 ? 3 : 1;
                 Sexo = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "Sexo", false)].ToString());
                 PactadoCodigo = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "PactadoCodigo", false)].ToString());
                 DepConvenido = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "DepConvenido", false)].ToString());
                 GratZona = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "GratZona", false)].ToString());
-                ApvTipo = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvTipo", false)].ToString());
+                ApvTipo = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvTipo", false)].ToString()); if (ApvTipo > 0) ApvTipo--;
                 ApvInstituc = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvInstituc", false)].ToString());
                 ApvValor = Convert.ToDouble(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "ApvValor", false)].ToString());
                 AfpAhorro = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "AfpAhorro", false)].ToString());
@@ -1710,7 +1710,7 @@ namespace Zallelio
                 {
                     SueEmpre = CLBD.DevBooleano(dt1.Rows[I], CLBD.DevDic(DictCampoEquiv, "SueEmpre", false));
                 }
-                SegCes11Años = CLBD.DevBooleano(dt1.Rows[I], CLBD.DevDic(DictCampoEquiv, "SegCes11Años", false));
+                SegCes11Años = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "SegCes11Años", false)].ToString()) == 2;
             }
         }
 

@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -155,6 +156,30 @@ namespace Zallelio.Tests
             Assert.Equal("SOTO", Una(Libro.Tables["Encabezamiento"])["ApPat"]);
             Assert.Equal(25342.0, Una(Libro.Tables["Detalle"])["ImptoUnico"]);
         }
+
+        [Fact]
+        public void JornalQueEntraEnElMesSeCalculaIgualDesdeElPrimerCalculo()
+        {
+            Entorno.Inicia();
+            Parametros();
+            ClassPersonalW P = Empleado();   // jornal de 25.000 a plazo fijo desde el 11 de junio, plan de 2 UF
+            P.P_TipoSueldo = 2; P.P_Sueldo = 25000; P.P_ContratoCodigo = 2; P.P_PactadoVAlor = 2;
+            P.P_FInicio = new DateTime(2024, 6, 11); P.P_FechaTermino = new DateTime(2024, 9, 10);
+            Assert.True(P.Graba());
+            ClassPersDatosVariables V = Variables();
+            V.RecuperaDatosVar();
+            V.DiasTrab_ = 20; V.Horasextra_ = 2;
+            Assert.True(V.GrabaParam());
+            Assert.True(Variables().Calculo(true));
+            DataRow L = Una(Variables().RecuperaRut());
+            // horas extras sobre el jornal (mayor que el minimo diario 500.000 / 30): 25.000 x 0,16667 x 2 = 8.334
+            Assert.Equal(500000.0, L["Sueldo"]);
+            Assert.Equal(8334.0, L["HEnormal"]);
+            // plan 2 UF = 74.000 por 20 de 30 dias desde el inicio del contrato = 49.333, mayor que el 7% de 633.334
+            Assert.Equal(49333.0, L["Isapre"]);
+            Assert.True(Variables().Calculo(true));   // el segundo calculo no cambia ninguna cifra
+            Assert.Equal(L.ItemArray, Una(Variables().RecuperaRut()).ItemArray);
+        }
             // Libros dbf de Ofired: campos numericos, de texto y de fecha; cada fila "CAMPO=valor;..." (lo que falta va en 0 o blanco)
         const string PN = "MRUT,MESCIV,MCARGO,MCENCO,MTICON,MTIPSU,MVALSU,MGRATI,MCARGA,MCARGA1,MCARGA2,MBONO,MCODAF,MAHORR,MCODIS,MTICOT,MPACTA,MSEXO,"
             + "MMOVIL,MCOLAC,MSUFAM,MFPAGO,MNUMCT,MBANCO,MGRZON,MAHOTIP,MAHOINS,MAHOMON,MSEGCES,MDEPCOM,MSEGINS,MJUBILA,MNACION,MSC11,MSUEEMP";
@@ -258,13 +283,20 @@ namespace Zallelio.Tests
             string C = Cliente(Entorno.Inicia());
             Dbf(C + "P1010524.DBF", PN, PT, PF,
                 "MRUT=12345678;MDIG=5;MAPPAT=SOTO;MAPMAT=ROJAS;MNOMBR=ANA;MTIPSU=1;MVALSU=900000;MTICON=1;MNACION=1;MSEGCES=2;MJUBILA=2;MAHOTIP=3;MAHOMON=1.5;MFINIC=2020-03-01",
-                "MRUT=9876543;MDIG=2;MAPPAT=ALVAREZ;MNOMBR=LUIS;MTIPSU=1;MVALSU=600000;MTICON=2;MSEGCES=1;MFINIC=2023-01-02");
+                "MRUT=9876543;MDIG=2;MAPPAT=ALVAREZ;MNOMBR=LUIS;MTIPSU=1;MVALSU=600000;MTICON=2;MSEGCES=1;MSC11=1;MFINIC=2023-01-02");
             ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "5", "2024");
             P.RecuperaDbf(true);
             P.P_Rut = Rut;
             P.Recupera(true);   // vista del libro dbf
             Assert.Equal(900000, P.P_Sueldo);
             Assert.Equal(1.5, P.ApvValor_);
+            Assert.Equal(3, P.Jubilado_);   // la vista lee cada campo como lo importa RecuperaDbf
+            Assert.Equal(2, P.ApvTipo_);
+            P.P_Rut = 9876543;
+            P.Recupera(true);
+            Assert.False(P.SegCesantia_);   // 1 = no
+            Assert.False(P.SegCes11Años_);
+            P.P_Rut = Rut;
             P.Recupera(false);
             Assert.Equal("SOTO", P.P_ApPaterno.Trim());
             Assert.Equal(900000, P.P_Sueldo);
@@ -312,6 +344,10 @@ namespace Zallelio.Tests
             Assert.Equal(15000, V.Bonos_);
             Assert.Equal(20000, V.OtrosI_);
             Assert.Equal(7000, V.Desahucio_);
+            V.Rut_ = 9876543;   // sin datos del mes: no quedan los del anterior
+            V.RecuperaDatosVar();
+            Assert.Equal(0, V.OtrosI_);
+            Assert.Equal(0, V.HorasDgo_);
 
             ClassOtrosHd O = new ClassOtrosHd();
             O.PerEmpresa_ = ClassParametros.RutCliente; O.PerMes_ = 6; O.PerAño_ = 2024; O.Rut_ = Rut;
@@ -417,10 +453,10 @@ namespace Zallelio.Tests
                 V.PerMes_ = m; V.PerAño_ = 2024; V.Rut_ = Rut;
                 V.TotImpon_ = 1000000 + m; V.HEnormal_ = 10000; V.HE100_ = 5000; V.HrsExDgo_ = 2000;
                 Assert.True(V.GrabaCálculo());   // sin datos del mes: se agrega la fila calculada de la empresa
-                V.DiasTrab_ = 30;
+                V.DiasTrab_ = m < 5 ? 30 : 22.5;
                 Assert.True(V.GrabaParam());
             }
-            Assert.Equal(new long[] { 3000012, 51000, 90 }, Variables().UltimosTresMeses(new[] { 3, 2024 }, new[] { 5, 2024 }));
+            Assert.Equal(new long[] { 3000012, 51000, 82 }, Variables().UltimosTresMeses(new[] { 3, 2024 }, new[] { 5, 2024 }));
         }
 
         [Fact]
@@ -491,6 +527,18 @@ namespace Zallelio.Tests
             Assert.Equal(1, R.RecuperaMes().Rows.Count);
             Assert.True(R.EliminaMes());
             Assert.Equal(0, R.RecuperaMes().Rows.Count);
+
+            CultureInfo Cultura = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-CL");   // Windows chileno: la llave de fechas no depende de la cultura
+            try
+            {
+                Assert.True(M.Graba());
+                Assert.True(M.Graba());
+                Assert.Equal(1, R.RecuperaMes().Rows.Count);
+                Assert.True(M.Elimina());
+                Assert.Equal(0, R.RecuperaMes().Rows.Count);
+            }
+            finally { Thread.CurrentThread.CurrentCulture = Cultura; }
         }
 
         static void Maep10(string Datos)
@@ -520,12 +568,13 @@ namespace Zallelio.Tests
             Parametros();
             Maep10(Datos);
             Empleado();
+            Assert.Equal(0, Program.Main(new[] { Datos }));   // al partir de nuevo la sesion lee el nombre de la empresa
             ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
             P.P_Rut = Rut;
             P.Recupera(false);
             DataTable C = P.Contrato("A", new string[7] { "", "09:00", "18:00", "", "", "", "" }, "AHUMADA 11").Tables["LIQSUEL"];
             string Texto = string.Join("|", C.Rows.Cast<DataRow>().Select(r => r["LIQHABDES"].ToString()));
-            Assert.Contains("En SANTIAGO, a 01 de marzo de 2020, entre", Texto);
+            Assert.Contains("En SANTIAGO, a 01 de marzo de 2020, entre COMERCIAL SUR, rut", Texto);
             Assert.Contains("representada por PEDRO PEREZ", Texto);
             Assert.Contains("don(ña) ANA MARIA SOTO ROJAS, en adelante el TRABAJADOR", Texto);
             Assert.Contains("de nacionalidad CHILENA", Texto);
@@ -534,6 +583,14 @@ namespace Zallelio.Tests
             Assert.Contains("contrato es de duracion Indefinido.", Texto);
             Assert.Contains("QUINTO: El trabajador guardara reserva.|             SEXTO:", Texto);
             Assert.EndsWith("afiliado a: PROVIDA y BANMEDICA", Texto);
+            Func<int, string> Clausula = Tipo =>
+            {
+                P.P_GratiTipo = Tipo; P.P_GratiValor = 80000;
+                return P.Contrato("A", new string[7] { "", "", "", "", "", "", "" }, "AHUMADA 11").Tables["LIQSUEL"].Rows.Cast<DataRow>()
+                    .Select(r => r["LIQHABDES"].ToString()).Single(t => t.Contains("sueldo base"));
+            };
+            Assert.Contains("la suma de $" + 80000.ToString("n0") + " por mes trabajado.", Clausula(3));   // pactada
+            Assert.DoesNotContain("gratificación", Clausula(2));   // sin gratificacion
         }
 
         [Fact]
@@ -565,24 +622,25 @@ namespace Zallelio.Tests
             string Datos = Entorno.Inicia();
             string C = Cliente(Datos);
             Maep10(Datos);
-            Dbf(C + "P1010624.DBF", PN, PT, PF, "MRUT=12345678;MAPPAT=SOTO;MAPMAT=ROJAS;MNOMBR=ANA;MTICON=1;MCARGA=1", "MRUT=9876543;MAPPAT=ALVAREZ;MAPMAT=DIAZ;MNOMBR=LUIS;MTICON=1");
-            for (int m = 1; m <= 6; m++)
-                Dbf(C + "D101" + m.ToString("00") + "24.DBF", "DARUT,DTOTBAS", "", "", "DARUT=12345678;DTOTBAS=800000", m >= 3 ? "DARUT=9876543;DTOTBAS=500000" : "DARUT=1");
+            Dbf(C + "P1010624.DBF", PN, PT, PF, "MRUT=12345678;MAPPAT=SOTO;MAPMAT=ROJAS;MNOMBR=ANA;MTICON=1;MCARGA=1", "MRUT=9876543;MAPPAT=ALVAREZ;MAPMAT=DIAZ;MNOMBR=LUIS;MTICON=2");
+            for (int m = 1; m <= 12; m++)   // el indefinido (MTICON 1) suma tambien julio a diciembre del año anterior
+                Dbf(C + "D101" + m.ToString("00") + (m <= 6 ? "24" : "23") + ".DBF", "DARUT,DTOTBAS", "", "", "DARUT=12345678;DTOTBAS=" + (m <= 6 ? 800000 : 700000), m >= 3 ? "DARUT=9876543;DTOTBAS=500000" : "DARUT=1");
             ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "6", "2024");
             DataTable T = P.CcafIngresos("2024", false);
             Assert.Equal(2, T.Rows.Count);
-            Assert.Equal(new object[] { 4800000L, 6, 800000L, 1 }, new[] { T.Rows[0]["RemE"], T.Rows[0]["Mese"], T.Rows[0]["Prom"], T.Rows[0]["Tcon"] });
-            Assert.Equal(new object[] { 2000000L, 4, 500000L }, new[] { T.Rows[1]["RemE"], T.Rows[1]["Mese"], T.Rows[1]["Prom"] });
+            Assert.Equal(new object[] { 9000000L, 12, 750000L, 2 }, new[] { T.Rows[0]["RemE"], T.Rows[0]["Mese"], T.Rows[0]["Prom"], T.Rows[0]["Tcon"] });
+            Assert.Equal(new object[] { 2000000L, 4, 500000L, 1 }, new[] { T.Rows[1]["RemE"], T.Rows[1]["Mese"], T.Rows[1]["Prom"], T.Rows[1]["Tcon"] });
             Assert.Equal("SOTO ROJAS ANA", Una(P.CcafIngresos("2024", true))["Nomb"]);
             DataTable Dj = P.DjCcaf("2024", "Totalizado", false);
             Assert.Equal(500000L, Dj.Rows[1]["RemT03"]);
             Assert.Equal(0L, Dj.Rows[1]["RemT02"]);
+            Assert.Equal(new object[] { 700000L, 0L, 2, 1 }, new[] { Dj.Rows[0]["RemT07"], Dj.Rows[1]["RemT07"], Dj.Rows[0]["Tcon"], Dj.Rows[1]["Tcon"] });
 
             DataGridView G = null;
             P.ArchivoIngCcaf("Los Heroes", ".CSV (virtual)", "2024", ref G, false);
             Assert.Equal("ARCHIVO " + ClassParametros.RutCliente + ".csv CREADO EN " + Datos + "\\999", Entorno.Mensajes.Last());
             string[] Csv = File.ReadAllLines(Datos + "\\999\\" + ClassParametros.RutCliente + ".csv");
-            Assert.Equal("12345678;" + new Subruti().validarut(Rut) + ";SOTO;ROJAS;ANA;4800000;0;0;0;0;4800000;1;6;800000;1", Csv[0]);
+            Assert.Equal("12345678;" + new Subruti().validarut(Rut) + ";SOTO;ROJAS;ANA;9000000;0;0;0;0;9000000;2;12;750000;1", Csv[0]);
 
             Form F = new Form();
             G = new DataGridView();
@@ -596,6 +654,7 @@ namespace Zallelio.Tests
             Assert.Equal("ALVAREZ", X[1]["APELLIDOPA"]);
             Assert.Equal("LUIS", X[1]["NOMBREAFIL"]);
             Assert.Equal(2000000.0, X[1]["TOTALINGR"]);
+            Assert.Equal(9000000.0, X[0]["TOTALINGR"]);
         }
     }
 }
