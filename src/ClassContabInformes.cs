@@ -3122,12 +3122,6 @@ namespace Zallelio
                             drTemp[SubRut.mespal(k)] = MatOpe[k];
                         DtGen.Rows.Add(drTemp);
                     }
-                    for (int k = 1; k <= 12; k++)
-                       MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
-                    MatOpe[0] = Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
-                    DtGen.Rows.Add(0, 0, 0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
-                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
-                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 else //--Si es resumido
                 {
@@ -3187,15 +3181,6 @@ namespace Zallelio
                                     MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
                                     MatOpe[10], MatOpe[11], MatOpe[12]);
                     //--fin grabar
-                    //--Calcular totales
-                    for (int k = 0; k <= 12; k++)
-                        MatOpe[k] = 0;
-                    for (int k = 1; k <= 12; k++)
-                        MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
-                    MatOpe[0]=Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
-                    DtGen.Rows.Add(0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
-                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
-                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 for (int i = 0; i < DtOri.Rows.Count; i++)//--resumen: lo real de gastos e ingresos esta en PCTHA
                 {
@@ -3208,15 +3193,6 @@ namespace Zallelio
                         drTemp[NombCta] = Convert.ToInt64(drTemp[NombCta]) + MatOpe[13];
                     }
                 }
-                for (int i = 0; i < DtPorCc.Rows.Count; i++)
-                {
-                    MatOpe[0] = Convert.ToInt64(DtPorCc.Rows[i]["Ingresos"]);
-                    MatOpe[1] = Convert.ToInt64(DtPorCc.Rows[i]["Gastos"]);
-                    DtPorCc.Rows[i]["Resultado"] = MatOpe[0] - MatOpe[1];
-                    if (MatOpe[0] != 0 && MatOpe[1] != 0)
-                        DtPorCc.Rows[i]["Porc"] = (double)MatOpe[1] / (double)MatOpe[0] * 100;
-                }
-                cBD.LlenaCtaCc(ref DtPorCc, "Cc", "Nombre", false, true);
             }
             else //--NO DBF
             {
@@ -3269,12 +3245,6 @@ namespace Zallelio
                         DtGen.Rows[i]["TOTALES"] = MatOpe[0];
                     }
                     cBD.LlenaCtaCc(ref DtGen,"CUENTA","NOMBRE",true);
-                    for (int k = 1; k <= 12; k++)
-                       MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
-                    MatOpe[0] = Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
-                    DtGen.Rows.Add(0, 0, 0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
-                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
-                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 else //--Si es resumido
                 {
@@ -3331,12 +3301,6 @@ namespace Zallelio
                                     MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
                                     MatOpe[10], MatOpe[11], MatOpe[12]);
                     //--fin grabar                   
-                    for (int k = 1; k <= 12; k++)
-                        MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
-                    MatOpe[0] = Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
-                    DtGen.Rows.Add(0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
-                                    MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
-                                    MatOpe[10], MatOpe[11], MatOpe[12]);
                 }
                 for (int i = 0; i < DtTmp.Rows.Count; i++)
                 {
@@ -3374,17 +3338,29 @@ namespace Zallelio
                         }
                     }
                 }
-                for (int i = 0; i < DtPorCc.Rows.Count; i++)
-                {
-                    MatOpe[0] = 0; MatOpe[1] = 0;
-                    Int64.TryParse(DtPorCc.Rows[i]["Ingresos"].ToString(), out MatOpe[0]);
-                    Int64.TryParse(DtPorCc.Rows[i]["Gastos"].ToString(), out MatOpe[1]);
-                    DtPorCc.Rows[i]["Resultado"] = MatOpe[0] - MatOpe[1];
-                    if (MatOpe[0]!=0 &&MatOpe[1]!=0)
-                        DtPorCc.Rows[i]["Porc"] = (double)MatOpe[1] / (double)MatOpe[0] * 100;
-                }
-                cBD.LlenaCtaCc(ref DtPorCc, "Cc", "Nombre",false);
             }
+            for (int i = 0; i < DtPorCc.Rows.Count; i++)
+            {
+                MatOpe[0] = 0; MatOpe[1] = 0;
+                Int64.TryParse(DtPorCc.Rows[i]["Ingresos"].ToString(), out MatOpe[0]);
+                Int64.TryParse(DtPorCc.Rows[i]["Gastos"].ToString(), out MatOpe[1]);
+                DtPorCc.Rows[i]["Resultado"] = MatOpe[0] - MatOpe[1];
+                if (MatOpe[0]!=0 &&MatOpe[1]!=0)
+                    DtPorCc.Rows[i]["Porc"] = (double)MatOpe[1] / (double)MatOpe[0] * 100;
+            }
+            cBD.LlenaCtaCc(ref DtPorCc, "Cc", "Nombre",false, Dbf);
+            //--Calcular totales
+            for (int k = 1; k <= 12; k++)
+                MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
+            MatOpe[0]=Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
+            if (Resumido)
+                DtGen.Rows.Add(0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
+                                MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
+                                MatOpe[10], MatOpe[11], MatOpe[12]);
+            else
+                DtGen.Rows.Add(0, 0, 0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
+                                MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],
+                                MatOpe[10], MatOpe[11], MatOpe[12]);
             DtGen.TableName ="Por Mes";
             DtPorCc.TableName = "Resumen";
             Ds.Tables.Add(DtGen);
