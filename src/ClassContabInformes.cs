@@ -647,40 +647,22 @@ namespace Zallelio
             MatCampos[4] = "MAYO"; MatCampos[5] = "JUNIO"; MatCampos[6] = "JULIO"; MatCampos[7] = "AGOSTO";
             MatCampos[8] = "SEPTIEMBRE"; MatCampos[9] = "OCTUBRE"; MatCampos[10] = "NOVIEMBRE"; MatCampos[11] = "DICIEMBRE";
             MatCampos[12] = "SALDO";
-            Dr = DtPpto.NewRow();
-            Dr["NOMBRE"] = "INGRESOS";
-            for (int k = 0; k < MatCampos.Length; k++) //--ingresos
-                Dr[MatCampos[k]] = DtMenosPpto[k + 1];
-            DtPpto.Rows.Add(Dr);
-            Dr = DtPpto.NewRow();
-            Dr["NOMBRE"] = "GASTOS";
-            for (int k = 0; k < MatCampos.Length; k++) //--gastos
-                Dr[MatCampos[k]] = DtMasPpto[k + 1];
-            DtPpto.Rows.Add(Dr);
-            Dr = DtPpto.NewRow();
-            Dr["NOMBRE"] = "RESULTADO";
-            for (int k = 0; k < MatCampos.Length; k++) //--resultado
-                Dr[MatCampos[k]] =(DtMenosPpto[k + 1]-DtMasPpto[k + 1]);
-            DtPpto.Rows.Add(Dr);
+            Resumen(DtPpto, DtMenosPpto, DtMasPpto, MatCampos);
             //--resumen del ppto: ingresos, gastos y resultado por mes
             DtMasPpto = new long[15];
             DtMenosPpto = new long[15];
             for (int i = 0; i < DtPpto1.Rows.Count; i++)
+            {
+                int Tipo = TipoCta(DtPpto1.Rows[i]["CUENTA"].ToString());
                 for (int j = 1; j <= 12; j++)
-                    if (TipoCta(DtPpto1.Rows[i]["CUENTA"].ToString()) == 2)
+                    if (Tipo == 2)
                         DtMasPpto[j] += Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]]);
-                    else if (TipoCta(DtPpto1.Rows[i]["CUENTA"].ToString()) == 3)
+                    else if (Tipo == 3)
                         DtMenosPpto[j] += Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]]);
+            }
             DtMasPpto[13] = DtMasPpto.Sum();
             DtMenosPpto[13] = DtMenosPpto.Sum();
-            foreach (string Nombre in new string[] { "INGRESOS", "GASTOS", "RESULTADO" })
-            {
-                Dr = DtPptoRes.NewRow();
-                Dr["NOMBRE"] = Nombre;
-                for (int k = 0; k < MatCampos.Length; k++)
-                    Dr[MatCampos[k]] = Nombre == "INGRESOS" ? DtMenosPpto[k + 1] : Nombre == "GASTOS" ? DtMasPpto[k + 1] : DtMenosPpto[k + 1] - DtMasPpto[k + 1];
-                DtPptoRes.Rows.Add(Dr);
-            }
+            Resumen(DtPptoRes, DtMenosPpto, DtMasPpto, MatCampos);
 
 //-- calculo ppto v/s RealMasPpto
             DtMasPpto = new long[15];
@@ -711,21 +693,7 @@ namespace Zallelio
                             for (int k = 1; k <= (DtTotCompara.Length - 2); k++)
                                 DtMenosPpto[k] += (DtTotCompara[k] * -1);
             }
-            Dr = DtPptoReal.NewRow();
-            Dr["NOMBRE"] = "INGRESOS";
-            for (int k = 0; k < MatCampos.Length; k++) //--ingresos
-                Dr[MatCampos[k]] = DtMenosPpto[k + 1];
-            DtPptoReal.Rows.Add(Dr);
-            Dr = DtPptoReal.NewRow();
-            Dr["NOMBRE"] = "GASTOS";
-            for (int k = 0; k < MatCampos.Length; k++) //--gastos
-                Dr[MatCampos[k]] = DtMasPpto[k + 1];
-            DtPptoReal.Rows.Add(Dr);
-            Dr = DtPptoReal.NewRow();
-            Dr["NOMBRE"] = "RESULTADO";
-            for (int k = 0; k < MatCampos.Length; k++) //--resultado
-                Dr[MatCampos[k]] = (DtMenosPpto[k + 1] - DtMasPpto[k + 1]);
-            DtPptoReal.Rows.Add(Dr);
+            Resumen(DtPptoReal, DtMenosPpto, DtMasPpto, MatCampos);
             //--fin cálculo
             DtPptoReal.Columns.Remove("CUENTA");
             DtPptoReal.Columns.Remove("TIPO");
@@ -742,6 +710,25 @@ namespace Zallelio
             DSnuevo.Tables.Add(DtPctAux);
             DSnuevo.Tables.Add(DtPptoReal);
             return DSnuevo;
+        }
+        //--filas de ingresos, gastos y resultado por mes de un resumen
+        private void Resumen(DataTable Dt, long[] Ingresos, long[] Gastos, string[] MatCampos)
+        {
+            DataRow Dr = Dt.NewRow();
+            Dr["NOMBRE"] = "INGRESOS";
+            for (int k = 0; k < MatCampos.Length; k++) //--ingresos
+                Dr[MatCampos[k]] = Ingresos[k + 1];
+            Dt.Rows.Add(Dr);
+            Dr = Dt.NewRow();
+            Dr["NOMBRE"] = "GASTOS";
+            for (int k = 0; k < MatCampos.Length; k++) //--gastos
+                Dr[MatCampos[k]] = Gastos[k + 1];
+            Dt.Rows.Add(Dr);
+            Dr = Dt.NewRow();
+            Dr["NOMBRE"] = "RESULTADO";
+            for (int k = 0; k < MatCampos.Length; k++) //--resultado
+                Dr[MatCampos[k]] = (Ingresos[k + 1] - Gastos[k + 1]);
+            Dt.Rows.Add(Dr);
         }
         private bool Lineas(ref DataTable Dt, int Registro, bool[] TipoDato)
         {
