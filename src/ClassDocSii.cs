@@ -6,10 +6,10 @@ namespace Zallelio
     class ClassDocSii
     {
         private int[] Facturas = { 30, 33 };
-        private int[] NotasCredito = { 60, 61, 112 };
+        private int[] NotasCredito = { 60, 61 };
         private int[] NotasDebito = { 55, 56 };
         private int[] FacturasCompra = { 45, 46 };
-        private int[] Exportaciones = { 101, 110, 111 };
+        private int[] Exportaciones = { 101, 110, 111, 112 };
         private int[] Boletas = { 35, 38, 39, 41 };
         private int[] Transbank = { 48 };
         private int[] Electronicos = { 33, 34, 39, 41, 43, 46, 52, 56, 61, 110, 111, 112 };

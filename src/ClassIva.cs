@@ -2324,9 +2324,10 @@ namespace Zallelio
 
                                 if (DocSii.SiExportacion(reg[0].ToString()))
                                 {
+                                    if (reg[0] == 112) { reg[3] = -1; }//nota de credito de exportacion
                                     L0585 += 1;
-                                    L0020 += reg[4];
-                                    L0563 += reg[4];
+                                    L0020 += reg[4] * reg[3];
+                                    L0563 += reg[4] * reg[3];
                                 }
                                     if (reg[8] != 0)
                                     {
@@ -2336,12 +2337,11 @@ namespace Zallelio
                                             {
                                                 L0586 += 1;
                                                 L0142 += reg[8];
-                                                L0563 += reg[8];
+                                                if (!DocSii.SiFactura(reg[0].ToString()) && !DocSii.SiNotaDebito(reg[0].ToString())) { L0563 += reg[8]; }
                                             }
                                             else 
                                             {
                                                 L0142 -= reg[8];
-                                                L0563 -= reg[8];
                                             }
 
                                         }

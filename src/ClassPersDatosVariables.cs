@@ -1633,10 +1633,10 @@ namespace Zallelio
                     {
                         //Antes se dividia por 200 horas, pero existen contratos q han pasado a 180 horas en el pais(Ej:contrato x horas
                         //en el depto de Impuestos Internos
-                        if (IngMinimo > ((int)Per.P_Sueldo * UltimoDia) + Bonos + OtrosI)
+                        if (IngMinimo / 30d > Per.P_Sueldo + Bonos + OtrosI)
                             HEnormal = (int)Math.Round((IngMinimo / 30d * FactorHe[2] * Horasextra), 0);
                         else
-                            HEnormal = (int)Math.Round((((double)Per.P_Sueldo * (double)UltimoDia) + (double)Bonos + (double)OtrosI) * FactorHe[2] * Horasextra, 0);
+                            HEnormal = (int)Math.Round((((double)Per.P_Sueldo + (double)Bonos + (double)OtrosI) * FactorHe[2] * Horasextra), 0);
                     }
                 }
 

@@ -1663,6 +1663,7 @@ namespace Zallelio
             DataTable dt1 = SubRutina.Tabla(SubRutina.NombreLibro("" + Libros.Personal, PerMes.ToString(), PerAño.ToString()), " where MRUT=" + Rut, ClassParametros.ConexionCliente);
             int I = 0;
             ClassBaseDatos CLBD = new ClassBaseDatos();
+            CLBD.LlenaCeroNuloTodo(ref dt1);
             Dictionary<string, string> DictCampoEquiv = CLBD.CamposEquiv(true, "" + Tablas.Personal);
             DateTime[] Fe = { new DateTime(1900, 1, 1), new DateTime(1900, 1, 1) };
             if (dt1.Rows.Count > 0)
@@ -1708,7 +1709,7 @@ namespace Zallelio
                 AfpAhorro = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "AfpAhorro", false)].ToString());
                 if (dt1.Columns.Contains("MSUEEMP"))
                 {
-                    SueEmpre = CLBD.DevBooleano(dt1.Rows[I], CLBD.DevDic(DictCampoEquiv, "SueEmpre", false));
+                    SueEmpre = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "SueEmpre", false)].ToString()) == 2;
                 }
                 SegCes11Años = Convert.ToInt32(dt1.Rows[I][CLBD.DevDic(DictCampoEquiv, "SegCes11Años", false)].ToString()) == 2;
             }

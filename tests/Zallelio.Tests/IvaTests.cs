@@ -151,9 +151,23 @@ namespace Zallelio.Tests
             // petroleo 3.000 en 127 y el de transporte 5.000 solo en 544: 537 = 32.300 + 38.000 + 3.000 + 5.000 = 78.300
             Assert.Equal(new[] { 4L, 32300L, 0L, 0L, 38000L, 3000L, 5000L, 78300L },
                 new[] { Iva.L0519_, Iva.L0520_, Iva.L0525_, Iva.L0535_, Iva.L0553_, Iva.L0127_, Iva.L0544_, Iva.L0537_ });
-            // exportaciones 300.000 (020); exentas: 10 comprobantes por 20.000 (586/142); constructoras 12.350 - 5.000 (126);
-            // 563 = 100.000 + 12.350 + 300.000 - 100.000 + 50.000 + 20.000 - 10.000 = 372.350
-            Assert.Equal(new[] { 300000L, 10L, 20000L, 7350L, 372350L }, new[] { Iva.L0020_, Iva.L0586_, Iva.L0142_, Iva.L0126_, Iva.L0563_ });
+            // exportaciones 300.000 - 100.000 de su nota de credito (020); exentas: 10 comprobantes por 20.000 (586/142);
+            // constructoras 12.350 - 5.000 (126); 563 = 100.000 + 12.350 + 300.000 - 100.000 + 50.000 + 20.000 - 10.000 = 372.350
+            Assert.Equal(new[] { 200000L, 10L, 20000L, 7350L, 372350L }, new[] { Iva.L0020_, Iva.L0586_, Iva.L0142_, Iva.L0126_, Iva.L0563_ });
+        }
+
+        [Fact]
+        public void ParteExentaDeFacturasYNotasEntraUnaVezEnLasVentas()
+        {
+            Entorno.Inicia();
+            Empresa();
+            // 33 neto 100.000 exento 50.000; 61 neto 10.000 exento 5.000; 34 exenta de 20.000
+            foreach (string V in new[] { "33, 19000, 50000, 169000", "61, 1900, 5000, 16900", "34, 0, 20000, 20000" })
+                Libro("LIBROVENTAS", 8, "FacTipoSii, FacIva, FacExento, FacTotal", V);
+            ClassIva Iva = Periodo(8);
+            Iva.Calcula(new[] { true, true, false, false, false });
+            // 142 = 50.000 - 5.000 + 20.000; 563 = 150.000 - 15.000 + 20.000
+            Assert.Equal(new[] { 65000L, 155000L }, new[] { Iva.L0142_, Iva.L0563_ });
         }
 
         [Fact]

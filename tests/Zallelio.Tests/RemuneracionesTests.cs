@@ -179,6 +179,10 @@ namespace Zallelio.Tests
             Assert.Equal(49333.0, L["Isapre"]);
             Assert.True(Variables().Calculo(true));   // el segundo calculo no cambia ninguna cifra
             Assert.Equal(L.ItemArray, Una(Variables().RecuperaRut()).ItemArray);
+            // horas extras sobre el total imponible: base diaria 25.000 sin bonos, las mismas 8.334
+            Assert.True(new ClassBaseDatos().Graba("UPDATE Empresas SET EmCalcHr50 = 2"));
+            Assert.True(Variables().Calculo(true));
+            Assert.Equal(8334.0, Una(Variables().RecuperaRut())["HEnormal"]);
         }
             // Libros dbf de Ofired: campos numericos, de texto y de fecha; cada fila "CAMPO=valor;..." (lo que falta va en 0 o blanco)
         const string PN = "MRUT,MESCIV,MCARGO,MCENCO,MTICON,MTIPSU,MVALSU,MGRATI,MCARGA,MCARGA1,MCARGA2,MBONO,MCODAF,MAHORR,MCODIS,MTICOT,MPACTA,MSEXO,"
@@ -205,7 +209,7 @@ namespace Zallelio.Tests
             object[][] Datos = Filas.Select(F =>
             {
                 Dictionary<string, string> V = F.Split(';').Where(x => x.Length > 0).ToDictionary(x => x.Split('=')[0], x => x.Split('=')[1]);
-                return C.Select(c => !V.ContainsKey(c[0]) ? (c[1] == "N" ? (object)0 : "") : c[1] == "N" ? double.Parse(V[c[0]], CultureInfo.InvariantCulture)
+                return C.Select(c => !V.ContainsKey(c[0]) ? (c[1] == "N" ? (object)0 : "") : V[c[0]] == "" ? "" : c[1] == "N" ? double.Parse(V[c[0]], CultureInfo.InvariantCulture)
                     : c[1] == "D" ? (object)DateTime.Parse(V[c[0]], CultureInfo.InvariantCulture) : V[c[0]]).ToArray();
             }).ToArray();
             Entorno.EscribeDbf(Archivo, Campos, Datos);
@@ -283,7 +287,7 @@ namespace Zallelio.Tests
             string C = Cliente(Entorno.Inicia());
             Dbf(C + "P1010524.DBF", PN, PT, PF,
                 "MRUT=12345678;MDIG=5;MAPPAT=SOTO;MAPMAT=ROJAS;MNOMBR=ANA;MTIPSU=1;MVALSU=900000;MTICON=1;MNACION=1;MSEGCES=2;MJUBILA=2;MAHOTIP=3;MAHOMON=1.5;MFINIC=2020-03-01",
-                "MRUT=9876543;MDIG=2;MAPPAT=ALVAREZ;MNOMBR=LUIS;MTIPSU=1;MVALSU=600000;MTICON=2;MSEGCES=1;MSC11=1;MFINIC=2023-01-02");
+                "MRUT=9876543;MDIG=2;MAPPAT=ALVAREZ;MNOMBR=LUIS;MTIPSU=1;MVALSU=600000;MTICON=2;MSEGCES=1;MSC11=1;MFINIC=2023-01-02;MCARGO=;MSUEEMP=1");
             ClassPersonalW P = new ClassPersonalW(ClassParametros.RutCliente, "5", "2024");
             P.RecuperaDbf(true);
             P.P_Rut = Rut;
@@ -296,6 +300,9 @@ namespace Zallelio.Tests
             P.Recupera(true);
             Assert.False(P.SegCesantia_);   // 1 = no
             Assert.False(P.SegCes11Años_);
+            Assert.False(P.SueEmpr_);
+            Assert.Equal(0, P.P_CargoCodigo);   // cargo en blanco
+            Assert.Equal(600000, P.P_Sueldo);
             P.P_Rut = Rut;
             P.Recupera(false);
             Assert.Equal("SOTO", P.P_ApPaterno.Trim());
