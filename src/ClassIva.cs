@@ -2329,7 +2329,7 @@ namespace Zallelio
                                     L0020 += reg[4] * reg[3];
                                     L0563 += reg[4] * reg[3];
                                 }
-                                    if (reg[8] != 0)
+                                    else if (reg[8] != 0)
                                     {
                                         if (!DocSii.SiBoleta(reg[0].ToString()) && !DocSii.SiTransbank(reg[0].ToString()))
                                         {
@@ -2337,7 +2337,7 @@ namespace Zallelio
                                             {
                                                 L0586 += 1;
                                                 L0142 += reg[8];
-                                                if (!DocSii.SiFactura(reg[0].ToString()) && !DocSii.SiNotaDebito(reg[0].ToString())) { L0563 += reg[8]; }
+                                                if (!DocSii.SiFactura(reg[0].ToString()) && !DocSii.SiNotaDebito(reg[0].ToString()) && !DocSii.SiFacturaCompra(reg[0].ToString())) { L0563 += reg[8]; }
                                             }
                                             else 
                                             {

@@ -171,6 +171,24 @@ namespace Zallelio.Tests
         }
 
         [Fact]
+        public void ExentoDeExportacionesYFacturasDeCompraNoSeCuentaDosVeces()
+        {
+            Entorno.Inicia();
+            Empresa();
+            // exportacion 110 de 500.000 y nota de credito de exportacion 112 de 100.000, ambas con su exento
+            foreach (string V in new[] { "110, 0, 500000, 500000", "112, 0, 100000, 100000" })
+                Libro("LIBROVENTAS", 9, "FacTipoSii, FacIva, FacExento, FacTotal", V);
+            ClassIva Iva = Periodo(9);
+            Iva.Calcula(new[] { true, true, false, false, false });
+            Assert.Equal(new[] { 400000L, 400000L, 0L, 0L }, new[] { Iva.L0020_, Iva.L0563_, Iva.L0142_, Iva.L0586_ });
+            // factura de compra 46 neto 100.000 iva 19.000 exento 20.000
+            Libro("LIBROVENTAS", 10, "FacTipoSii, FacIva, FacExento, FacTotal", "46, 19000, 20000, 139000");
+            Iva = Periodo(10);
+            Iva.Calcula(new[] { true, true, false, false, false });
+            Assert.Equal(120000L, Iva.L0563_);
+        }
+
+        [Fact]
         public void RemanenteDelMesAnteriorPasaEnUtmYElPpmSeCalculaSoloConVentas()
         {
             Entorno.Inicia();
