@@ -157,35 +157,28 @@ namespace Zallelio.Tests
         }
 
         [Fact]
-        public void ParteExentaDeFacturasYNotasEntraUnaVezEnLasVentas()
+        public void ParteExentaDeFacturasNotasYExportacionesEntraUnaVezEnLasVentas()
         {
             Entorno.Inicia();
             Empresa();
+            // libro de ventas del mes con el exento de cada documento, y su formulario calculado
+            Func<int, string[], ClassIva> Ventas = (Mes, Documentos) =>
+            {
+                foreach (string V in Documentos)
+                    Libro("LIBROVENTAS", Mes, "FacTipoSii, FacIva, FacExento, FacTotal", V);
+                ClassIva Iva = Periodo(Mes);
+                Iva.Calcula(new[] { true, true, false, false, false });
+                return Iva;
+            };
             // 33 neto 100.000 exento 50.000; 61 neto 10.000 exento 5.000; 34 exenta de 20.000
-            foreach (string V in new[] { "33, 19000, 50000, 169000", "61, 1900, 5000, 16900", "34, 0, 20000, 20000" })
-                Libro("LIBROVENTAS", 8, "FacTipoSii, FacIva, FacExento, FacTotal", V);
-            ClassIva Iva = Periodo(8);
-            Iva.Calcula(new[] { true, true, false, false, false });
+            ClassIva Agosto = Ventas(8, new[] { "33, 19000, 50000, 169000", "61, 1900, 5000, 16900", "34, 0, 20000, 20000" });
             // 142 = 50.000 - 5.000 + 20.000; 563 = 150.000 - 15.000 + 20.000
-            Assert.Equal(new[] { 65000L, 155000L }, new[] { Iva.L0142_, Iva.L0563_ });
-        }
-
-        [Fact]
-        public void ExentoDeExportacionesYFacturasDeCompraNoSeCuentaDosVeces()
-        {
-            Entorno.Inicia();
-            Empresa();
+            Assert.Equal(new[] { 65000L, 155000L }, new[] { Agosto.L0142_, Agosto.L0563_ });
             // exportacion 110 de 500.000 y nota de credito de exportacion 112 de 100.000, ambas con su exento
-            foreach (string V in new[] { "110, 0, 500000, 500000", "112, 0, 100000, 100000" })
-                Libro("LIBROVENTAS", 9, "FacTipoSii, FacIva, FacExento, FacTotal", V);
-            ClassIva Iva = Periodo(9);
-            Iva.Calcula(new[] { true, true, false, false, false });
-            Assert.Equal(new[] { 400000L, 400000L, 0L, 0L }, new[] { Iva.L0020_, Iva.L0563_, Iva.L0142_, Iva.L0586_ });
+            ClassIva Septiembre = Ventas(9, new[] { "110, 0, 500000, 500000", "112, 0, 100000, 100000" });
+            Assert.Equal(new[] { 400000L, 400000L, 0L, 0L }, new[] { Septiembre.L0020_, Septiembre.L0563_, Septiembre.L0142_, Septiembre.L0586_ });
             // factura de compra 46 neto 100.000 iva 19.000 exento 20.000
-            Libro("LIBROVENTAS", 10, "FacTipoSii, FacIva, FacExento, FacTotal", "46, 19000, 20000, 139000");
-            Iva = Periodo(10);
-            Iva.Calcula(new[] { true, true, false, false, false });
-            Assert.Equal(120000L, Iva.L0563_);
+            Assert.Equal(120000L, Ventas(10, new[] { "46, 19000, 20000, 139000" }).L0563_);
         }
 
         [Fact]
