@@ -485,7 +485,7 @@ namespace Zallelio
                         }
                         return Dt;
                 }
-                public System.Data.DataTable TablaConFiltro(StringBuilder SQL, string Were)
+                public System.Data.DataTable TablaConFiltro(StringBuilder SQL, string Were, params object[] Valores)
                 {
                         System.Data.DataTable Dt = new System.Data.DataTable();
 
@@ -496,12 +496,16 @@ namespace Zallelio
                                 case "SqlServer":
                                         {
                                                 System.Data.SqlClient.SqlDataAdapter Da = new System.Data.SqlClient.SqlDataAdapter(Sql.ToString(), ClassParametros.ConexionSqlServer);
+                                                for (int i = 0; i < Valores.Length; i++)
+                                                        Da.SelectCommand.Parameters.AddWithValue("@p" + i, Valores[i]);
                                                 Da.Fill(Dt);
                                                 break;
                                         }
                                 case "Access":
                                         {
                                                 System.Data.OleDb.OleDbDataAdapter Da = new System.Data.OleDb.OleDbDataAdapter(Sql.ToString(), ClassParametros.ConexionSisconta);
+                                                for (int i = 0; i < Valores.Length; i++)
+                                                        Da.SelectCommand.Parameters.AddWithValue("@p" + i, Valores[i]);
                                                 Da.Fill(Dt);
                                                 break;
                                         }

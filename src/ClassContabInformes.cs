@@ -2592,6 +2592,7 @@ namespace Zallelio
             DataTable DtGeneric = new DataTable();
             DataTable Dtg = new DataTable();
             int Indice = 0;
+            List<object> Valores = new List<object>();
             if (DBF == true)
             {
                 Cliente.RecuperaDbf("", true);
@@ -2603,14 +2604,14 @@ namespace Zallelio
                     Indice = 0;
                     if (Param[0].Trim().Length > 0)
                     {
-                        Consul.Append("CODECUE=" + Param[0].Trim());
+                        Consul.Append("CODECUE=" + Par(Valores, Param[0]));
                         Indice++;
                     }
                     if (Param[1].Trim().Length > 0)
                     {
                         if (Indice > 0)
                             Consul.Append(" AND ");
-                        Consul.Append(" CODENUE=" + Param[1].Trim());
+                        Consul.Append(" CODENUE=" + Par(Valores, Param[1]));
                         Indice++;
                     }
                     if (Param[2].Trim().Length > 0)
@@ -2619,18 +2620,18 @@ namespace Zallelio
                             Consul.Append(" AND ");
                         if (Param[3].Trim().Length > 0)
                         {
-                            Consul.Append(" ((CODEDEB>=" + Param[2].Trim() + " AND CODEDEB<=" + Param[3].Trim() + ")");
-                            Consul.Append(" OR ( CODEHAB>=" + Param[2].Trim() + " AND CODEHAB<=" + Param[3].Trim() + " ))");
+                            Consul.Append(" ((CODEDEB>=" + Par(Valores, Param[2]) + " AND CODEDEB<=" + Par(Valores, Param[3]) + ")");
+                            Consul.Append(" OR ( CODEHAB>=" + Par(Valores, Param[2]) + " AND CODEHAB<=" + Par(Valores, Param[3]) + " ))");
                         }
                         else
-                            Consul.Append(" (CODEDEB=" + Param[2].Trim() + " OR CODEHAB=" + Param[2].Trim() + ")");
+                            Consul.Append(" (CODEDEB=" + Par(Valores, Param[2]) + " OR CODEHAB=" + Par(Valores, Param[2]) + ")");
                         Indice++;
                     }
                     if (Param[4].Trim().Length > 0)
                     {
                         if (Indice > 0)
                             Consul.Append(" AND ");
-                        Consul.Append(" CODEANA=" + Param[4].Trim());
+                        Consul.Append(" CODEANA=" + Par(Valores, Param[4]));
                         Indice++;
                     }
                 }
@@ -2654,7 +2655,7 @@ namespace Zallelio
                 }
                 if (Consul.ToString().EndsWith(" WHERE "))//--sin criterios: todas las lineas
                     Consul.Remove(Consul.Length - 7, 7);
-                Dtg = SubRut.Tabla(Consul, ClassParametros.ConexionCliente);
+                Dtg = SubRut.Tabla(Consul, ClassParametros.ConexionCliente, Valores.ToArray());
                 Dtg.Columns.Add("CUENTA", typeof(String)).SetOrdinal(1);
                 Dtg.Columns.Add("NOMBRE", typeof(String));
                 for (int i = 0; i < Dtg.Rows.Count; i++)
@@ -2679,12 +2680,12 @@ namespace Zallelio
                 {
                     if (Param[0].Trim().Length > 0)
                     {
-                        Consul.Append(" and cbtCuenta=" + Param[0].Trim());
+                        Consul.Append(" and cbtCuenta=" + Par(Valores, Param[0]));
                         Indice++;
                     }
                     if (Param[1].Trim().Length > 0)
                     {
-                        Consul.Append(" and  cbtDocum="+Param[1].Trim());
+                        Consul.Append(" and  cbtDocum="+Par(Valores, Param[1]));
                         Indice++;
                     }
                     if (Param[2].Trim().Length > 0)
@@ -2692,15 +2693,15 @@ namespace Zallelio
                         Consul.Append(" AND ");
                         if (Param[3].Trim().Length > 0)
                         {
-                            Consul.Append(" ((cbtDebe>=" + Param[2].Trim() + " AND cbtDebe<=" + Param[3].Trim() + ")");
-                            Consul.Append(" OR ( cbtHaber>=" + Param[2].Trim() + " AND cbtHaber<=" + Param[3].Trim() + " ))");
+                            Consul.Append(" ((cbtDebe>=" + Par(Valores, Param[2]) + " AND cbtDebe<=" + Par(Valores, Param[3]) + ")");
+                            Consul.Append(" OR ( cbtHaber>=" + Par(Valores, Param[2]) + " AND cbtHaber<=" + Par(Valores, Param[3]) + " ))");
                         }
                         else
-                            Consul.Append(" (cbtDebe=" + Param[2].Trim() + " OR cbtHaber=" + Param[2].Trim() + ")");
+                            Consul.Append(" (cbtDebe=" + Par(Valores, Param[2]) + " OR cbtHaber=" + Par(Valores, Param[2]) + ")");
                         Indice++;
                     }
                     if (Param[4].Trim().Length > 0)
-                        Consul.Append(" and cbtRut=" + Param[4]);
+                        Consul.Append(" and cbtRut=" + Par(Valores, Param[4]));
                 }
                 else
                 {
@@ -2730,7 +2731,7 @@ namespace Zallelio
                         Consul.Append(")");
                     }
                 }
-                Dtg = ClsB.TablaConFiltro(Consul, "");
+                Dtg = ClsB.TablaConFiltro(Consul, "", Valores.ToArray());
                 Dtg.Columns.Add("CUENTA", typeof(String)).SetOrdinal(1);
                 Dtg.Columns.Add("NOMBRE", typeof(String));
                 for (int i = 0; i < Dtg.Rows.Count; i++)
@@ -2743,6 +2744,12 @@ namespace Zallelio
                 }
             }
             return Dtg;
+        }
+        // Marca de parametro para un numero escrito en la busqueda
+        private string Par(List<object> Valores, string Valor)
+        {
+            Valores.Add(Convert.ToInt64(Valor.Trim()));
+            return "@p" + (Valores.Count - 1);
         }
         private string Rs(DataRow[] Dr)
         {

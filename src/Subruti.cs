@@ -38,10 +38,12 @@ namespace Zallelio
             return this.Tabla(new StringBuilder("SELECT * FROM " + Tabla + Were), Conexion);
         }
 
-        public DataTable Tabla(StringBuilder Sql, string Conexion)
+        public DataTable Tabla(StringBuilder Sql, string Conexion, params object[] Valores)
         {
             DataTable Dt = new DataTable();
             OleDbDataAdapter Da = new OleDbDataAdapter(Sql.ToString(), Conexion);
+            for (int i = 0; i < Valores.Length; i++)
+                Da.SelectCommand.Parameters.AddWithValue("@p" + i, Valores[i]);
             Da.Fill(Dt);
             return Dt;
         }

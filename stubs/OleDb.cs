@@ -1,6 +1,7 @@
 // Stand-in for the Jet 4.0 OLE DB provider (Access .mdb and dBASE IV), which Mono lacks; hands work to SQLite through Mono.Data.Sqlite.
 // Access mode: "Data Source" is one SQLite file at exactly that path. dBASE IV mode ("Extended Properties=dBASE IV"):
 // "Data Source" is a folder; the .dbf files a statement names are read into an in-memory SQLite database first.
+using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
@@ -144,7 +145,8 @@ namespace System.Data.OleDb
         }
 
         // Translates and runs one Jet statement; returns its rows (an empty table for non-queries).
-        internal DataTable Execute(string jetSql, out int affected)
+        // Its ? and @name marks take the command's parameters in order, as Jet binds them.
+        internal DataTable Execute(string jetSql, out int affected, OleDbParameterCollection pars)
         {
             if (db == null)
                 throw new InvalidOperationException("The command requires an open and available Connection. The connection's current state is closed.");
@@ -160,6 +162,11 @@ namespace System.Data.OleDb
                     {
                         if (Pending != null && Pending.Inner != null)
                             cmd.Transaction = Pending.Inner;
+                        for (int i = 0; i < pars.Count; i++)
+                        {
+                            object v = pars[i].Value;
+                            cmd.Parameters.AddWithValue("@P" + i, v is DateTime ? Jet.DateText((DateTime)v) : v is bool ? ((bool)v ? 1 : 0) : v ?? DBNull.Value);
+                        }
                         using (var r = cmd.ExecuteReader())
                         {
                             result = Jet.Read(r);
@@ -239,6 +246,7 @@ namespace System.Data.OleDb
         string text = "";
         OleDbConnection connection;
         OleDbTransaction transaction;
+        readonly OleDbParameterCollection parameters = new OleDbParameterCollection();
 
         public OleDbCommand() { }
         public OleDbCommand(string cmdText) { CommandText = cmdText; }
@@ -254,8 +262,9 @@ namespace System.Data.OleDb
         public new OleDbTransaction Transaction { get { return transaction; } set { transaction = value; } }
         protected override DbConnection DbConnection { get { return connection; } set { connection = (OleDbConnection)value; } }
         protected override DbTransaction DbTransaction { get { return transaction; } set { transaction = (OleDbTransaction)value; } }
-        protected override DbParameterCollection DbParameterCollection { get { throw new NotSupportedException("The Jet stand-in takes no parameters."); } }
-        protected override DbParameter CreateDbParameter() { throw new NotSupportedException("The Jet stand-in takes no parameters."); }
+        public new OleDbParameterCollection Parameters { get { return parameters; } }
+        protected override DbParameterCollection DbParameterCollection { get { return parameters; } }
+        protected override DbParameter CreateDbParameter() { return new OleDbParameter(); }
         public override void Cancel() { }
         public override void Prepare() { }
 
@@ -286,8 +295,53 @@ namespace System.Data.OleDb
         {
             if (connection == null)
                 throw new InvalidOperationException("The Connection property has not been initialized.");
-            return connection.Execute(text, out affected);
+            return connection.Execute(text, out affected, parameters);
         }
+    }
+
+    public sealed class OleDbParameter : DbParameter
+    {
+        public OleDbParameter() { }
+        public OleDbParameter(string name, object value) { ParameterName = name; Value = value; }
+        public override DbType DbType { get; set; }
+        public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
+        public override bool IsNullable { get; set; }
+        public override string ParameterName { get; set; }
+        public override int Size { get; set; }
+        public override string SourceColumn { get; set; }
+        public override bool SourceColumnNullMapping { get; set; }
+        public override DataRowVersion SourceVersion { get; set; }
+        public override object Value { get; set; }
+        public override void ResetDbType() { }
+    }
+
+    public sealed class OleDbParameterCollection : DbParameterCollection
+    {
+        readonly List<DbParameter> list = new List<DbParameter>();
+
+        public OleDbParameter AddWithValue(string name, object value) { var p = new OleDbParameter(name, value); list.Add(p); return p; }
+        public override int Count { get { return list.Count; } }
+        public override object SyncRoot { get { return list; } }
+        public override bool IsFixedSize { get { return false; } }
+        public override bool IsReadOnly { get { return false; } }
+        public override bool IsSynchronized { get { return false; } }
+        public override int Add(object value) { list.Add((DbParameter)value); return list.Count - 1; }
+        public override void AddRange(Array values) { foreach (object v in values) Add(v); }
+        public override void Clear() { list.Clear(); }
+        public override bool Contains(object value) { return list.Contains(value as DbParameter); }
+        public override bool Contains(string name) { return IndexOf(name) >= 0; }
+        public override void CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+        public override IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+        protected override DbParameter GetParameter(int index) { return list[index]; }
+        protected override DbParameter GetParameter(string name) { return list[IndexOf(name)]; }
+        public override int IndexOf(object value) { return list.IndexOf(value as DbParameter); }
+        public override int IndexOf(string name) { return list.FindIndex(p => p.ParameterName == name); }
+        public override void Insert(int index, object value) { list.Insert(index, (DbParameter)value); }
+        public override void Remove(object value) { list.Remove(value as DbParameter); }
+        public override void RemoveAt(int index) { list.RemoveAt(index); }
+        public override void RemoveAt(string name) { list.RemoveAt(IndexOf(name)); }
+        protected override void SetParameter(int index, DbParameter value) { list[index] = value; }
+        protected override void SetParameter(string name, DbParameter value) { list[IndexOf(name)] = value; }
     }
 
     public sealed class OleDbDataAdapter : DbDataAdapter
@@ -382,6 +436,8 @@ namespace System.Data.OleDb
                 s = Regex.Replace(s, @"\bDISTINCTROW\b", "DISTINCT", Ic);
                 s = Regex.Replace(s, @"^(\s*DELETE)\s+\*\s+FROM\b", "$1 FROM", Ic);
                 s = s.Replace("&", "||");   // Jet string concatenation
+                int k = 0;
+                s = Regex.Replace(s, @"\?|(?<!@)@\w+", p => "@P" + k++);   // parameter marks, in order
                 m = Regex.Match(s, @"^(\s*SELECT\s+(?:DISTINCT\s+)?)TOP\s+(\d+)\s+(?:PERCENT\s+)?", Ic);
                 if (m.Success)
                     s = m.Groups[1].Value + s.Substring(m.Length).TrimEnd().TrimEnd(';') + " LIMIT " + m.Groups[2].Value;
