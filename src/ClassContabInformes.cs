@@ -433,7 +433,8 @@ namespace Zallelio
                         }
                     }
                     for (int i = 0; i < DtActPas.Rows.Count; i++)
-                        DtActPas.Rows[i]["SALDOACUM"] = Convert.ToInt64(DtActPas.Rows[i]["SALDO"].ToString()) + Convert.ToInt64(DtActPas.Rows[i]["SALDOIFRS"].ToString());
+                        if (DtActPas.Rows[i]["SALDO"] != DBNull.Value)//--las madres guardan su saldo acumulado
+                            DtActPas.Rows[i]["SALDOACUM"] = Convert.ToInt64(DtActPas.Rows[i]["SALDO"].ToString()) + Convert.ToInt64(DtActPas.Rows[i]["SALDOIFRS"].ToString());
                 }
             return DtActPas;
         }
@@ -2126,6 +2127,7 @@ namespace Zallelio
                     MatCampFin[2] = Convert.ToInt32(DtCtaCte.Rows[i]["CODEANA"].ToString());
                     MatCampFin[3] = Convert.ToInt32(DtCtaCte.Rows[i]["CODENUE"].ToString());
                     MatCampIni[0] = i; //--recuerdo donde parti acumulando 
+                    Vence = new DateTime(2000, 1, 1); Emision = new DateTime(2000, 1, 1);
                     while (i < DtCtaCte.Rows.Count && MatCampFin[1] == Convert.ToInt32(DtCtaCte.Rows[i]["CODECUE"].ToString()) &&
                         MatCampFin[2] == Convert.ToInt32(DtCtaCte.Rows[i]["CODEANA"].ToString()) &&
                         MatCampFin[3] == Convert.ToInt32(DtCtaCte.Rows[i]["CODENUE"].ToString()))
@@ -2275,7 +2277,7 @@ namespace Zallelio
                     MatCampFin[2] = Convert.ToInt32(DtCtaCte.Rows[i]["cbtRut"].ToString());
                     MatCampFin[3] = Convert.ToInt32(DtCtaCte.Rows[i]["cbtDocum"].ToString());
                     MatCampIni[0] = i; //--recuerdo donde parti acumulando 
-                    Vence = new DateTime(1900, 1, 1);
+                    Vence = new DateTime(1900, 1, 1); Emision = new DateTime(1900, 1, 1);
                     while (i < DtCtaCte.Rows.Count && MatCampFin[1] == Convert.ToInt32(DtCtaCte.Rows[i]["cbtCuenta"].ToString()) &&
                         MatCampFin[2] == Convert.ToInt32(DtCtaCte.Rows[i]["cbtRut"].ToString()) &&
                         MatCampFin[3] == Convert.ToInt32(DtCtaCte.Rows[i]["cbtDocum"].ToString()))
@@ -3119,7 +3121,7 @@ namespace Zallelio
                 }
                 else //--Si es resumido
                 {
-                    int TotalCc = Convert.ToInt32(DtOri.Rows[0]["PCTDEBE"]);
+                    int TotalCc = DtOri.Rows.Count > 0 ? Convert.ToInt32(DtOri.Rows[0]["PCTDEBE"]) : 0;
                     MatOpe = new long[14];
                     for (int i = 0; i < DtOri.Rows.Count; i++)
                     {
@@ -3132,9 +3134,9 @@ namespace Zallelio
                                     if (!(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)] == DBNull.Value))
                                     {
                                         if (Convert.ToInt32(DtOri.Rows[i]["PCTTIPO"]) == 2)
-                                            MatOpe[k] -= Convert.ToInt32(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
+                                            MatOpe[k] -= Convert.ToInt64(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
                                         else
-                                            MatOpe[k] += Convert.ToInt32(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
+                                            MatOpe[k] += Convert.ToInt64(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
                                     }
                                 }
                             }
@@ -3156,9 +3158,9 @@ namespace Zallelio
                                     if (!(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)] == DBNull.Value))
                                     {
                                         if (Convert.ToInt32(DtOri.Rows[i]["PCTTIPO"]) == 2)
-                                            MatOpe[k] -= Convert.ToInt32(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
+                                            MatOpe[k] -= Convert.ToInt64(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
                                         else
-                                            MatOpe[k] += Convert.ToInt32(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
+                                            MatOpe[k] += Convert.ToInt64(DtOri.Rows[i]["PCTHA" + SubRut.mesp(k)]);
                                     }
                                 }
                                 TotalCc = Convert.ToInt32(DtOri.Rows[i]["PCTDEBE"]);
@@ -3242,7 +3244,7 @@ namespace Zallelio
                 }
                 else //--Si es resumido
                 {
-                   int TotalCc = Convert.ToInt32(DtTmp.Rows[0]["PCTCCOS"]);
+                   int TotalCc = DtTmp.Rows.Count > 0 ? Convert.ToInt32(DtTmp.Rows[0]["PCTCCOS"]) : 0;
                     MatOpe = new long[14];
                     for (int i = 0; i < DtTmp.Rows.Count; i++)
                     {
@@ -3345,8 +3347,8 @@ namespace Zallelio
             cBD.LlenaCtaCc(ref DtPorCc, "Cc", "Nombre",false, Dbf);
             //--Calcular totales
             for (int k = 1; k <= 12; k++)
-                MatOpe[k] = Convert.ToInt32(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", ""));
-            MatOpe[0]=Convert.ToInt32(DtGen.Compute("SUM(TOTALES)", ""));
+                Int64.TryParse(DtGen.Compute("SUM(" + SubRut.Mespal(k) + ")", "").ToString(), out MatOpe[k]);
+            Int64.TryParse(DtGen.Compute("SUM(TOTALES)", "").ToString(), out MatOpe[0]);
             if (Resumido)
                 DtGen.Rows.Add(0, "TOTALES", MatOpe[0], MatOpe[1], MatOpe[2], MatOpe[3],
                                 MatOpe[4], MatOpe[5], MatOpe[6], MatOpe[7], MatOpe[8], MatOpe[9],

@@ -325,7 +325,7 @@ namespace Zallelio
                 Mes12 = MatrizCm[Cm, 12];
                 Mes13 = MatrizCm[Cm, 13];
                 ExisteRegistro();
-                Siguarda=ClaseBD.Graba(ClaseSub.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
+                Siguarda&=ClaseBD.Graba(ClaseSub.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             }
             return Siguarda;
         }

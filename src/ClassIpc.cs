@@ -210,6 +210,7 @@ namespace Zallelio
 			DataTable Dt = DtProp;
 			int.TryParse(Dr[SClase.DevDic(Dicc, "IpcAño", true)].ToString(), out IpcAño);
 			int.TryParse(Dr[SClase.DevDic(Dicc, "IpcMes", true)].ToString(), out IpcMes);
+			Recupera();
 			double.TryParse(Dr[SClase.DevDic(Dicc, "IpcVal", true)].ToString(), out IpcVal);
 		}
 	}

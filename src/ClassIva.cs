@@ -1600,14 +1600,14 @@ namespace Zallelio
 
             if (L0547 > 0)
             {
-                
+                L0728 = 0; L0707 = 0; L0073 = 0; L0130 = 0; L0591 = 0;
                 L0091 = (L0547 + L0595);
             }
             else
             {
                 L0091 = L0595;
                 lntot[0]=(L0547 * -1);
-                if (L0727 > lntot[0])
+                if (L0727 < lntot[0])
                 {
                     L0728 = L0727;
                     lntot[0] -= L0728;
@@ -1618,7 +1618,7 @@ namespace Zallelio
                     lntot[0] = 0;
                 }
 
-                if (L0706 > lntot[0])
+                if (L0706 < lntot[0])
                 {
                     L0707 = L0706;
                     lntot[0] -= L0707;
@@ -1629,7 +1629,7 @@ namespace Zallelio
                     lntot[0] = 0;
                 }
 
-                if (L0570 > lntot[0])
+                if (L0570 < lntot[0])
                 {
                     L0073 = L0570;
                     lntot[0] -= L0073;
@@ -1640,7 +1640,7 @@ namespace Zallelio
                     lntot[0] = 0;
                 }
 
-                if (L0571 > lntot[0])
+                if (L0571 < lntot[0])
                 {
                     L0130 = L0571;
                     lntot[0] -= L0130;
@@ -1651,7 +1651,7 @@ namespace Zallelio
                     lntot[0] = 0;
                 }
 
-                if (L0590 > lntot[0])
+                if (L0590 < lntot[0])
                 {
                     L0591 = (L0590);
                     lntot[0] -= L0590;

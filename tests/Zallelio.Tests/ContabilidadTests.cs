@@ -290,6 +290,9 @@ namespace Zallelio.Tests
                 Assert.Equal(600, N(Fila(Ifrs, "CUENTA=3001001")["SALDOACUM"]));
                 Assert.Equal(-150, N(Fila(Ifrs, "CUENTA=2001001")["SALDOACUM"]));
             }
+            // la tabla de saldos con la cuenta madre 1001000: la madre conserva su saldo acumulado
+            Inserta("PCTSALDOS", "PctEmpresa", Rut, "PctAño", 2024, "PCTCODI", 1001000, "PCTCCOS", 0, "PCTDE01", 1200);
+            Assert.Equal(1200, N(Fila(Informe(false, 1, 3).BceActPas(true), "CUENTA=1001000")["SALDOACUM"]));
         }
 
         [Fact]
@@ -482,6 +485,19 @@ namespace Zallelio.Tests
                 Assert.Equal(new long[] { -300, 0, 0, -300 }, Meses.Select(c => N(Fila(D, "CC=1 AND CUENTA=3001001")[c])));
                 Assert.Equal(new long[] { 1000, 1000, 500, -500 }, Meses.Select(c => N(Fila(D, "NOMBRE='TOTALES'")[c])));
             }
+            // ventas de enero del centro 1 por 3.000 millones mas: los totales pasan los 2.147 millones
+            SortedDictionary<long, long[]> S = Saldos(Cbt);
+            S[4001001001][12] += 3000000000;
+            EscribePct(Path.Combine(Empresa, "PTO10124.DBF"), true, S);
+            Assert.True(new ClassBaseDatos().Graba("UPDATE PCTSALDOS SET PCTHA01=PCTHA01+3000000000 WHERE PCTCODI=4001001 AND PCTCCOS=1"));
+            foreach (bool Dbf in Ambos)
+                Assert.Equal(3000001000, N(Fila(Informe(Dbf, 1, 3).ResulPorCc(true, Dbf).Tables["Por Mes"], "DESCRIPCION='TOTALES'")["ENERO"]));
+            // un año sin cuentas de resultado: el informe y su resumen salen en cero
+            EscribePct(Path.Combine(Empresa, "PTO10124.DBF"), true, new SortedDictionary<long, long[]>());
+            Assert.True(new ClassBaseDatos().Graba("DELETE FROM PCTSALDOS"));
+            foreach (bool Dbf in Ambos)
+                foreach (bool Resumido in Ambos)
+                    Assert.Equal(0, N(Fila(Informe(Dbf, 1, 3).ResulPorCc(Resumido, Dbf).Tables["Por Mes"], (Resumido ? "DESCRIPCION" : "NOMBRE") + "='TOTALES'")["TOTALES"]));
         }
 
         [Fact]
@@ -586,6 +602,8 @@ namespace Zallelio.Tests
             Ipc.IpcUf_ = 36800.5;
             Assert.True(Ipc.Graba());
             Assert.Equal(1.4, Ipc.RecuperaIPC(new[] { 2023, 12, 2024, 2 }), 6);
+            // un nuevo traspaso del dbf deja la UF grabada del mes
+            Ipc.TraspasoDbf();
             DataTable T = Ipc.RecuperaToda(true);
             Assert.Equal(new[] { 2.0, 36800.5 }, new[] { Convert.ToDouble(T.Rows[0]["IpcMes"]), Convert.ToDouble(T.Rows[0]["IpcUf"]) });
             Assert.Equal(3, T.Rows.Count);

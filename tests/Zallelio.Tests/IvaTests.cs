@@ -229,6 +229,13 @@ namespace Zallelio.Tests
             Assert.Equal(40000L, Fila(F, 3)["Monto1"]);
             Assert.Equal(5000L, Fila(F, 64)["Monto2"]);
             Assert.Equal(25500L, Fila(F, 66)["Monto2"]);
+            // retencion (39) de 30.000 y credito por sistemas solares termicos (725) de 40.000: se imputan 30.000 y
+            // quedan 10.000 para el periodo siguiente (728); con retencion de 50.000 se imputa entero y no queda remanente
+            Assert.True(Iva.GrabaCampo("39", 30000));
+            Assert.True(Iva.GrabaCampo("725", 40000));
+            Assert.Equal(new[] { -10000L, 10000L }, new[] { Iva.L0547_, Iva.L0728_ });
+            Assert.True(Iva.GrabaCampo("39", 50000));
+            Assert.Equal(new[] { 10000L, 0L }, new[] { Iva.L0547_, Iva.L0728_ });
             Assert.False(Iva.GrabaCampo("70; DELETE FROM Ivas", 0));
         }
 
