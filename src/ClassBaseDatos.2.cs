@@ -86,7 +86,7 @@ namespace Zallelio
             return Campos;
         }
         //20/05/2014 - Devuelve un datatable con los datos de la tabla
-        public DataTable TablaCombo(string Tabla,string Filtro)
+        public DataTable TablaCombo(string Tabla,string Filtro, params object[] Valores)
         {
             DataTable Tbl = new DataTable();
             Tbl.Columns.Add("COD", typeof(string));
@@ -111,7 +111,7 @@ namespace Zallelio
                 // Construye sql de datos de tabla combo
                 StringBuilder Sql = new StringBuilder("SELECT ");
                 Sql.Append(CamposCbo[0] + "," + Trimc() + "(" + CamposCbo[1] + ") AS " + CamposCbo[1] + " FROM " + Tabla + Filtro + " ORDER BY "+CamposCbo[1]);
-                DataTable Dt = TablaConFiltro(Tabla, Sql.ToString());
+                DataTable Dt = TablaConFiltro(Tabla, Sql.ToString(), Valores);
 
                 for (int x = 0; x < Dt.Rows.Count; x++)
                 {
@@ -150,6 +150,8 @@ namespace Zallelio
             }
 
             StringBuilder Filtro = new StringBuilder(" WHERE "+CamposCbo[0]+"=");
+            object[] Valores = new object[0];
+            double Num;
             switch (TipoDato)
             {
                 case "System.String": // Caracter
@@ -170,11 +172,14 @@ namespace Zallelio
                 case "System.Int32":
                 case "System.Int64":
                 case "System.Double":
-                    Filtro.Append(Busca);
+                case "System.Decimal":
+                    // Codigo como parametro; un texto que no es numero no es ningun codigo
+                    Filtro.Append("@p0");
+                    Valores = new object[] { double.TryParse(Busca, out Num) ? (object)Num : DBNull.Value };
                     break;
             }
             // Obtiene datos que contiene
-            DataTable Dt = TablaCombo(Tbl, Filtro.ToString());
+            DataTable Dt = TablaCombo(Tbl, Filtro.ToString(), Valores);
 
             // Va a buscar descripcion en codigo
             DataRow[] CodAlt = Dt.Select("COD='" + (Busca ?? "").Replace("'", "''") + "'");

@@ -57,6 +57,7 @@ namespace Zallelio
 
                         switch (ClassParametros.BaseDatosDefecto)
                         {
+                                case "SqlServer":
                                 case "Access":
                                         {
                                                 if (Tipo == TiposCampos.Caracter.ToString())
@@ -70,6 +71,7 @@ namespace Zallelio
                         //Filtro
                         switch (ClassParametros.BaseDatosDefecto)
                         {
+                                case "SqlServer":
                                 case "Access":
                                         {
                                                 if (Tipo == TiposCampos.Numero.ToString())
@@ -305,7 +307,7 @@ namespace Zallelio
                                 case "FOTO":
                                         if (SqlServer)
                                         {
-                                                St.Append("VARBINARY ");
+                                                St.Append("VARBINARY(MAX) ");
                                                 if (Campos[Registro, 3] == "NO")
                                                         St.Append(" NOT NULL");
                                         }
@@ -366,6 +368,7 @@ namespace Zallelio
                                 System.Data.OleDb.OleDbConnection Cnn = new System.Data.OleDb.OleDbConnection(ClassParametros.ConexionSisconta);
                                 Cnn.Open();
                                 dt = Cnn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+                                Cnn.Close();
                         }
                         return dt;
                 }
@@ -464,21 +467,26 @@ namespace Zallelio
                 //-------------------------------------------------------------
                 //Tablap maracada como tabla para que el formulario interprete que solicito una tabla
                 //-------------------------------------------------------------
-                public System.Data.DataTable TablaConFiltro(string Tabla,string Sql)
+                public System.Data.DataTable TablaConFiltro(string Tabla,string Sql, params object[] Valores)
                 {
                         System.Data.DataTable Dt = new System.Data.DataTable();
 
+                        //Valores: los de @p0, @p1... del Sql
                         switch (ClassParametros.BaseDatosDefecto)
                         {
                                 case "SqlServer":
                                         {
                                                 System.Data.SqlClient.SqlDataAdapter Da = new System.Data.SqlClient.SqlDataAdapter(Sql, ClassParametros.ConexionSqlServer);
+                                                for (int n = 0; n < Valores.Length; n++)
+                                                        Da.SelectCommand.Parameters.AddWithValue("@p" + n, Valores[n]);
                                                 Da.Fill(Dt);
                                                 break;
                                         }
                                 case "Access":
                                         {
                                                 System.Data.OleDb.OleDbDataAdapter Da = new System.Data.OleDb.OleDbDataAdapter(Sql.ToString(), ClassParametros.ConexionSisconta);
+                                                for (int n = 0; n < Valores.Length; n++)
+                                                        Da.SelectCommand.Parameters.AddWithValue("@p" + n, Valores[n]);
                                                 Da.Fill(Dt);
                                                 break;
                                         }

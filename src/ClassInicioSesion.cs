@@ -427,11 +427,11 @@ namespace Zallelio
             }
            	
              System.Data.OleDb.OleDbDataAdapter da = new System.Data.OleDb.OleDbDataAdapter("SELECT * FROM CARPETAS", 
-			       "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + UnidadDisco + ":\\SISCONTA\\DATOS\\ParametrosInicio.mdb");
+			       ConexionInicio);
 			DataTable Dt = new DataTable();
 			da.Fill(Dt);
 			
-		    System.Data.OleDb.OleDbConnection OleCone = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source="+UnidadDisco+":\\SISCONTA\\DATOS\\ParametrosInicio.mdb");
+		    System.Data.OleDb.OleDbConnection OleCone = new System.Data.OleDb.OleDbConnection(ConexionInicio);
 			System.Data.OleDb.OleDbCommand OleComm = new System.Data.OleDb.OleDbCommand("",OleCone);	
 				StringBuilder sbr;
 			   	if (Dt.Columns.IndexOf("SQLSERVIDOR") <0)

@@ -144,7 +144,7 @@ namespace System.Data.OleDb
         }
 
         // Translates and runs one Jet statement; returns its rows (an empty table for non-queries).
-        internal DataTable Execute(string jetSql, out int affected)
+        internal DataTable Execute(string jetSql, List<OleDbParameter> parameters, out int affected)
         {
             if (db == null)
                 throw new InvalidOperationException("The command requires an open and available Connection. The connection's current state is closed.");
@@ -160,6 +160,8 @@ namespace System.Data.OleDb
                     {
                         if (Pending != null && Pending.Inner != null)
                             cmd.Transaction = Pending.Inner;
+                        foreach (OleDbParameter p in parameters)
+                            cmd.Parameters.Add(new SqliteParameter(p.ParameterName, p.Value));
                         using (var r = cmd.ExecuteReader())
                         {
                             result = Jet.Read(r);
@@ -234,9 +236,23 @@ namespace System.Data.OleDb
         }
     }
 
+    // A value for a named marker (@name) of the statement; Jet binds them in order, here by name.
+    public sealed class OleDbParameter
+    {
+        public OleDbParameter(string parameterName, object value) { ParameterName = parameterName; Value = value; }
+        public string ParameterName { get; set; }
+        public object Value { get; set; }
+    }
+
+    public sealed class OleDbParameterCollection : List<OleDbParameter>
+    {
+        public OleDbParameter AddWithValue(string parameterName, object value) { var p = new OleDbParameter(parameterName, value); Add(p); return p; }
+    }
+
     public class OleDbCommand : DbCommand
     {
         string text = "";
+        readonly OleDbParameterCollection parameters = new OleDbParameterCollection();
         OleDbConnection connection;
         OleDbTransaction transaction;
 
@@ -252,10 +268,11 @@ namespace System.Data.OleDb
         public override UpdateRowSource UpdatedRowSource { get; set; }
         public new OleDbConnection Connection { get { return connection; } set { connection = value; } }
         public new OleDbTransaction Transaction { get { return transaction; } set { transaction = value; } }
+        public new OleDbParameterCollection Parameters { get { return parameters; } }
         protected override DbConnection DbConnection { get { return connection; } set { connection = (OleDbConnection)value; } }
         protected override DbTransaction DbTransaction { get { return transaction; } set { transaction = (OleDbTransaction)value; } }
-        protected override DbParameterCollection DbParameterCollection { get { throw new NotSupportedException("The Jet stand-in takes no parameters."); } }
-        protected override DbParameter CreateDbParameter() { throw new NotSupportedException("The Jet stand-in takes no parameters."); }
+        protected override DbParameterCollection DbParameterCollection { get { throw new NotSupportedException("The Jet stand-in takes parameters only through OleDbCommand.Parameters."); } }
+        protected override DbParameter CreateDbParameter() { throw new NotSupportedException("The Jet stand-in takes parameters only through OleDbCommand.Parameters."); }
         public override void Cancel() { }
         public override void Prepare() { }
 
@@ -286,7 +303,7 @@ namespace System.Data.OleDb
         {
             if (connection == null)
                 throw new InvalidOperationException("The Connection property has not been initialized.");
-            return connection.Execute(text, out affected);
+            return connection.Execute(text, parameters, out affected);
         }
     }
 

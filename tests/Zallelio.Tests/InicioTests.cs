@@ -36,9 +36,21 @@ namespace Zallelio.Tests
             ClassInicioSesion Sesion = new ClassInicioSesion();
             Sesion.CodigoCliente_ = 101;
             Assert.True(Sesion.Graba("CODIGOEMPRESA"));
+            Sesion.RevisaBaseDatosConfiguracion();
             new ClassInicioSesion();
             Assert.Equal(101, ClassParametros.CodigoCliente);
             Assert.Contains("datos\\101", ClassParametros.ConexionCliente);
+        }
+
+        [Fact]
+        public void NombreDeUnCodigoSeBuscaEnSuTabla()
+        {
+            Entorno.Inicia();
+            ClassBaseDatos Bd = new ClassBaseDatos();
+            Assert.True(Bd.Graba("INSERT INTO Bancos (BcCodigo, BcNombre) VALUES (1, 'BANCO DE CHILE')"));
+            Assert.Equal("BANCO DE CHILE", Bd.NombresCbo("Bancos", "1"));
+            // un nombre escrito donde va el codigo no es ningun codigo
+            Assert.Equal("", Bd.NombresCbo("Bancos", "CHILE"));
         }
 
         [Fact]
