@@ -61,7 +61,7 @@ namespace Zallelio {
                 Aut = false;
                 bool.TryParse( DtAuto.Rows[C]["Aut"].ToString (),out Aut);
                 ExisteRegistro ();
-                rbol = Bd.Graba ( Sb.SqlGraba ( Tabla , ISqlStr ( Tabla ) , InsUpd , Were , true ) );
+                rbol &= Bd.Graba ( Sb.SqlGraba ( Tabla , ISqlStr ( Tabla ) , InsUpd , Were , true ) );
             }
             return rbol;
         }

@@ -1032,6 +1032,7 @@ namespace Zallelio
                                 {"ConTelefono1", "CARACTER", "255", ""},
                                 {"ConTelefono2", "CARACTER", "255", ""},
                                 {"ConCelular1", "CARACTER", "255", ""},
+                                {"ConCelular2", "CARACTER", "255", ""},
                                 {"ConCorreo1", "CARACTER", "255", ""},
                                 {"ConCorreo2", "CARACTER", "255", ""}
                         };

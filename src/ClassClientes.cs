@@ -434,7 +434,7 @@ namespace Zallelio
         {
             String[,] Vector = new String[1, 0];
             Subruti Subr = new Subruti();
-            String[,] VectorInsUpd = new String[33, 3]{
+            String[,] VectorInsUpd = new String[36, 3]{
         
                         {"CRut",CRut.ToString(), Subr.CampoTipo(CRut.GetType().ToString())},
                         {"CDv",CDv.ToString(), Subr.CampoTipo(CDv.GetType().ToString())},
@@ -467,6 +467,9 @@ namespace Zallelio
                         {"CEncargadoTelef2",CEncargadoTelef2.ToString(), Subr.CampoTipo(CEncargadoTelef2.GetType().ToString())},
                         {"CEncargadoCelu",CEncargadoCelu.ToString(), Subr.CampoTipo(CEncargadoCelu.GetType().ToString())},
                         {"CEncargadoCorreo",CEncargadoCorreo.ToString(), Subr.CampoTipo(CEncargadoCorreo.GetType().ToString())},
+                        {"CbcoSucursal",CbcoSucursal.ToString(), Subr.CampoTipo(CbcoSucursal.GetType().ToString())},
+                        {"CFechpago",CFechpago.ToString(), Subr.CampoTipo(CFechpago.GetType().ToString())},
+                        {"CDespDias",CDespDias.ToString(), Subr.CampoTipo(CDespDias.GetType().ToString())},
                         {"CBcoComoPaga","", Subr.CampoTipo("".GetType().ToString())},
                         {"CCobrarPorSucursal",CCobrarPorSucursal.ToString(), Subr.CampoTipo(CCobrarPorSucursal.GetType().ToString())}
                     };

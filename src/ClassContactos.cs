@@ -9,15 +9,15 @@ namespace Zallelio
     {
         // variables privadas
         private Int32 ConRut;
-        private String ConSuc;
-        private String ConNombre;
-        private String ConCargo;
-        private String ConTelefono1;
-        private String ConTelefono2;
-        private String ConCelular1;
-        private String ConCelular2;
-        private String ConCorreo1;
-        private String ConCorreo2;
+        private String ConSuc = "";
+        private String ConNombre = "";
+        private String ConCargo = "";
+        private String ConTelefono1 = "";
+        private String ConTelefono2 = "";
+        private String ConCelular1 = "";
+        private String ConCelular2 = "";
+        private String ConCorreo1 = "";
+        private String ConCorreo2 = "";
         private String Were;
         private String InsUpd;
         private System.Data.DataTable DtContactos;
@@ -109,7 +109,7 @@ namespace Zallelio
         {
             String[,] a = new String[1, 0];
             Subruti clase = new Subruti();
-            String[,] c = new String[9, 3];
+            String[,] c = new String[10, 3];
 
             c[0, 0] = "ConRut";
             c[0, 1] = ConRut.ToString();
@@ -146,6 +146,10 @@ namespace Zallelio
             c[8, 0] = "ConCorreo2";
             c[8, 1] = ConCorreo2.ToString();
             c[8, 2] = clase.CampoTipo(ConCorreo2.GetType().ToString());
+
+            c[9, 0] = "ConCelular2";
+            c[9, 1] = ConCelular2.ToString();
+            c[9, 2] = clase.CampoTipo(ConCelular2.GetType().ToString());
 
             a = c;
             return a;

@@ -77,7 +77,7 @@ namespace Zallelio
 
             DataView DvProp = new DataView(DtPr); DvProp.Sort = "PrCodigo";
 
-            DvProp.RowFilter = "PrCodigo>='" + Desde + "' and PrCodigo<='" + Hasta + "'";
+            DvProp.RowFilter = "PrCodigo>='" + Desde.Replace("'", "''") + "' and PrCodigo<='" + Hasta.Replace("'", "''") + "'";
             DtPr = DvProp.ToTable();
             String BmPropied = "";
             String FiPdf = "";
@@ -113,6 +113,7 @@ namespace Zallelio
                 CrRecibo.SetDataSource(DsDatos);
                 FiPdf = CarpetaArchivos + "\\ReciboArrendatario" + BmPropied + ".pdf";
                 CrRecibo.ExportToDisk(CrystalDecisions.Shared.ExportFormatType.PortableDocFormat, FiPdf);
+                CrRecibo.Close(); CrRecibo.Dispose();  // suelta el informe
                 MailMessage mail = new MailMessage();
                 SmtpClient SmClient = new SmtpClient();
                 NetworkCredential basicCredential1 =
@@ -158,6 +159,7 @@ namespace Zallelio
                 else
                     Enviado = false;
                 Atad.Dispose();  // suelta el pdf adjunto
+                SmClient.Dispose();
             }
             return Enviado;
         }

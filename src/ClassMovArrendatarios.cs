@@ -76,7 +76,7 @@ namespace Zallelio
             get { return MaPago; }
             set { MaPago = value; }
         }
-        private string MaDesc;
+        private string MaDesc = "";
         public string MaDesc_
         {
             get { return MaDesc; }
@@ -250,7 +250,7 @@ namespace Zallelio
             {
                 int.TryParse(dt.Rows[0]["MaRutProp"].ToString(), out MaRutProp);
                 int.TryParse(dt.Rows[0]["MaRutArrend"].ToString(), out MaRutArrend);
-                DateTime.TryParse(dt.Rows[0]["MaFecha"].ToString(), out MaFecha);
+                if (!DateTime.TryParse(dt.Rows[0]["MaFecha"].ToString(), out MaFecha)) MaFecha = new DateTime(1900, 1, 1);
                 Int64.TryParse(dt.Rows[0]["MaDebe"].ToString(), out MaDebe);
                 Int64.TryParse(dt.Rows[0]["MaHaber"].ToString(), out MaHaber);
                 MaDesc = dt.Rows[0]["MaDesc"].ToString().Trim();

@@ -17,7 +17,7 @@ namespace Zallelio
         private DateTime MpFecha;
         private long MpDebe;
         private long MpHaber;
-        private string MpDesc;
+        private string MpDesc = "";
         private string Were;
         private string InsUpd;
 
@@ -265,7 +265,7 @@ namespace Zallelio
             {
                 int.TryParse(DtP.Rows[0]["MpRutProp"].ToString(), out MpRutProp);
                 int.TryParse(DtP.Rows[0]["MpRutArrend"].ToString(), out MpRutArrend);
-                DateTime.TryParse(DtP.Rows[0]["MpFecha"].ToString(), out MpFecha);
+                if (!DateTime.TryParse(DtP.Rows[0]["MpFecha"].ToString(), out MpFecha)) MpFecha = new DateTime(1900, 1, 1);
                 long.TryParse(DtP.Rows[0]["MpDebe"].ToString(), out MpDebe);
                 long.TryParse(DtP.Rows[0]["MpHaber"].ToString(), out MpHaber);
                 MpDesc = DtP.Rows[0]["MpDesc"].ToString().Trim();

@@ -530,7 +530,7 @@ namespace Zallelio
                 DicC = DicCom();
             for (int Fila = 0; Fila < Dt.Rows.Count; Fila++)
             {
-                DataRow[] DrH = holder.Select("PRCODIGO='" + Dt.Rows[Fila]["PrCodigo"].ToString() + "'");
+                DataRow[] DrH = holder.Select("PRCODIGO='" + Dt.Rows[Fila]["PrCodigo"].ToString().Replace("'", "''") + "'");
                 if (DrH.Length > 0)
                 {
                     this.PrCodigo = Dt.Rows[Fila]["PrCodigo"].ToString().Trim();

@@ -329,7 +329,7 @@ namespace Zallelio
             DataRow[] Dr;
             for (int i = 0; i < Dt.Rows.Count; i++)
             {
-                Dr = Pr.DtProps_.Select("PrCodigo='" + Dt.Rows[i]["SaPropiedad"].ToString() + "'");
+                Dr = Pr.DtProps_.Select("PrCodigo='" + Dt.Rows[i]["SaPropiedad"].ToString().Replace("'", "''") + "'");
                 if (Dr.Length>0)
                 {
                     Dt.Rows[i]["Nombre"] = Dr[0]["PrDescri"].ToString().Trim();

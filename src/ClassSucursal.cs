@@ -13,19 +13,19 @@ namespace Zallelio
 
 
         private Int32 SucRut;
-        private String SucCodigo;
-        private String SucNombre;
-        private String SucCalle;
-        private String SucNumero;
-        private String SucOficina;
-        private String SucComunaCodigo;
-        private String SucComunaNombre;
-        private String SucCiudadCodigo;
-        private String SucCiudadNombre;
-        private String SucEncargadoCompra;
-        private String SucEncargadoCTelefono;
-        private String SucEncargadoCCelular;
-        private String SucEncargadoCCorreo;
+        private String SucCodigo = "";
+        private String SucNombre = "";
+        private String SucCalle = "";
+        private String SucNumero = "";
+        private String SucOficina = "";
+        private String SucComunaCodigo = "";
+        private String SucComunaNombre = "";
+        private String SucCiudadCodigo = "";
+        private String SucCiudadNombre = "";
+        private String SucEncargadoCompra = "";
+        private String SucEncargadoCTelefono = "";
+        private String SucEncargadoCCelular = "";
+        private String SucEncargadoCCorreo = "";
         private String InsUpd;
         private String Were;
         private DataTable SucDt; 
@@ -141,10 +141,10 @@ namespace Zallelio
                 OleDbConnection adoConn = new OleDbConnection(ClassParametros.ConexionDefecto);
                 OleDbCommand SqlComm = new OleDbCommand("", adoConn);
 
+                SQl.Append(u.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were));
                 adoConn.Open();
                 OleDbTransaction objTrans = adoConn.BeginTransaction();
                 SqlComm.Transaction = objTrans;
-                SQl.Append(u.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were));
 
                 try
                 {

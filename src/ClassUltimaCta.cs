@@ -134,6 +134,7 @@ namespace Zallelio
             else
             {
                 ClassParametros.Mensaje = "no se pudo eliminar";
+                Respuesta = false;
             }
             return Respuesta;
         }

@@ -17,13 +17,18 @@ namespace CrystalDecisions.Shared
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-    public class ReportClass
+    public class ReportClass : System.ComponentModel.Component
     {
         DataSet Datos = new DataSet();
 
         public void SetDataSource(DataSet Ds)
         {
             Datos = Ds;
+        }
+
+        public void Close()
+        {
+            Datos = new DataSet();
         }
 
         public void ExportToDisk(CrystalDecisions.Shared.ExportFormatType Formato, string Archivo)

@@ -110,8 +110,10 @@ namespace Zallelio.Tests
             Cl.C_CRut = 11111111;
             Cl.RecuperaDatos();
             Cl.C_CCondPago = "30"; Cl.C_CTelefono2 = "2222"; Cl.C_CTipoTipoCta = "CTE"; Cl.C_CEncargadoTelef2 = "3333";
+            Cl.C_CFechpago = "05"; Cl.C_CbcoSucursal = "PROVIDENCIA"; Cl.C_CDespDias = "LUNES";
             Assert.True(Cl.Graba());
             Assert.Equal(new DateTime(2024, 3, 31).ToShortDateString(), Cl.FechaVenc(new DateTime(2024, 3, 1), "11111111"));
+            Assert.Equal(new[] { "05", "PROVIDENCIA", "LUNES" }, new[] { Cl.C_CFechpago, Cl.C_CbcoSucursal, Cl.C_CDespDias });   // lo grabado se vuelve a leer
             Assert.Equal("JUAN PEREZ", Cl.Rs_.Trim());
             Assert.Equal("1", Cl.C_CDv);
             Assert.Equal(30, Cl.CPlazoPago_);
@@ -229,6 +231,10 @@ namespace Zallelio.Tests
             Luz.MaCodPropiedad_ = "P01"; Luz.MaAño_ = 2024; Luz.MaMes_ = 3; Luz.MaTipoMov_ = 1; Luz.MaCodMov_ = 2;
             Assert.True(Luz.Elimina());
             Assert.Equal(new long[] { 450000, 0 }, Ma.Totales_movimientos());
+            ClassMovArrendatarios Gas = new ClassMovArrendatarios();   // nuevo sin Recupera ni descripcion
+            Gas.MaCodPropiedad_ = "P01"; Gas.MaAño_ = 2024; Gas.MaMes_ = 3; Gas.MaTipoMov_ = 1; Gas.MaCodMov_ = 3; Gas.MaDebe_ = 20000;
+            Assert.True(Gas.Graba());
+            Assert.Equal(new long[] { 470000, 0 }, Ma.Totales_movimientos());
 
             MovPro("P01", 3, 1, 0, 450000);
             ClassMovPropietarios Mp = MovPro("P01", 3, 2, 45000, 0);
@@ -243,6 +249,9 @@ namespace Zallelio.Tests
             Arr.MpCodPropiedad_ = "P01"; Arr.MpAño_ = 2024; Arr.MpMes_ = 3; Arr.MpTipoMov_ = 2; Arr.MpCodMov_ = 1;
             Assert.True(Arr.Elimina());
             Assert.Equal(new long[] { 0, 0 }, Mp.Totales_movimientos());
+            Arr.MpHaber_ = 450000;   // nuevo sin Recupera ni descripcion
+            Assert.True(Arr.Graba());
+            Assert.Equal(new long[] { 0, 450000 }, Mp.Totales_movimientos());
         }
 
         [Fact]
@@ -362,16 +371,20 @@ namespace Zallelio.Tests
             {
                 ClassContactos Co = new ClassContactos();
                 Co.C_ConRut = 11111111; Co.C_ConNombre = Nombre; Co.C_ConSuc = "01"; Co.C_ConCargo = "GERENTE"; Co.C_ConTelefono1 = "2222";
-                Co.C_ConTelefono2 = ""; Co.C_ConCelular1 = ""; Co.C_ConCorreo1 = Nombre.ToLower() + "@correo.example"; Co.C_ConCorreo2 = "";
+                Co.C_ConTelefono2 = ""; Co.C_ConCelular1 = ""; Co.C_ConCelular2 = "98765432"; Co.C_ConCorreo1 = Nombre.ToLower() + "@correo.example"; Co.C_ConCorreo2 = "";
                 Assert.True(Co.Graba());
             }
+            ClassContactos Jose = new ClassContactos();   // solo con nombre
+            Jose.C_ConRut = 11111111; Jose.C_ConNombre = "JOSE";
+            Assert.True(Jose.Graba());
             ClassContactos Con = new ClassContactos();
             Con.C_ConRut = 11111111; Con.C_ConNombre = "MARIA";
             Con.RecuperaContacto();
             Assert.Equal("maria@correo.example", Con.C_DtContacto.Rows[0]["ConCorreo1"].ToString().Trim());
+            Assert.Equal("98765432", Con.C_DtContacto.Rows[0]["ConCelular2"].ToString().Trim());
             Assert.True(Con.EliminaContacto());
             Assert.Equal(new[] { "registro eliminado" }, Entorno.Mensajes);
-            Assert.Equal(new[] { "PEDRO" }, Col(Con.RecuperaContactos(), "ConNombre"));
+            Assert.Equal(new[] { "PEDRO", "JOSE" }, Col(Con.RecuperaContactos(), "ConNombre"));
 
             foreach (string Cod in new[] { "01", "02" })
             {
@@ -383,6 +396,9 @@ namespace Zallelio.Tests
                 Su.S_SucNombre = "CASA " + Cod;
                 Assert.True(Su.Graba());
             }
+            ClassSucursal Bodega = new ClassSucursal();   // solo codigo y nombre
+            Bodega.S_SucRut = 11111111; Bodega.S_SucCodigo = "03"; Bodega.S_SucNombre = "BODEGA";
+            Assert.True(Bodega.Graba());
             ClassSucursal Suc = new ClassSucursal();
             Suc.S_SucRut = 11111111; Suc.S_SucCodigo = "01";
             Suc.Recupera();
@@ -390,7 +406,7 @@ namespace Zallelio.Tests
             Assert.Equal(new[] { "CASA 01", "ALAMEDA", "13101" }, new[] { Suc.S_SucNombre, Suc.S_SucCalle, Suc.S_SucComunaCodigo });
             Assert.True(Suc.Elimina());
             Assert.Equal("Eliminación exitosa", Entorno.Mensajes[1]);
-            Assert.Equal(new[] { "02" }, Col(Suc.RecuperaDt(), "SucCodigo"));
+            Assert.Equal(new[] { "02", "03" }, Col(Suc.RecuperaDt(), "SucCodigo"));
         }
 
         [Fact]
