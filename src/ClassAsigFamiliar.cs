@@ -59,7 +59,7 @@ namespace Zallelio {
                 if ( Dt.Rows.Count > 0 ) {
                     AfDespePesos = System.Convert.ToInt32 ( Dt.Rows[0]["AfDespePesos"].ToString () );
                     AfHastaPesos = System.Convert.ToInt32 ( Dt.Rows[0]["AfHastaPesos"].ToString () );
-                    AfValor = System.Convert.ToInt32 ( Dt.Rows[0]["AfValor"].ToString () );
+                    AfValor = System.Convert.ToDouble ( Dt.Rows[0]["AfValor"].ToString () );
                 }
                 else {
                     AfDespePesos = 0;
@@ -164,9 +164,9 @@ namespace Zallelio {
                     }
                     AfDespePesos = System.Convert.ToInt32 ( Dt.Rows[C]["DESDEV"].ToString () );
                     AfHastaPesos = System.Convert.ToInt32 ( Dt.Rows[C]["HASTAV"].ToString () );
-                    AfValor = System.Convert.ToInt32 ( Dt.Rows[C]["VALOR"].ToString () );
+                    AfValor = System.Convert.ToDouble ( Dt.Rows[C]["VALOR"].ToString () );
 
-                    Graba ();
+                    rbol = Graba () && rbol;
                 }
 
             }

@@ -272,7 +272,7 @@ namespace Zallelio
                     HdPropDs = false;
                 }
 
-               Yano = Graba();
+               Yano = Graba() && Yano;
             }
 
             return Yano;

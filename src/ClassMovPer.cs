@@ -197,7 +197,8 @@ namespace Zallelio
                 MvDts.AcceptChanges();
                 dt1 = RecuperaDbf();
                 dv = new DataView(dt1);
-                dv.RowFilter = "MOVRUT=" + Rut;
+                if (dt1.Columns.Contains("MOVRUT")) // sin libro M del mes la tabla viene sin columnas
+                    dv.RowFilter = "MOVRUT=" + Rut;
                 dt1 = dv.ToTable();
                 d = Bd.CamposEquiv(false, Tablas.MovPersonal.ToString());
                 Bd.LlenaCeroNuloTodo(ref dt1);

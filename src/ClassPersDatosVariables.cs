@@ -907,7 +907,7 @@ namespace Zallelio
                         Dt.Rows[i]["MCENCO"] = dr[0]["MCENCO"];
                     }
                     Dt.Rows[i]["NOMBRE"] = Dt.Rows[i]["DANOMB"].ToString();
-                    dr = cc.CcDbf_.Select("COSCODI = " + Dt.Rows[i]["MCENCO"].ToString());
+                    dr = Dt.Rows[i].IsNull("MCENCO") ? new DataRow[0] : cc.CcDbf_.Select("COSCODI = " + Dt.Rows[i]["MCENCO"].ToString());
                     if (dr.Length > 0)
                     {
                         Dt.Rows[i]["DNOMCC"] = dr[0]["COSNOMB"];
@@ -955,11 +955,11 @@ namespace Zallelio
                         }
                         else
                         {
-                            numtipo=su.CampoTipo(dw[Enum.Key].GetType().ToString());
+                            numtipo=su.CampoTipo(DtMaep.Columns[Enum.Key].DataType.ToString());
                             if (numtipo == Zallelio.TiposCampos.Numero.ToString())
                             {
-                                Int64.TryParse(Per.DtToda_.Rows[i][Enum.Value].ToString(), out Lmonto);
-                                dw[Enum.Key] = Lmonto;
+                                Double.TryParse(Per.DtToda_.Rows[i][Enum.Value].ToString(), out Dmonto);
+                                dw[Enum.Key] = Dmonto;
                             }
                             else
                             {
@@ -992,7 +992,7 @@ namespace Zallelio
                          + dr[0]["MAPMAT"].ToString().Trim() + " " + dr[0]["MNOMBR"].ToString().Trim(); ;
 
                     }
-                    dr = dtc.Select("CcCodigo = " + Dt.Rows[i]["MCENCO"].ToString());                
+                    dr = Dt.Rows[i].IsNull("MCENCO") ? new DataRow[0] : dtc.Select("CcCodigo = " + Dt.Rows[i]["MCENCO"].ToString());                
                    if (dr.Length > 0)
                    {
                        Dt.Rows[i]["DNOMCC"] = dr[0]["CcNombre"];
@@ -1004,6 +1004,7 @@ namespace Zallelio
              * por el libro de renuneraciones,pero unicamente con el cebtro de costo indicado*/
             if (SoloUnCc)
             {
+                Dt.AcceptChanges(); DtMaep.AcceptChanges(); // filas sin cambios: Delete solo las marca y el for no se salta ninguna
                 for (int j = 0; j < Dt.Rows.Count; j++)
                 {
                     if (Dt.Rows[j]["MCENCO"].ToString() != Cual)
@@ -1475,6 +1476,7 @@ namespace Zallelio
             CargaDatosRut(false);
 
             DataRow[] dz = Per.DtToda_.Select("Rut=" + Rut.ToString());
+            if (dz.Length == 0) return false; // datos del mes sin ficha de personal: no hay que calcular
 
             Per.P_Rut = Rut;
             DataTable Dtz = dz.CopyToDataTable();

@@ -1339,7 +1339,7 @@ namespace Zallelio
                         }
                         else
                         {
-                            Sb.Append(Str[0].Substring(0, 24) + ";");
+                            Sb.Append(Str[0].Substring(0, 25) + ";");
                         }
                     }
                     else
@@ -1354,7 +1354,7 @@ namespace Zallelio
                         }
                         else
                         {
-                            Sb.Append(Str[1].Substring(0, 24) + ";");
+                            Sb.Append(Str[1].Substring(0, 25) + ";");
                         }
 
                     }
@@ -1370,7 +1370,7 @@ namespace Zallelio
                         }
                         else
                         {
-                            Sb.Append(Str[2].Substring(0, 24) + ";");
+                            Sb.Append(Str[2].Substring(0, 25) + ";");
                         }
 
                     }

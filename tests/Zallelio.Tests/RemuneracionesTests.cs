@@ -431,6 +431,26 @@ namespace Zallelio.Tests
             Assert.Equal(25342.0, D["DIMPTO"]);
             Assert.Equal(1515653.0, D["DOTNOIM"]);
             Assert.Equal(1500000.0, Una(Libro.Tables["Personal"])["MVALSU"]);
+
+            // datos del mes de un rut sin ficha de personal: el calculo de todos sigue y el libro lo lista sin centro de costo
+            ClassPersDatosVariables Sin = Variables();
+            Sin.Rut_ = 9876543;
+            Sin.RecuperaDatosVar();
+            Sin.DiasTrab_ = 30;
+            Assert.True(Sin.GrabaParam());
+            Assert.True(Variables().Calculo(true));
+            Assert.Equal(1515653.0, Una(Variables().RecuperaRut())["Apago"]);
+            DataTable Sueltos = Variables().LibroRem(false, false, "0").Tables["PerVariable"];
+            Assert.Equal(DBNull.Value, Sueltos.Select("DARUT=9876543")[0]["DNOMCC"]);
+
+            // libro de Ofired de un solo centro de costo: salen solo sus empleados, aunque haya dos seguidos de otro centro y uno sin ficha
+            Ofired(Datos, new[] { "MRUT=1111111;MCENCO=1", "MRUT=2222222;MCENCO=1", "MRUT=3333333;MCENCO=2" },
+                new[] { "DARUT=1111111;DANOMB=ALVAREZ LUIS", "DARUT=2222222;DANOMB=BRAVO ANA", "DARUT=3333333;DANOMB=CORTES JUAN", "DARUT=4444444;DANOMB=DIAZ PEDRO" },
+                new string[0], new string[0]);
+            Dbf(Path.Combine(Datos, "CECOSTO.DBF"), "COSCODI", "COSNOMB", "", "COSCODI=1;COSNOMB=ADMINISTRACION", "COSCODI=2;COSNOMB=VENTAS");
+            Libro = Variables().LibroRem(true, true, "2");
+            Assert.Equal("VENTAS", Una(Libro.Tables["PerVariable"])["DNOMCC"]);
+            Assert.Equal(3333333.0, Una(Libro.Tables["Personal"])["MRUT"]);
         }
 
         [Fact]
@@ -550,6 +570,8 @@ namespace Zallelio.Tests
 
             R.TraspasoDbf();   // no hay libro M del mes: quedan los movimientos
             Assert.Equal(2, R.RecuperaMes().Rows.Count);
+            R.RecuperaRut(true);   // y su vista no lista ninguno
+            Assert.Equal(0, R.MvDts_.Rows.Count);
             Assert.True(R.Elimina());
             Assert.Equal(1, R.RecuperaMes().Rows.Count);
             Assert.True(R.EliminaMes());
