@@ -1,7 +1,6 @@
 // Stand-in for the Jet 4.0 OLE DB provider (Access .mdb and dBASE IV), which Mono lacks; hands work to SQLite through Mono.Data.Sqlite.
 // Access mode: "Data Source" is one SQLite file at exactly that path. dBASE IV mode ("Extended Properties=dBASE IV"):
 // "Data Source" is a folder; the .dbf files a statement names are read into an in-memory SQLite database first.
-using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
@@ -163,10 +162,7 @@ namespace System.Data.OleDb
                         if (Pending != null && Pending.Inner != null)
                             cmd.Transaction = Pending.Inner;
                         for (int i = 0; i < pars.Count; i++)
-                        {
-                            object v = pars[i].Value;
-                            cmd.Parameters.AddWithValue("@P" + i, v is DateTime ? Jet.DateText((DateTime)v) : v is bool ? ((bool)v ? 1 : 0) : v ?? DBNull.Value);
-                        }
+                            cmd.Parameters.AddWithValue("@P" + i, Jet.SqliteValue(pars[i].Value ?? DBNull.Value));
                         using (var r = cmd.ExecuteReader())
                         {
                             result = Jet.Read(r);
@@ -263,8 +259,8 @@ namespace System.Data.OleDb
         protected override DbConnection DbConnection { get { return connection; } set { connection = (OleDbConnection)value; } }
         protected override DbTransaction DbTransaction { get { return transaction; } set { transaction = (OleDbTransaction)value; } }
         public new OleDbParameterCollection Parameters { get { return parameters; } }
-        protected override DbParameterCollection DbParameterCollection { get { return parameters; } }
-        protected override DbParameter CreateDbParameter() { return new OleDbParameter(); }
+        protected override DbParameterCollection DbParameterCollection { get { throw new NotSupportedException("The Jet stand-in takes parameters only through OleDbCommand.Parameters."); } }
+        protected override DbParameter CreateDbParameter() { throw new NotSupportedException("The Jet stand-in takes parameters only through OleDbCommand.Parameters."); }
         public override void Cancel() { }
         public override void Prepare() { }
 
@@ -299,49 +295,17 @@ namespace System.Data.OleDb
         }
     }
 
-    public sealed class OleDbParameter : DbParameter
+    // A value for the statement's next ? or @name mark.
+    public sealed class OleDbParameter
     {
-        public OleDbParameter() { }
         public OleDbParameter(string name, object value) { ParameterName = name; Value = value; }
-        public override DbType DbType { get; set; }
-        public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
-        public override bool IsNullable { get; set; }
-        public override string ParameterName { get; set; }
-        public override int Size { get; set; }
-        public override string SourceColumn { get; set; }
-        public override bool SourceColumnNullMapping { get; set; }
-        public override DataRowVersion SourceVersion { get; set; }
-        public override object Value { get; set; }
-        public override void ResetDbType() { }
+        public string ParameterName { get; set; }
+        public object Value { get; set; }
     }
 
-    public sealed class OleDbParameterCollection : DbParameterCollection
+    public sealed class OleDbParameterCollection : List<OleDbParameter>
     {
-        readonly List<DbParameter> list = new List<DbParameter>();
-
-        public OleDbParameter AddWithValue(string name, object value) { var p = new OleDbParameter(name, value); list.Add(p); return p; }
-        public override int Count { get { return list.Count; } }
-        public override object SyncRoot { get { return list; } }
-        public override bool IsFixedSize { get { return false; } }
-        public override bool IsReadOnly { get { return false; } }
-        public override bool IsSynchronized { get { return false; } }
-        public override int Add(object value) { list.Add((DbParameter)value); return list.Count - 1; }
-        public override void AddRange(Array values) { foreach (object v in values) Add(v); }
-        public override void Clear() { list.Clear(); }
-        public override bool Contains(object value) { return list.Contains(value as DbParameter); }
-        public override bool Contains(string name) { return IndexOf(name) >= 0; }
-        public override void CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
-        public override IEnumerator GetEnumerator() { return list.GetEnumerator(); }
-        protected override DbParameter GetParameter(int index) { return list[index]; }
-        protected override DbParameter GetParameter(string name) { return list[IndexOf(name)]; }
-        public override int IndexOf(object value) { return list.IndexOf(value as DbParameter); }
-        public override int IndexOf(string name) { return list.FindIndex(p => p.ParameterName == name); }
-        public override void Insert(int index, object value) { list.Insert(index, (DbParameter)value); }
-        public override void Remove(object value) { list.Remove(value as DbParameter); }
-        public override void RemoveAt(int index) { list.RemoveAt(index); }
-        public override void RemoveAt(string name) { list.RemoveAt(IndexOf(name)); }
-        protected override void SetParameter(int index, DbParameter value) { list[index] = value; }
-        protected override void SetParameter(string name, DbParameter value) { list[IndexOf(name)] = value; }
+        public OleDbParameter AddWithValue(string name, object value) { var p = new OleDbParameter(name, value); Add(p); return p; }
     }
 
     public sealed class OleDbDataAdapter : DbDataAdapter
@@ -670,6 +634,12 @@ namespace System.Data.OleDb
             return v is double ? ((double)v).ToString("R", Inv) : v is DateTime ? DateText((DateTime)v) : Convert.ToString(v, Inv);
         }
 
+        // A value as SQLite stores it: dates as their text, yes/no as 1/0.
+        internal static object SqliteValue(object v)
+        {
+            return v is DateTime ? DateText((DateTime)v) : v is bool ? ((bool)v ? 1 : 0) : v;
+        }
+
         // Creates table `name` in db with the columns and rows of t (used for .dbf files).
         internal static void Load(SqliteConnection db, string name, DataTable t)
         {
@@ -692,10 +662,7 @@ namespace System.Data.OleDb
                 foreach (DataRow row in t.Rows)
                 {
                     for (int i = 0; i < pars.Count; i++)
-                    {
-                        object v = row[i];
-                        cmd.Parameters[i].Value = v is DateTime ? DateText((DateTime)v) : v is bool ? ((bool)v ? 1 : 0) : v;
-                    }
+                        cmd.Parameters[i].Value = SqliteValue(row[i]);
                     cmd.ExecuteNonQuery();
                 }
                 tx.Commit();
