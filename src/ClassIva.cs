@@ -1429,20 +1429,20 @@ namespace Zallelio
             lsb.Append(" WHERE IvaAño=" + lAño + " AND IvaEmpresa=" + lRut);
             lsb.Append(" ORDER BY IVAMES");
 
-            DataTable Dts0 = new ClassBaseDatos().TablaConFiltro(lsb, "");
+            DataTable DtPpm = new ClassBaseDatos().TablaConFiltro(lsb, "");
 
-            DataTable dts   = LCls.Tabla("CORMONET", " WHERE CORANO=" + lAño + " and CORMES=12", ClassParametros.ConexionDbf);
+            DataTable DtFactores = LCls.Tabla("CORMONET", " WHERE CORANO=" + lAño + " and CORMES=12", ClassParametros.ConexionDbf);
 
             double[] lgralpeso  = { 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000, 1.000 };
             int mes=0;
 
-            if (dts.Rows.Count > 0)
+            if (DtFactores.Rows.Count > 0)
             {
                 for ( Int32 i = 1 ; i <= 13 ; i++ )
                 {
-                    mes = Convert.ToInt32(dts.Rows[0]["CORMES"].ToString());
+                    mes = Convert.ToInt32(DtFactores.Rows[0]["CORMES"].ToString());
 
-                    Double.TryParse(dts.Rows[0]["COMES" + i.ToString().Trim()].ToString(), out lgralpeso[i]);
+                    Double.TryParse(DtFactores.Rows[0]["COMES" + i.ToString().Trim()].ToString(), out lgralpeso[i]);
                     
                 }
 
@@ -1451,11 +1451,11 @@ namespace Zallelio
             Int64[] liva062 = new Int64[12];
 
 
-            for (Int32 G = 0; G < Dts0.Rows.Count; G++)
+            for (Int32 G = 0; G < DtPpm.Rows.Count; G++)
             {
-                mes= Convert.ToInt32(Dts0.Rows[G]["IVAMES"].ToString());
-                liva062[Convert.ToInt32(Dts0.Rows[G]["IVAMES"]) - 1] =
-                    Convert.ToInt64((Convert.ToDouble(Dts0.Rows[G]["IVA062"].ToString()) * lgralpeso[mes + 1]));
+                mes= Convert.ToInt32(DtPpm.Rows[G]["IVAMES"].ToString());
+                liva062[Convert.ToInt32(DtPpm.Rows[G]["IVAMES"]) - 1] =
+                    Convert.ToInt64((Convert.ToDouble(DtPpm.Rows[G]["IVA062"].ToString()) * lgralpeso[mes + 1]));
             }
             return LCls.Totmatriz(liva062);
         }
@@ -1466,7 +1466,7 @@ namespace Zallelio
             DataSet M = new DataSet();
            
 
-            DataSet CMP = RecLibro(Libros.Ventas.ToString());
+            DataSet Vtas = RecLibro(Libros.Ventas.ToString());
             DataSet Cmp = RecLibro(Libros.Compras.ToString());
             DataSet Cph = RecLibro(Libros.Honorarios.ToString());
             DataSet Cps = RecLibro(Libros.Sueldos.ToString());
@@ -1481,7 +1481,7 @@ namespace Zallelio
             }
             if (Lbr[1])
             {
-                LlenaIva(Libros.Ventas.ToString(), CMP, true);
+                LlenaIva(Libros.Ventas.ToString(), Vtas, true);
             }
             if (Lbr[2])
             {
