@@ -1199,7 +1199,7 @@ namespace Zallelio
                         }
                         SumaBce(ref Dsact, ref Dt, i, ref MatTotales,Cc);
                         if (Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString()) >= 0 && Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString()) <= 3)
-                            MatTotBce[Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString())] += Convert.ToInt64(MatTotales[1].ToString());
+                            MatTotBce[Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString())] += MatTotales[1];
                     }
                 }
                 if (Cc)
@@ -1315,7 +1315,7 @@ namespace Zallelio
                         SumaBce(ref Dsact, ref Dt, i, ref MatTotales,false);//--debe-haber: los signos de Cc son para el PTO
                     }
                     if (Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString()) >= 0 && Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString()) <= 3)
-                        MatTotBce[Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString())] += Convert.ToInt64(MatTotales[1].ToString());
+                        MatTotBce[Convert.ToInt32(Dt.Rows[i]["PCTTIPO"].ToString())] += MatTotales[1];
                 }
                 for (int i = 0; i < Dsact.Tables[0].Rows.Count; i++)
                 {
@@ -2924,7 +2924,7 @@ namespace Zallelio
                         if (V[0] == 0 || V[1] == 0)
                             DrEntregar["PORMES"] = 0;
                         else
-                            DrEntregar["PORMES"] = Convert.ToDouble((Convert.ToDouble((V[0] - V[1]) / Convert.ToDouble(V[0])) * 100));
+                            DrEntregar["PORMES"] = (V[0] - V[1]) / Convert.ToDouble(V[0]) * 100;
                         DrEntregar["PPTOACU"] = V[2];
                         DrEntregar["REALACU"] = V[3];
                         DrEntregar["VARACU"] = V[2] - V[3];
@@ -2933,7 +2933,7 @@ namespace Zallelio
                         if (V[2] == 0 || V[3] == 0)
                             DrEntregar["PORACU"] = 0;
                         else
-                            DrEntregar["PORACU"] = Convert.ToDouble(Convert.ToDouble(V[2] - V[3]) / Convert.ToDouble(V[2]) * 100);
+                            DrEntregar["PORACU"] = (V[2] - V[3]) / Convert.ToDouble(V[2]) * 100;
                         break;
                     case 1:
                         DrEntregar["ANOANT"] = V[1];

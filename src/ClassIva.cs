@@ -2516,8 +2516,8 @@ namespace Zallelio
            
             BOL -= EXBOL;
 
-            ltt[4] = Convert.ToInt64(((double)BOL + (double)INFMIN) / PIV[1]);
-            ltt[7] = Convert.ToInt64((double)TBK / PIV[1]);
+            ltt[4] = Convert.ToInt64((BOL + INFMIN) / PIV[1]);
+            ltt[7] = Convert.ToInt64(TBK / PIV[1]);
             ltt[5] = BOL + INFMIN - ltt[4];
             ltt[8] = TBK - ltt[7];
             ltt[1] = ltt[4] + ltt[7];
