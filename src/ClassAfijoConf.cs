@@ -114,8 +114,7 @@ namespace Zallelio {
             if (AfCuenta.ToString().Trim().Length >  0 ) {
                 were ( false );
                 ClassBaseDatos Bd = new ClassBaseDatos ();
-                DataTable Dt = Bd.TablaConFiltro ( Tabla , "SELECT * FROM " + Tabla + Were + " ORDER BY AfCuenta" );
-                AfDt = Dt;
+                AfDt = Bd.TablaConFiltro ( Tabla , "SELECT * FROM " + Tabla + Were + " ORDER BY AfCuenta" );
                 Llenaclase ();
               }
         }

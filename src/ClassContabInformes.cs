@@ -901,9 +901,7 @@ namespace Zallelio
             DataRow[] Filtro;
             DataRow dr;
             string Aux = "";
-            long[] MatCampos;
-            long[] PctTemp = new long[15];
-            MatCampos = PctTemp;
+            long[] MatCampos = new long[15];
             Subruti SubRut = new Subruti();
             DataView Dv;
             if (TodosCc == false)
@@ -914,8 +912,7 @@ namespace Zallelio
             }
             for (int i = 0; i < DtPct.Rows.Count; i++)
             {
-                PctTemp = new long[15];
-                MatCampos = PctTemp;
+                MatCampos = new long[15];
 
                 if (DtPct.Rows[i]["PCTCODI"].ToString().Trim().Length > 5)
                 {
@@ -951,8 +948,7 @@ namespace Zallelio
                         }
                         DtOut.Rows.Add(dr);
                     }
-                    PctTemp = new long[15];
-                    MatCampos = PctTemp;
+                    MatCampos = new long[15];
                     Aux = DtPct.Rows[i]["PCTCODI"].ToString().Substring(0, 2) + "00000";
                     Filtro = DtOut.Select("PCTCODI=" + Aux);
                     if (Filtro.Length > 0)
@@ -997,14 +993,11 @@ namespace Zallelio
             DataRow[] Filtro;
             DataRow dr;
             string Aux = "";
-            long[] MatCampos;
-            long[] PctTemp = new long[15];
-            MatCampos = PctTemp;
+            long[] MatCampos = new long[15];
             Subruti SubRut = new Subruti();
             for (int i = 0; i < DtPct.Rows.Count; i++)
             {
-                PctTemp = new long[15];
-                MatCampos = PctTemp;
+                MatCampos = new long[15];
 
                 if (DtPct.Rows[i]["PCTCODI"].ToString().Trim().Length > 5)
                 {
@@ -1038,8 +1031,7 @@ namespace Zallelio
                         }
                         DtOut.Rows.Add(dr);
                     }
-                    PctTemp = new long[15];
-                    MatCampos = PctTemp;
+                    MatCampos = new long[15];
                     Aux = DtPct.Rows[i]["PCTCODI"].ToString().Substring(0, 2) + "00000";
                     Filtro = DtOut.Select("PCTCODI=" + Aux);
                     if (Filtro.Length > 0)
@@ -1478,8 +1470,7 @@ namespace Zallelio
             int i;
 
             #region validar que existan las cuentas
-            long[] matrespar = new long[2];
-            matoper = matrespar;
+            matoper = new long[2];
             DtPct = ArchPct(false, "", false, 0);
             SR = new Subruti();
             for (i = 0; i < DtPct.Rows.Count; i++)

@@ -99,8 +99,7 @@ namespace Zallelio
 		{
 			ClassBaseDatos SClase = new ClassBaseDatos();
 
-			DataTable Dt2 = SClase.TablaConFiltro(Tabla, "SELECT * FROM " + Tabla + were());
-			DtProp = Dt2;
+			DtProp = SClase.TablaConFiltro(Tabla, "SELECT * FROM " + Tabla + were());
 			LlenaClase();
 		}
 
@@ -108,14 +107,12 @@ namespace Zallelio
 		{
 			InicializaCampos(false);
 
-			DataTable Dt2 = DtProp;
-			
 			if (DtProp.Rows.Count >0)
 			{
-				double.TryParse(Dt2.Rows[0]["IpcVal"].ToString(), out IpcVal);
-				double.TryParse(Dt2.Rows[0]["IpcUf"].ToString(), out IpcUf);
-				double.TryParse(Dt2.Rows[0]["IpcUs"].ToString(), out IpcUs);
-				double.TryParse(Dt2.Rows[0]["IpcEu"].ToString(), out IpcEu);
+				double.TryParse(DtProp.Rows[0]["IpcVal"].ToString(), out IpcVal);
+				double.TryParse(DtProp.Rows[0]["IpcUf"].ToString(), out IpcUf);
+				double.TryParse(DtProp.Rows[0]["IpcUs"].ToString(), out IpcUs);
+				double.TryParse(DtProp.Rows[0]["IpcEu"].ToString(), out IpcEu);
 			}
 		}
 
@@ -174,9 +171,8 @@ namespace Zallelio
 				Query.Append(" order by " + "IpcAño desc,IpcMes desc");
 			}
 
-			DataTable Dt2 = SClase.TablaConFiltro(Tabla, Query.ToString());
-			DtProps = Dt2;
-			return Dt2;
+			DtProps = SClase.TablaConFiltro(Tabla, Query.ToString());
+			return DtProps;
 		}
 
 		public Dictionary<string, string> DiccIpc()
@@ -207,7 +203,6 @@ namespace Zallelio
 
 			InicializaCampos(true);
 
-			DataTable Dt = DtProp;
 			int.TryParse(Dr[SClase.DevDic(Dicc, "IpcAño", true)].ToString(), out IpcAño);
 			int.TryParse(Dr[SClase.DevDic(Dicc, "IpcMes", true)].ToString(), out IpcMes);
 			Recupera();
