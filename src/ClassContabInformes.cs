@@ -2578,7 +2578,7 @@ namespace Zallelio
             ClassBaseDatos ClsB = new ClassBaseDatos();
             StringBuilder Consul = new StringBuilder("SELECT ");
             TextInfo TxtMin = new CultureInfo("es-CL", false).TextInfo;
-            string NoEstaNom = "";
+            string Buscado = "";
             ClassPlanCuentas plc = new ClassPlanCuentas(DBF);
             DataTable DtPlc = plc.RecuperaDt(DBF);
             ClassClientes Cliente = new ClassClientes();
@@ -2630,20 +2630,20 @@ namespace Zallelio
                 }
                 else
                 {
-                    NoEstaNom = TxtMin.ToUpper(Param[5].Trim()).Replace("'", "''");
+                    Buscado = TxtMin.ToUpper(Param[5].Trim()).Replace("'", "''");
                     if (Chk[0] == true)
-                        Consul.Append(" CODENOM LIKE '%" + NoEstaNom + "%'");
+                        Consul.Append(" CODENOM LIKE '%" + Buscado + "%'");
                     if (Chk[1] == true)
                     {
                         if (Chk[0] == true)
                             Consul.Append(" OR ");
-                        Consul.Append(" CODEGLGR LIKE '%" + NoEstaNom + "%'");
+                        Consul.Append(" CODEGLGR LIKE '%" + Buscado + "%'");
                     }
                     if (Chk[2] == true)
                     {
                         if (Chk[0] == true || Chk[1] == true)
                             Consul.Append(" OR ");
-                        Consul.Append(" CODEGLO LIKE '%" + NoEstaNom + "%'");
+                        Consul.Append(" CODEGLO LIKE '%" + Buscado + "%'");
                     }
                 }
                 if (Consul.ToString().EndsWith(" WHERE "))//--sin criterios: todas las lineas
@@ -2702,24 +2702,24 @@ namespace Zallelio
                     {
                         Consul.Append(" and (");
                         Indice = 0;
-                        NoEstaNom = TxtMin.ToUpper(Param[5].Trim()).Replace("'", "''");
+                        Buscado = TxtMin.ToUpper(Param[5].Trim()).Replace("'", "''");
                         if (Chk[0] == true)
                         {
-                            Consul.Append(" cbtNombre LIKE '%" + NoEstaNom + "%'");
+                            Consul.Append(" cbtNombre LIKE '%" + Buscado + "%'");
                             Indice++;
                         }
                         if (Chk[1] == true)
                         {
                             if (Indice > 0)
                                 Consul.Append(" OR ");
-                            Consul.Append(" cbtGlosaGral LIKE '%" + NoEstaNom + "%'");
+                            Consul.Append(" cbtGlosaGral LIKE '%" + Buscado + "%'");
                             Indice++;
                         }
                         if (Chk[2] == true)
                         {
                             if (Indice > 0)
                                 Consul.Append(" OR ");
-                            Consul.Append(" cbtGlosa LIKE '%" + NoEstaNom + "%'");
+                            Consul.Append(" cbtGlosa LIKE '%" + Buscado + "%'");
                         }
                         Consul.Append(")");
                     }
