@@ -477,13 +477,13 @@ namespace Zallelio
             DtDef.Columns.Add("OCTUBRE", typeof(Int64));
             DtDef.Columns.Add("NOVIEMBRE", typeof(Int64));
             DtDef.Columns.Add("DICIEMBRE", typeof(Int64));
-            DataTable DtPpto = DtDef.Clone();
+            DataTable DtResumen = DtDef.Clone();
             DataTable DtPptoRes = DtDef.Clone();
             DataTable DtPptoReal = DtDef.Clone();
             string Tabla = "";
             //--importante el parametro Año es el año AÑO lo utilizo 
             String[] MatCampos = new String[24];
-            long[] DtTotCompara = new long[15], DtMasPpto, DtMenosPpto;
+            long[] DtTotCompara = new long[15], Gastos, Ingresos;
             for (int i = 1; i <= 12; i++)
             {
                 MatCampos[i - 1] = "PCTDE" + Subrut.mesp(i);
@@ -552,8 +552,8 @@ namespace Zallelio
                 Subrut.LlenaCeroNulo(MatCampos, 0, ref Dt, true);
             }
             DtTotCompara = new long[15];
-            DtMasPpto = new long[15];
-            DtMenosPpto = new long[15];
+            Gastos = new long[15];
+            Ingresos = new long[15];
             int[] PerIc = DevMes();
             Subrut.LlenaCeroNulo(MatCampos, 0, ref Dt, true);
             cBD.LlenaCtaCc(ref Dt, "PCTCODI", "PCTNOMB",true,DBF);
@@ -602,45 +602,45 @@ namespace Zallelio
                     if (Dt.Rows[i]["PCTCODI"].ToString().Substring(4) != "000")//--no mostrar totales madres
                         if (DtTotCompara[14] == 2)//--si es pérdida sumar los gastos por mes
                             for (int k = 1; k <= (DtTotCompara.Length - 2); k++)
-                                DtMasPpto[k] += DtTotCompara[k];
+                                Gastos[k] += DtTotCompara[k];
                         else if (DtTotCompara[14] == 3)//--si es ganancia sumar los ingresos
                             for (int k = 1; k <= (DtTotCompara.Length - 2); k++)
-                                DtMenosPpto[k] += (DtTotCompara[k] * -1);
+                                Ingresos[k] += (DtTotCompara[k] * -1);
             }
             //cálculo ppto resultado
             ClassPpto pto = new ClassPpto();
             pto.PctEmpresa_ = ClassParametros.RutCliente;
             pto.PctAño_ = Convert.ToInt32(Año);
-            DataTable DtPpto1 = pto.Presup(12);
+            DataTable DtPpto = pto.Presup(12);
             DataTable DtPctAux = DtDef.Copy();
-            for (int i = 0; i < DtPpto1.Rows.Count; i++)
+            for (int i = 0; i < DtPpto.Rows.Count; i++)
             {
                 DtTotCompara[0] = 0; DtTotCompara[1] = 1;
-                DataRow[] Filtro = Plc.Select("PCTCODI=" + DtPpto1.Rows[i]["CUENTA"].ToString());
+                DataRow[] Filtro = Plc.Select("PCTCODI=" + DtPpto.Rows[i]["CUENTA"].ToString());
                 if (Filtro.Length > 0)
                 {
                     Int64.TryParse(Filtro[0]["PCTTIPO"].ToString(), out DtTotCompara[0]);
                     if (DtTotCompara[0] == 1 || DtTotCompara[0] == 3)
                         DtTotCompara[1] = -1;
                 }
-                Filtro = DtPctAux.Select("CUENTA=" + DtPpto1.Rows[i]["CUENTA"].ToString());
+                Filtro = DtPctAux.Select("CUENTA=" + DtPpto.Rows[i]["CUENTA"].ToString());
                 if (!(Filtro.Length > 0))
                 {
                     Dr = DtPctAux.NewRow();
-                    Dr["CUENTA"] = DtPpto1.Rows[i]["CUENTA"].ToString();
+                    Dr["CUENTA"] = DtPpto.Rows[i]["CUENTA"].ToString();
                     for (int j = (Convert.ToInt32(MesH) + 1); j <= 12; j++)
-                        Dr[DctMeses[j]] = Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]].ToString()) * DtTotCompara[1];
+                        Dr[DctMeses[j]] = Convert.ToInt64(DtPpto.Rows[i][DctMeses[j]].ToString()) * DtTotCompara[1];
                     DtPctAux.Rows.Add(Dr);
                 }
                 else
                 {
                     for (int j = (Convert.ToInt32(MesH) + 1); j <= 12; j++)
-                        Filtro[0][DctMeses[j]] = Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]].ToString()) * DtTotCompara[1];
+                        Filtro[0][DctMeses[j]] = Convert.ToInt64(DtPpto.Rows[i][DctMeses[j]].ToString()) * DtTotCompara[1];
                 }
             }
             //Generar resumen Ppto y reales
-            DtPpto.Columns.Remove("CUENTA");
-            DtPpto.Columns.Remove("TIPO");
+            DtResumen.Columns.Remove("CUENTA");
+            DtResumen.Columns.Remove("TIPO");
             DtPptoRes.Columns.Remove("CUENTA");
             DtPptoRes.Columns.Remove("TIPO");
             MatCampos = new String[13];
@@ -648,26 +648,26 @@ namespace Zallelio
             MatCampos[4] = "MAYO"; MatCampos[5] = "JUNIO"; MatCampos[6] = "JULIO"; MatCampos[7] = "AGOSTO";
             MatCampos[8] = "SEPTIEMBRE"; MatCampos[9] = "OCTUBRE"; MatCampos[10] = "NOVIEMBRE"; MatCampos[11] = "DICIEMBRE";
             MatCampos[12] = "SALDO";
-            Resumen(DtPpto, DtMenosPpto, DtMasPpto, MatCampos);
+            Resumen(DtResumen, Ingresos, Gastos, MatCampos);
             //--resumen del ppto: ingresos, gastos y resultado por mes
-            DtMasPpto = new long[15];
-            DtMenosPpto = new long[15];
-            for (int i = 0; i < DtPpto1.Rows.Count; i++)
+            Gastos = new long[15];
+            Ingresos = new long[15];
+            for (int i = 0; i < DtPpto.Rows.Count; i++)
             {
-                int Tipo = TipoCta(DtPpto1.Rows[i]["CUENTA"].ToString());
+                int Tipo = TipoCta(DtPpto.Rows[i]["CUENTA"].ToString());
                 for (int j = 1; j <= 12; j++)
                     if (Tipo == 2)
-                        DtMasPpto[j] += Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]]);
+                        Gastos[j] += Convert.ToInt64(DtPpto.Rows[i][DctMeses[j]]);
                     else if (Tipo == 3)
-                        DtMenosPpto[j] += Convert.ToInt64(DtPpto1.Rows[i][DctMeses[j]]);
+                        Ingresos[j] += Convert.ToInt64(DtPpto.Rows[i][DctMeses[j]]);
             }
-            DtMasPpto[13] = DtMasPpto.Sum();
-            DtMenosPpto[13] = DtMenosPpto.Sum();
-            Resumen(DtPptoRes, DtMenosPpto, DtMasPpto, MatCampos);
+            Gastos[13] = Gastos.Sum();
+            Ingresos[13] = Ingresos.Sum();
+            Resumen(DtPptoRes, Ingresos, Gastos, MatCampos);
 
 //-- calculo ppto v/s RealMasPpto
-            DtMasPpto = new long[15];
-            DtMenosPpto = new long[15];
+            Gastos = new long[15];
+            Ingresos = new long[15];
             for (int i = 0; i < DtPctAux.Rows.Count; i++)
             {
                 DataRow[] Filtro = Plc.Select("PCTCODI=" + DtPctAux.Rows[i]["CUENTA"]);
@@ -689,24 +689,24 @@ namespace Zallelio
                     if (DtPctAux.Rows[i]["CUENTA"].ToString().Substring(4) != "000")//--no mostrar totales madres
                         if (DtTotCompara[14] == 2)//--si es pérdida sumar los gastos por mes
                             for (int k = 1; k <= (DtTotCompara.Length - 2); k++)
-                                DtMasPpto[k] += DtTotCompara[k];
+                                Gastos[k] += DtTotCompara[k];
                         else if (DtTotCompara[14] == 3)//--si es ganancia sumar los ingresos
                             for (int k = 1; k <= (DtTotCompara.Length - 2); k++)
-                                DtMenosPpto[k] += (DtTotCompara[k] * -1);
+                                Ingresos[k] += (DtTotCompara[k] * -1);
             }
-            Resumen(DtPptoReal, DtMenosPpto, DtMasPpto, MatCampos);
+            Resumen(DtPptoReal, Ingresos, Gastos, MatCampos);
             //--fin cálculo
             DtPptoReal.Columns.Remove("CUENTA");
             DtPptoReal.Columns.Remove("TIPO");
-            DtPpto1.TableName = "Ppto";
+            DtPpto.TableName = "Ppto";
             DtPptoRes.TableName = "PptoResumen";
             DtPctAux.TableName = "RealMasPpto";
             DtPptoReal.TableName = "RealMasPtRes";
             DtDef.TableName = "Real";
-            DtPpto.TableName = "Resumen";
+            DtResumen.TableName = "Resumen";
             DSnuevo.Tables.Add(DtDef);
+            DSnuevo.Tables.Add(DtResumen);
             DSnuevo.Tables.Add(DtPpto);
-            DSnuevo.Tables.Add(DtPpto1);
             DSnuevo.Tables.Add(DtPptoRes);
             DSnuevo.Tables.Add(DtPctAux);
             DSnuevo.Tables.Add(DtPptoReal);
