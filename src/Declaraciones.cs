@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using CrystalDecisions.CrystalReports.Engine;
-using static Zallelio.Libreria;
 
 namespace Zallelio
 {

@@ -1,6 +1,0 @@
-namespace Zallelio
-{
-    internal static partial class Libreria
-    {
-    }
-}
