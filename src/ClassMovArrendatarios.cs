@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Data;
-using Zallelio.Properties;
 using System.Windows.Forms;
 using System.Linq;
 

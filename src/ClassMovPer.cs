@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using Zallelio.Properties;
 using System.Windows.Forms;
 using System.Linq;
 

@@ -1,6 +1,0 @@
-namespace Zallelio.Properties
-{
-    internal sealed partial class Settings
-    {
-    }
-}
