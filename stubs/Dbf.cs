@@ -1,4 +1,4 @@
-// A small reader of dBASE III/IV .dbf files, used by the Jet dBASE stand-in.
+// Stand-in for the reading part of Jet's dBASE IV driver: a small reader of dBASE III/IV .dbf files, used by the Jet stand-in (OleDb.cs).
 using System;
 using System.Collections.Generic;
 using System.Data;
