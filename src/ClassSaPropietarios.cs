@@ -163,16 +163,16 @@ namespace Zallelio
 
         public Boolean Calcula_Saldo()
         {
-            ClassMovPropietarios MovAr = new ClassMovPropietarios();  //acumulo movimientos para el mes Mes año Año
+            ClassMovPropietarios MovPro = new ClassMovPropietarios();  //acumulo movimientos para el mes Mes año Año
             ClassPropiedades Pr = new ClassPropiedades();  //obtengo el Rut del propietario
            
             Pr.PrCodigo_ = SaPropiedad;
             Pr.Recupera();
-            MovAr.MpCodPropiedad_ = SaPropiedad;
-            MovAr.MpAño_ = SaAño;
-            MovAr.MpMes_ = SaMes;
+            MovPro.MpCodPropiedad_ = SaPropiedad;
+            MovPro.MpAño_ = SaAño;
+            MovPro.MpMes_ = SaMes;
 
-            Int64[] Mo = MovAr.Totales_movimientos(); //Alimenta arreglo con los totales cargos y abonos del mes correspondiente
+            Int64[] Mo = MovPro.Totales_movimientos(); //Alimenta arreglo con los totales cargos y abonos del mes correspondiente
             SaCargos = Mo[0]; //escribe los cargos en la clase
             SaAbonos = Mo[1]; //escribe los abonos en la clase
 
