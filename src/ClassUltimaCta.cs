@@ -156,7 +156,7 @@ namespace Zallelio
             string[] ArListaLibro = { Libros.Compras.ToString(), Libros.Ventas.ToString(), Libros.Honorarios.ToString() };
             DataSet Ds = new DataSet();
             DataTable Dt = new DataTable();
-            int[] Limites = { 0, 0, 0 };
+            int[] Cuentas = { 0, 0, 0 };
             bool Cero = true;
 
 
@@ -199,10 +199,10 @@ namespace Zallelio
 
                             if (UltCliente > 0)
                             {
-                                Limites = UltimasCtas();
-                                UltCompra = Limites[0];
-                                UltVenta = Limites[1];
-                                UltHonorarios = Limites[2];
+                                Cuentas = UltimasCtas();
+                                UltCompra = Cuentas[0];
+                                UltVenta = Cuentas[1];
+                                UltHonorarios = Cuentas[2];
                                 Cero = false;
                                 switch (J)
                                 {
@@ -214,7 +214,7 @@ namespace Zallelio
                                         {
                                             int.TryParse(Dt.Rows[K]["DetCuenta"].ToString(), out UltCompra);
                                         }
-                                        if(Limites[0]==0)
+                                        if(Cuentas[0]==0)
                                         {
                                             Cero = true;
                                         }
@@ -228,7 +228,7 @@ namespace Zallelio
                                         {
                                             int.TryParse(Dt.Rows[K]["DetCuenta"].ToString(), out UltVenta);
                                         }
-                                        if (Limites[1] == 0)
+                                        if (Cuentas[1] == 0)
                                         {
                                             Cero = true;
                                         }
@@ -241,7 +241,7 @@ namespace Zallelio
                                         {
                                             int.TryParse(Dt.Rows[K]["DetCuenta"].ToString(), out UltHonorarios);
                                         }
-                                        if (Limites[2] == 0)
+                                        if (Cuentas[2] == 0)
                                         {
                                             Cero = true;
                                         }
