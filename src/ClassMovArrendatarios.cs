@@ -145,7 +145,7 @@ namespace Zallelio
         {
             Subruti Utilidades = new Subruti();
             string[,] Cad = new string[1, 0];
-            string[,] Ser = new string[,] {{ "MaAño",MaAño.ToString(),Utilidades.CampoTipo(MaAño.GetType().ToString())},
+            string[,] Campos = new string[,] {{ "MaAño",MaAño.ToString(),Utilidades.CampoTipo(MaAño.GetType().ToString())},
                                        {"MaMes",MaMes.ToString(),Utilidades.CampoTipo(MaMes.GetType().ToString())},
                                        { "MaCodPropiedad",MaCodPropiedad.ToString(),Utilidades.CampoTipo(MaCodPropiedad.GetType().ToString())},
                                        {"MaRutProp",MaRutProp.ToString(),Utilidades.CampoTipo(MaRutProp.GetType().ToString())},
@@ -157,7 +157,7 @@ namespace Zallelio
                                         { "MaHaber",MaHaber.ToString(),Utilidades.CampoTipo(MaHaber.GetType().ToString())},
                                         {"MaPago",MaPago.ToString(),Utilidades.CampoTipo(MaPago.GetType().ToString())},
                                         {"MaDesc",MaDesc.ToString(),Utilidades.CampoTipo(MaDesc.GetType().ToString())} };
-            Cad = Ser;
+            Cad = Campos;
             return Cad;
         }
         public bool Elimina()
@@ -175,10 +175,10 @@ namespace Zallelio
         {
             DataTable dt = new DataTable();
             dt = RecuperaPropiedMesAño();
-            Int64[] Vueltos = new Int64[] { 0, 0 };
-            Int64.TryParse(dt.Compute("SUM(MaDebe)", "").ToString(), out Vueltos[0]);
-            Int64.TryParse(dt.Compute("SUM(MaHaber)", "").ToString(), out Vueltos[1]);
-            return Vueltos;
+            Int64[] Totales = new Int64[] { 0, 0 };
+            Int64.TryParse(dt.Compute("SUM(MaDebe)", "").ToString(), out Totales[0]);
+            Int64.TryParse(dt.Compute("SUM(MaHaber)", "").ToString(), out Totales[1]);
+            return Totales;
         }
         public void Recupera()
         {
