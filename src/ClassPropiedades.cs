@@ -521,16 +521,16 @@ namespace Zallelio
             ClassBaseDatos conn = new ClassBaseDatos();
             this.RecuperaToda(false);
             DataTable Dt = this.DtProps;
-            DataTable holder = this.RecuperaDbf();
+            DataTable DtDbf = this.RecuperaDbf();
             Subruti objSub = new Subruti();
-            objSub.LlenaEspacioNulo(new string[] { "PRCIUDAD", "PRCOMUNA" }, true, 0, ref holder, "");
+            objSub.LlenaEspacioNulo(new string[] { "PRCIUDAD", "PRCOMUNA" }, true, 0, ref DtDbf, "");
             Dictionary<string, string> DicC;
             DicC = DicCiu();
             if (!Ciudad)
                 DicC = DicCom();
             for (int Fila = 0; Fila < Dt.Rows.Count; Fila++)
             {
-                DataRow[] DrH = holder.Select("PRCODIGO='" + Dt.Rows[Fila]["PrCodigo"].ToString().Replace("'", "''") + "'");
+                DataRow[] DrH = DtDbf.Select("PRCODIGO='" + Dt.Rows[Fila]["PrCodigo"].ToString().Replace("'", "''") + "'");
                 if (DrH.Length > 0)
                 {
                     this.PrCodigo = Dt.Rows[Fila]["PrCodigo"].ToString().Trim();
