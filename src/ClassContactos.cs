@@ -100,9 +100,9 @@ namespace Zallelio
             Boolean bRetorno = true;
             ExisteRegistro();
             ClassBaseDatos clase = new ClassBaseDatos();
-            Subruti clase1 = new Subruti();
+            Subruti Subr = new Subruti();
             // grabación a base de datos
-            bRetorno = clase.Graba(clase1.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
+            bRetorno = clase.Graba(Subr.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
             return bRetorno;
         }
         private String[,] ISqlStr(String Cual)
@@ -202,7 +202,7 @@ namespace Zallelio
             if (Were.ToString().Trim().Length > 2)
             {
                 String Tabla = "Contactos";
-                Subruti clase1 = new Subruti();
+                Subruti Subr = new Subruti();
                 ClassBaseDatos clse = new ClassBaseDatos();
                 EdnOk = clse.EliminaRegistro(Tabla, Were);
                 if (EdnOk) { MessageBox.Show("registro eliminado"); }
