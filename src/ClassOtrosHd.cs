@@ -82,21 +82,21 @@ namespace Zallelio
         #region Metodos
         public bool Elimina()
         {
-            bool flag = true;
+            bool ok = true;
             Subruti subruti = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = were(false, true, true);
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
-            if (!classbasedatos.EliminaRegistro(Tabla, Were))
+            ClassBaseDatos BDObj = new ClassBaseDatos();
+            if (!BDObj.EliminaRegistro(Tabla, Were))
             {
-                flag = false;
+                ok = false;
             }
-            return flag;
+            return ok;
         }
         private string ExisteRegistro()
         {
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
-            if (classbasedatos.ExisteRegistro("SELECT COUNT(HdCodigo) FROM " + Tabla + were(false, true, true)))
+            ClassBaseDatos BDObj = new ClassBaseDatos();
+            if (BDObj.ExisteRegistro("SELECT COUNT(HdCodigo) FROM " + Tabla + were(false, true, true)))
             {
                 InsUpd = TipoGrabacion.UPDATE.ToString();
                 Were = were(false, true, true);
@@ -110,12 +110,12 @@ namespace Zallelio
         }
         public bool Graba()
         {
-            bool flag = true;
+            bool ok = true;
             Subruti subruti = new Subruti();
             ExisteRegistro();
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
-            flag = classbasedatos.Graba(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
-            return flag;
+            ClassBaseDatos BDObj = new ClassBaseDatos();
+            ok = BDObj.Graba(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
+            return ok;
         }
 
         private String[,] ISqlStr(String Cual)
@@ -243,13 +243,13 @@ namespace Zallelio
             if (Dbf)
             {
                 Subruti subruti = new Subruti();
-                ClassPersDatosVariables obj = new ClassPersDatosVariables
+                ClassPersDatosVariables Cpv = new ClassPersDatosVariables
                 {
                     PerEmpresa_ = PerEmpresa_,
                     PerAño_ = PerAño,
                     PerMes_ = PerMes
                 };
-                DataSet Ds = obj.RecuperaDbf();
+                DataSet Ds = Cpv.RecuperaDbf();
                 DataTable Dt = Ds.Tables[Tablas.HaberesyDescVar.ToString()];
                 DataView dtview = new DataView(Dt);
                 dtview.RowFilter = "HARUT=" + Rut.ToString();
@@ -427,7 +427,7 @@ namespace Zallelio
 
         public void CalculoProporcional(double Dias, double Uf ,int DiasMes,int CodSc,double [] DsSc)
         {
-            ClassBaseDatos obj = new ClassBaseDatos();
+            ClassBaseDatos BDObj = new ClassBaseDatos();
             RecuperaMaestro(true);
             RecuperaDatosRut(false);
             double Monto = 0;
@@ -441,7 +441,7 @@ namespace Zallelio
                 {
                     if (HdCodigo != CodSc)
                     {
-                        if (Convert.ToInt32(Filas[0]["HdTipo"].ToString()) < 3 && obj.DevBooleano(Filas, 0, "HdPropDs"))
+                        if (Convert.ToInt32(Filas[0]["HdTipo"].ToString()) < 3 && BDObj.DevBooleano(Filas, 0, "HdPropDs"))
                         {
                             HdCodigo = Convert.ToInt32(Dts.Rows[i]["HdCodigo"].ToString());
                             if (Convert.ToInt32(Dts.Rows[i]["HdMoneda"].ToString()) == 2)
@@ -453,7 +453,7 @@ namespace Zallelio
                                 Monto = Convert.ToDouble(Dts.Rows[i]["HdMonto1"].ToString());
                             }
                             GrabaProp(Convert.ToInt32(Monto / DiasMes * Dias));
-                            if (obj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
+                            if (BDObj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
                             {
                                 TotalSc += Convert.ToInt32(Monto / DiasMes * Dias);
                             }
@@ -470,7 +470,7 @@ namespace Zallelio
                                 Monto = Convert.ToDouble(Dts.Rows[i]["HdMonto1"].ToString());
                             }
                             GrabaProp(Convert.ToInt32(Monto));
-                            if (obj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
+                            if (BDObj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
                             {
                                 TotalSc += Convert.ToInt32(Monto);
                             }
@@ -505,24 +505,24 @@ namespace Zallelio
         }
         public bool GrabaProp(int Monto)
         {
-            bool flag = true;
+            bool ok = true;
             ExisteRegistro();
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
+            ClassBaseDatos BDObj = new ClassBaseDatos();
             StringBuilder comando = new StringBuilder("UPDATE " + Tabla + " SET HdMonto=" + Monto.ToString());
             comando.Append(were(false, true, true));
-            flag = classbasedatos.Graba(comando.ToString());
-            return flag;
+            ok = BDObj.Graba(comando.ToString());
+            return ok;
         }
         public void TraspasoDbf()
         {
             Subruti subruti = new Subruti();
-            ClassPersDatosVariables obj = new ClassPersDatosVariables
+            ClassPersDatosVariables Cpv = new ClassPersDatosVariables
             {
                 PerEmpresa_ = PerEmpresa_,
                 PerAño_ = this.PerAño,
                 PerMes_ = this.PerMes
             };
-            DataSet Ds = obj.RecuperaDbf();
+            DataSet Ds = Cpv.RecuperaDbf();
             DataTable Dt_ = Ds.Tables[Tablas.HaberesyDescVar.ToString()];
             subruti.LlenaCeroNulo(new string[] { "HDDESDE", "HDHASTA", "HDBASE" }, 0, ref Dt_, true);
             for (int i = 0; i < Dt_.Rows.Count; i++)
@@ -577,12 +577,12 @@ namespace Zallelio
                 Row["DIF"] = 0;
                 dtview.Rows.Add(Row);
             }
-            ClassPersonalW obj = new ClassPersonalW(ClassParametros.RutCliente, periodo[0].Month.ToString(), periodo[0].Year.ToString());
-            obj.RecuperaToda(false, 0);
+            ClassPersonalW Per = new ClassPersonalW(ClassParametros.RutCliente, periodo[0].Month.ToString(), periodo[0].Year.ToString());
+            Per.RecuperaToda(false, 0);
             DataRow[] Filas;
             for (int i = 0; i < dtview.Rows.Count; i++)
             {
-                Filas = obj.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
+                Filas = Per.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
                 if (Filas.Length>0)
                 {
                     dtview.Rows[i]["NOMBRE"] = Filas[0]["ApPat"].ToString().Trim() + " " + Filas[0]["ApMat"].ToString().Trim() + " " + Filas[0]["Nombres"].ToString().Trim();
@@ -615,13 +615,13 @@ namespace Zallelio
                     dtview.Rows.Add(Row);
                 }
             }
-            obj.PerMes_ = PerMes;
-            obj.PerAño_ = PerAño;
-            obj.RecuperaToda(false, 0);            
+            Per.PerMes_ = PerMes;
+            Per.PerAño_ = PerAño;
+            Per.RecuperaToda(false, 0);            
             for (int i = 0; i < dtview.Rows.Count; i++)
             {
                 dtview.Rows[i]["DIF"] = (int)dtview.Rows[i]["ACTUAL"] - (int)dtview.Rows[i]["ANTER"];
-                Filas = obj.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
+                Filas = Per.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
                 if (Filas.Length > 0)
                 {
                     dtview.Rows[i]["NOMBRE"] = Filas[0]["ApPat"].ToString().Trim() + " " + Filas[0]["ApMat"].ToString().Trim() + " " + Filas[0]["Nombres"].ToString().Trim();
