@@ -241,8 +241,8 @@ namespace Zallelio
         public DataTable RecuperaTabla(string Mes, string Año)
         {
             ClassBaseDatos clb = new ClassBaseDatos();
-            int ImprimeMes = IuMes;
-            int ImprimeAño = IuAño;
+            int MesOrigen = IuMes;
+            int AñoOrigen = IuAño;
             IuMes = Convert.ToInt32(Mes);
             IuAño = Convert.ToInt32(Año);
             were(false);
@@ -250,8 +250,8 @@ namespace Zallelio
             sbr.Append(" ORDER BY IuTramo");
             Were = sbr.ToString();
             DataTable Dt = clb.TablaConFiltro(Tabla,"SELECT * FROM "+ Tabla + Were);
-            IuMes = ImprimeMes;
-            IuAño = ImprimeAño;
+            IuMes = MesOrigen;
+            IuAño = AñoOrigen;
             return Dt;
         }
         private void were(bool Tramo)

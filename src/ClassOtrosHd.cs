@@ -343,13 +343,13 @@ namespace Zallelio
         {
             Subruti subruti = new Subruti();
             int[] Cuotas = new int[2];
-            int TotalCuotas = Convert.ToInt32(Desde.ToString());
+            int Periodo = Desde;
             int Valido = Convert.ToInt32(Año.ToString() + subruti.mesp(Mes));
             Año = Convert.ToInt32(Desde.ToString().Substring(0, 4));
             Mes = Convert.ToInt32(Desde.ToString().Substring(4, 2));
-            while (TotalCuotas <= Hasta)
+            while (Periodo <= Hasta)
             {
-                if (TotalCuotas<=Valido)
+                if (Periodo<=Valido)
                 {
                     Cuotas[0] += 1;
                 }
@@ -363,7 +363,7 @@ namespace Zallelio
                 {
                     Mes += 1;
                 }
-                TotalCuotas = Convert.ToInt32(Año.ToString() + subruti.mesp(Mes));
+                Periodo = Convert.ToInt32(Año.ToString() + subruti.mesp(Mes));
             }
             return Cuotas;
         }
@@ -631,13 +631,13 @@ namespace Zallelio
         }
         public void TraspasoMesAnt(bool Todos,string Rutt)
         {
-            int MonsOrigen = PerMes;
+            int MesOrigen = PerMes;
             int AñoOrigen = PerAño;
             DateTime Fecha = new DateTime(PerAño, PerMes, 1).AddDays(-1);
             PerMes = Fecha.Month;
             PerAño = Fecha.Year;
             DataTable Dt = RecuperaTabla();
-            PerMes = MonsOrigen;
+            PerMes = MesOrigen;
             PerAño = AñoOrigen;
             int Tiempo = 0;
             int Hasta = 0;
