@@ -1710,9 +1710,9 @@ namespace Zallelio
                 case 1:
                     if (CalGr == 1) //Si es falso el parametro de calculo se imputa a una base imponible
                     {
-                        if (Sueldo * 0.25 > TopesPesos[5])
+                        if (Sueldo * 0.25 > TopesPesos[CTopegrat])
                         {
-                            Gratif = (int)TopesPesos[5];
+                            Gratif = (int)TopesPesos[CTopegrat];
                         }
                         else
                         {
@@ -1721,9 +1721,9 @@ namespace Zallelio
                     }
                     else //Si es falso el parametro de calculo se imputa a una base imponible
                     {
-                        if ((Sueldo + HEnormal + HE100 + Bonos + OtrosI + OtHdImp) * 0.25 > TopesPesos[5])
+                        if ((Sueldo + HEnormal + HE100 + Bonos + OtrosI + OtHdImp) * 0.25 > TopesPesos[CTopegrat])
                         {
-                            Gratif = (int)TopesPesos[5];
+                            Gratif = (int)TopesPesos[CTopegrat];
                         }
                         else
                         {
@@ -1785,13 +1785,13 @@ namespace Zallelio
             ImponAfp = 0;
             if (Per.P_AfpCod == 15 || Per.P_AfpCod == 50 || Per.P_AfpCod == 70 || Per.P_AfpCod == 71)
             {
-                if (TopesPesos[4] > TotImpon) { ImponAfp = TotImpon; }
-                else { ImponAfp = (int)TopesPesos[4]; }
+                if (TopesPesos[CTopeRegAnt] > TotImpon) { ImponAfp = TotImpon; }
+                else { ImponAfp = (int)TopesPesos[CTopeRegAnt]; }
             }
             else
             {
-                if (TopesPesos[0] > TotImpon) { ImponAfp = TotImpon; }
-                else { ImponAfp = (int)TopesPesos[0]; }
+                if (TopesPesos[CTopeAfp] > TotImpon) { ImponAfp = TotImpon; }
+                else { ImponAfp = (int)TopesPesos[CTopeAfp]; }
             }
             /*************************************************
              * Calculo del Ganado No Imponible
@@ -1887,9 +1887,9 @@ namespace Zallelio
             ImponSc = 0; ScApEmpl = 0; ScApTrab = 0;
             if (Per.P_ContratoCodigo == 1)
             {
-                if (TotImpon + Gtmp > TopesPesos[1])
+                if (TotImpon + Gtmp > TopesPesos[CTopeSc])
                 {
-                    ImponSc = (int)TopesPesos[1];
+                    ImponSc = (int)TopesPesos[CTopeSc];
                 }
                 else
                 {
@@ -1905,9 +1905,9 @@ namespace Zallelio
                     }
                     else
                     {
-                        if (TotImpon > TopesPesos[1])
+                        if (TotImpon > TopesPesos[CTopeSc])
                         {
-                            ScApTrab = (int)Math.Round((double)TopesPesos[1] * 0.006, 0);
+                            ScApTrab = (int)Math.Round((double)TopesPesos[CTopeSc] * 0.006, 0);
                         }
                         else
                         {
@@ -1925,9 +1925,9 @@ namespace Zallelio
             }
             else
             {
-                if (TotImpon + Gtmp > TopesPesos[1])
+                if (TotImpon + Gtmp > TopesPesos[CTopeSc])
                 {
-                    ImponSc = (int)TopesPesos[1];
+                    ImponSc = (int)TopesPesos[CTopeSc];
                 }
                 else
                 {
@@ -1958,9 +1958,9 @@ namespace Zallelio
             ImponInd = 0;
             if (Per.P_AfpCod == 15 || Per.P_AfpCod == 50 || Per.P_AfpCod == 70 || Per.P_AfpCod == 71)
             {
-                if (TotImpon + Gtmp > TopesPesos[4])
+                if (TotImpon + Gtmp > TopesPesos[CTopeRegAnt])
                 {
-                    ImponInd = (int)TopesPesos[4];
+                    ImponInd = (int)TopesPesos[CTopeRegAnt];
                 }
                 else
                 {
@@ -1969,9 +1969,9 @@ namespace Zallelio
             }
             else
             {
-                if (TotImpon + Gtmp > TopesPesos[0])
+                if (TotImpon + Gtmp > TopesPesos[CTopeAfp])
                 {
-                    ImponInd = (int)TopesPesos[0];
+                    ImponInd = (int)TopesPesos[CTopeAfp];
                 }
                 else
                 {
@@ -2043,18 +2043,18 @@ namespace Zallelio
 
 
             //**Revision con Pactado o Cotizacion obligatoria
-            if (Isapre > TopesPesos[2])
+            if (Isapre > TopesPesos[CTopeSalud])
             {
-                Gtmp = Gtmp - (int)TopesPesos[2];
+                Gtmp = Gtmp - (int)TopesPesos[CTopeSalud];
             }
             else
             {
                 Gtmp = Gtmp - Isapre;
             }
             //**Revision Apv o Apv Voluntario
-            if (Apv > TopesPesos[8])
+            if (Apv > TopesPesos[CTopeApv])
             {
-                Gtmp = Gtmp - (int)(TopesPesos[8]);
+                Gtmp = Gtmp - (int)TopesPesos[CTopeApv];
             }
             else
             {
