@@ -874,10 +874,10 @@ namespace Zallelio
             string[] CampostrNumericoHOJA2 = new string[] { "DAOTRO1", "DAMERC4" };
             int[] CampostrNumericoHOJA3 = new int[10];
 
-            string LibroWorkbenchMes = "D" +  ClassParametros.CodigoCliente + SubRutina.mesp(Convert.ToInt32(Mes)) + Convert.ToInt32(Año).ToString().Substring(2);
+            string LibroMes = "D" +  ClassParametros.CodigoCliente + SubRutina.mesp(Convert.ToInt32(Mes)) + Convert.ToInt32(Año).ToString().Substring(2);
             StringBuilder Sb = new StringBuilder();
 
-            DataTable Dtvar = SubRutina.Tabla(LibroWorkbenchMes, " WHERE DARUT=" + Convert.ToInt32(RutEmpl), ClassParametros.ConexionCliente);
+            DataTable Dtvar = SubRutina.Tabla(LibroMes, " WHERE DARUT=" + Convert.ToInt32(RutEmpl), ClassParametros.ConexionCliente);
 
             SubRutina.LlenaCeroNulo(new string[] { "DSUELDO", "DHORASE", "DGRATIF", "DABONO1", "DABONOT", "DAOTROT", "DAVACAC", "DAINDEM",
             "DAPREST", "DAMERCT", "DADISIS", "DAOTRODT", "DTOTBAS", "DCOLACI", "DFAMILI", "DMOVILI", "DAANTIT", "DADSTRAT", "DFAMRET", 
