@@ -82,21 +82,21 @@ namespace Zallelio
         #region Metodos
         public bool Elimina()
         {
-            bool flag = true;
+            bool ok = true;
             Subruti subruti = new Subruti();
             InsUpd = TipoGrabacion.DELETE.ToString();
             Were = were(false, true, true);
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
-            if (!classbasedatos.EliminaRegistro(Tabla, Were))
+            ClassBaseDatos BDObj = new ClassBaseDatos();
+            if (!BDObj.EliminaRegistro(Tabla, Were))
             {
-                flag = false;
+                ok = false;
             }
-            return flag;
+            return ok;
         }
         private string ExisteRegistro()
         {
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
-            if (classbasedatos.ExisteRegistro("SELECT COUNT(HdCodigo) FROM " + Tabla + were(false, true, true)))
+            ClassBaseDatos BDObj = new ClassBaseDatos();
+            if (BDObj.ExisteRegistro("SELECT COUNT(HdCodigo) FROM " + Tabla + were(false, true, true)))
             {
                 InsUpd = TipoGrabacion.UPDATE.ToString();
                 Were = were(false, true, true);
@@ -110,66 +110,66 @@ namespace Zallelio
         }
         public bool Graba()
         {
-            bool flag = true;
+            bool ok = true;
             Subruti subruti = new Subruti();
             ExisteRegistro();
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
-            flag = classbasedatos.Graba(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
-            return flag;
+            ClassBaseDatos BDObj = new ClassBaseDatos();
+            ok = BDObj.Graba(subruti.SqlGraba(Tabla, ISqlStr(Tabla), InsUpd, Were, true));
+            return ok;
         }
 
         private String[,] ISqlStr(String Cual)
         {
-            string[,] strArray = new string[1, 0];
+            string[,] Str = new string[1, 0];
             Subruti subruti = new Subruti();
-            string[,] strArray1 = new string[15, 3];
-            strArray1[0, 0] = "PerCliente";
-            strArray1[0, 1] = this.PerCliente.ToString();
-            strArray1[0, 2] = subruti.CampoTipo(this.PerCliente.GetType().ToString());
-            strArray1[1, 0] = "PerEmpresa";
-            strArray1[1, 1] = this.PerEmpresa.ToString();
-            strArray1[1, 2] = subruti.CampoTipo(this.PerEmpresa.GetType().ToString());
-            strArray1[2, 0] = "PerMes";
-            strArray1[2, 1] = this.PerMes.ToString();
-            strArray1[2, 2] = subruti.CampoTipo(this.PerMes.GetType().ToString());
-            strArray1[3, 0] = "PerAño";
-            strArray1[3, 1] = this.PerAño.ToString();
-            strArray1[3, 2] = subruti.CampoTipo(this.PerAño.GetType().ToString());
-            strArray1[4, 0] = "Rut";
-            strArray1[4, 1] = this.Rut.ToString();
-            strArray1[4, 2] = subruti.CampoTipo(this.Rut.GetType().ToString());
-            strArray1[5, 0] = "HdCodigo";
-            strArray1[5, 1] = this.HdCodigo.ToString();
-            strArray1[5, 2] = subruti.CampoTipo(this.HdCodigo.GetType().ToString());            
-            strArray1[6, 0] = "HdDescripcion";
-            strArray1[6, 1] = this.HdDescripcion.ToString();
-            strArray1[6, 2] = subruti.CampoTipo(this.HdDescripcion.GetType().ToString());
-            strArray1[7, 0] = "HdTipo";
-            strArray1[7, 1] = this.HdTipo.ToString();
-            strArray1[7, 2] = subruti.CampoTipo(this.HdTipo.GetType().ToString());
-            strArray1[8, 0] = "HdTiempo";
-            strArray1[8, 1] = this.HdTiempo.ToString();
-            strArray1[8, 2] = subruti.CampoTipo(this.HdTiempo.GetType().ToString());
-            strArray1[9, 0] = "HdMoneda";
-            strArray1[9, 1] = this.HdMoneda.ToString();
-            strArray1[9, 2] = subruti.CampoTipo(this.HdMoneda.GetType().ToString());
-            strArray1[10, 0] = "HdMonto1";
-            strArray1[10, 1] = this.HdMonto1.ToString();
-            strArray1[10, 2] = subruti.CampoTipo(this.HdMonto1.GetType().ToString());
-            strArray1[11, 0] = "HdMonto";
-            strArray1[11, 1] = this.HdMonto.ToString();
-            strArray1[11, 2] = subruti.CampoTipo(this.HdMonto.GetType().ToString());
-            strArray1[12, 0] = "HdDesde";
-            strArray1[12, 1] = this.HdDesde.ToString();
-            strArray1[12, 2] = subruti.CampoTipo(this.HdDesde.GetType().ToString());
-            strArray1[13, 0] = "HdHasta";
-            strArray1[13, 1] = this.HdHasta.ToString();
-            strArray1[13, 2] = subruti.CampoTipo(this.HdHasta.GetType().ToString());
-            strArray1[14, 0] = "HdBase";
-            strArray1[14, 1] = this.HdBase.ToString();
-            strArray1[14, 2] = subruti.CampoTipo(this.HdBase.GetType().ToString());
-            strArray = strArray1;
-            return strArray;
+            string[,] MatCampos = new string[15, 3];
+            MatCampos[0, 0] = "PerCliente";
+            MatCampos[0, 1] = PerCliente.ToString();
+            MatCampos[0, 2] = subruti.CampoTipo(PerCliente.GetType().ToString());
+            MatCampos[1, 0] = "PerEmpresa";
+            MatCampos[1, 1] = PerEmpresa.ToString();
+            MatCampos[1, 2] = subruti.CampoTipo(PerEmpresa.GetType().ToString());
+            MatCampos[2, 0] = "PerMes";
+            MatCampos[2, 1] = PerMes.ToString();
+            MatCampos[2, 2] = subruti.CampoTipo(PerMes.GetType().ToString());
+            MatCampos[3, 0] = "PerAño";
+            MatCampos[3, 1] = PerAño.ToString();
+            MatCampos[3, 2] = subruti.CampoTipo(PerAño.GetType().ToString());
+            MatCampos[4, 0] = "Rut";
+            MatCampos[4, 1] = Rut.ToString();
+            MatCampos[4, 2] = subruti.CampoTipo(Rut.GetType().ToString());
+            MatCampos[5, 0] = "HdCodigo";
+            MatCampos[5, 1] = HdCodigo.ToString();
+            MatCampos[5, 2] = subruti.CampoTipo(HdCodigo.GetType().ToString());            
+            MatCampos[6, 0] = "HdDescripcion";
+            MatCampos[6, 1] = HdDescripcion.ToString();
+            MatCampos[6, 2] = subruti.CampoTipo(HdDescripcion.GetType().ToString());
+            MatCampos[7, 0] = "HdTipo";
+            MatCampos[7, 1] = HdTipo.ToString();
+            MatCampos[7, 2] = subruti.CampoTipo(HdTipo.GetType().ToString());
+            MatCampos[8, 0] = "HdTiempo";
+            MatCampos[8, 1] = HdTiempo.ToString();
+            MatCampos[8, 2] = subruti.CampoTipo(HdTiempo.GetType().ToString());
+            MatCampos[9, 0] = "HdMoneda";
+            MatCampos[9, 1] = HdMoneda.ToString();
+            MatCampos[9, 2] = subruti.CampoTipo(HdMoneda.GetType().ToString());
+            MatCampos[10, 0] = "HdMonto1";
+            MatCampos[10, 1] = HdMonto1.ToString();
+            MatCampos[10, 2] = subruti.CampoTipo(HdMonto1.GetType().ToString());
+            MatCampos[11, 0] = "HdMonto";
+            MatCampos[11, 1] = HdMonto.ToString();
+            MatCampos[11, 2] = subruti.CampoTipo(HdMonto.GetType().ToString());
+            MatCampos[12, 0] = "HdDesde";
+            MatCampos[12, 1] = HdDesde.ToString();
+            MatCampos[12, 2] = subruti.CampoTipo(HdDesde.GetType().ToString());
+            MatCampos[13, 0] = "HdHasta";
+            MatCampos[13, 1] = HdHasta.ToString();
+            MatCampos[13, 2] = subruti.CampoTipo(HdHasta.GetType().ToString());
+            MatCampos[14, 0] = "HdBase";
+            MatCampos[14, 1] = HdBase.ToString();
+            MatCampos[14, 2] = subruti.CampoTipo(HdBase.GetType().ToString());
+            Str = MatCampos;
+            return Str;
         }
 
         private string were(bool Limpio, bool SoloRut,bool UnCodigo)
@@ -243,13 +243,13 @@ namespace Zallelio
             if (Dbf)
             {
                 Subruti subruti = new Subruti();
-                ClassPersDatosVariables obj = new ClassPersDatosVariables
+                ClassPersDatosVariables Cpv = new ClassPersDatosVariables
                 {
                     PerEmpresa_ = PerEmpresa_,
                     PerAño_ = PerAño,
                     PerMes_ = PerMes
                 };
-                DataSet Ds = obj.RecuperaDbf();
+                DataSet Ds = Cpv.RecuperaDbf();
                 DataTable Dt = Ds.Tables[Tablas.HaberesyDescVar.ToString()];
                 DataView dtview = new DataView(Dt);
                 dtview.RowFilter = "HARUT=" + Rut.ToString();
@@ -343,13 +343,13 @@ namespace Zallelio
         {
             Subruti subruti = new Subruti();
             int[] Cuotas = new int[2];
-            int TotalCuotas = Convert.ToInt32(Desde.ToString());
+            int Periodo = Desde;
             int Valido = Convert.ToInt32(Año.ToString() + subruti.mesp(Mes));
             Año = Convert.ToInt32(Desde.ToString().Substring(0, 4));
             Mes = Convert.ToInt32(Desde.ToString().Substring(4, 2));
-            while (TotalCuotas <= Hasta)
+            while (Periodo <= Hasta)
             {
-                if (TotalCuotas<=Valido)
+                if (Periodo<=Valido)
                 {
                     Cuotas[0] += 1;
                 }
@@ -363,7 +363,7 @@ namespace Zallelio
                 {
                     Mes += 1;
                 }
-                TotalCuotas = Convert.ToInt32(Año.ToString() + subruti.mesp(Mes));
+                Periodo = Convert.ToInt32(Año.ToString() + subruti.mesp(Mes));
             }
             return Cuotas;
         }
@@ -427,7 +427,7 @@ namespace Zallelio
 
         public void CalculoProporcional(double Dias, double Uf ,int DiasMes,int CodSc,double [] DsSc)
         {
-            ClassBaseDatos obj = new ClassBaseDatos();
+            ClassBaseDatos BDObj = new ClassBaseDatos();
             RecuperaMaestro(true);
             RecuperaDatosRut(false);
             double Monto = 0;
@@ -441,7 +441,7 @@ namespace Zallelio
                 {
                     if (HdCodigo != CodSc)
                     {
-                        if (Convert.ToInt32(Filas[0]["HdTipo"].ToString()) < 3 && obj.DevBooleano(Filas, 0, "HdPropDs"))
+                        if (Convert.ToInt32(Filas[0]["HdTipo"].ToString()) < 3 && BDObj.DevBooleano(Filas, 0, "HdPropDs"))
                         {
                             HdCodigo = Convert.ToInt32(Dts.Rows[i]["HdCodigo"].ToString());
                             if (Convert.ToInt32(Dts.Rows[i]["HdMoneda"].ToString()) == 2)
@@ -453,7 +453,7 @@ namespace Zallelio
                                 Monto = Convert.ToDouble(Dts.Rows[i]["HdMonto1"].ToString());
                             }
                             GrabaProp(Convert.ToInt32(Monto / DiasMes * Dias));
-                            if (obj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
+                            if (BDObj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
                             {
                                 TotalSc += Convert.ToInt32(Monto / DiasMes * Dias);
                             }
@@ -470,7 +470,7 @@ namespace Zallelio
                                 Monto = Convert.ToDouble(Dts.Rows[i]["HdMonto1"].ToString());
                             }
                             GrabaProp(Convert.ToInt32(Monto));
-                            if (obj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
+                            if (BDObj.DevBooleano(Filas, 0, "HdSemCorr") && HdCodigo != CodSc)
                             {
                                 TotalSc += Convert.ToInt32(Monto);
                             }
@@ -505,24 +505,24 @@ namespace Zallelio
         }
         public bool GrabaProp(int Monto)
         {
-            bool flag = true;
+            bool ok = true;
             ExisteRegistro();
-            ClassBaseDatos classbasedatos = new ClassBaseDatos();
+            ClassBaseDatos BDObj = new ClassBaseDatos();
             StringBuilder comando = new StringBuilder("UPDATE " + Tabla + " SET HdMonto=" + Monto.ToString());
             comando.Append(were(false, true, true));
-            flag = classbasedatos.Graba(comando.ToString());
-            return flag;
+            ok = BDObj.Graba(comando.ToString());
+            return ok;
         }
         public void TraspasoDbf()
         {
             Subruti subruti = new Subruti();
-            ClassPersDatosVariables obj = new ClassPersDatosVariables
+            ClassPersDatosVariables Cpv = new ClassPersDatosVariables
             {
                 PerEmpresa_ = PerEmpresa_,
                 PerAño_ = this.PerAño,
                 PerMes_ = this.PerMes
             };
-            DataSet Ds = obj.RecuperaDbf();
+            DataSet Ds = Cpv.RecuperaDbf();
             DataTable Dt_ = Ds.Tables[Tablas.HaberesyDescVar.ToString()];
             subruti.LlenaCeroNulo(new string[] { "HDDESDE", "HDHASTA", "HDBASE" }, 0, ref Dt_, true);
             for (int i = 0; i < Dt_.Rows.Count; i++)
@@ -577,12 +577,12 @@ namespace Zallelio
                 Row["DIF"] = 0;
                 dtview.Rows.Add(Row);
             }
-            ClassPersonalW obj = new ClassPersonalW(ClassParametros.RutCliente, periodo[0].Month.ToString(), periodo[0].Year.ToString());
-            obj.RecuperaToda(false, 0);
+            ClassPersonalW Per = new ClassPersonalW(ClassParametros.RutCliente, periodo[0].Month.ToString(), periodo[0].Year.ToString());
+            Per.RecuperaToda(false, 0);
             DataRow[] Filas;
             for (int i = 0; i < dtview.Rows.Count; i++)
             {
-                Filas = obj.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
+                Filas = Per.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
                 if (Filas.Length>0)
                 {
                     dtview.Rows[i]["NOMBRE"] = Filas[0]["ApPat"].ToString().Trim() + " " + Filas[0]["ApMat"].ToString().Trim() + " " + Filas[0]["Nombres"].ToString().Trim();
@@ -615,13 +615,13 @@ namespace Zallelio
                     dtview.Rows.Add(Row);
                 }
             }
-            obj.PerMes_ = PerMes;
-            obj.PerAño_ = PerAño;
-            obj.RecuperaToda(false, 0);            
+            Per.PerMes_ = PerMes;
+            Per.PerAño_ = PerAño;
+            Per.RecuperaToda(false, 0);            
             for (int i = 0; i < dtview.Rows.Count; i++)
             {
                 dtview.Rows[i]["DIF"] = (int)dtview.Rows[i]["ACTUAL"] - (int)dtview.Rows[i]["ANTER"];
-                Filas = obj.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
+                Filas = Per.DtToda_.Select("Rut=" + dtview.Rows[i]["RUT"].ToString());
                 if (Filas.Length > 0)
                 {
                     dtview.Rows[i]["NOMBRE"] = Filas[0]["ApPat"].ToString().Trim() + " " + Filas[0]["ApMat"].ToString().Trim() + " " + Filas[0]["Nombres"].ToString().Trim();
@@ -631,13 +631,13 @@ namespace Zallelio
         }
         public void TraspasoMesAnt(bool Todos,string Rutt)
         {
-            int MonsOrigen = PerMes;
+            int MesOrigen = PerMes;
             int AñoOrigen = PerAño;
             DateTime Fecha = new DateTime(PerAño, PerMes, 1).AddDays(-1);
             PerMes = Fecha.Month;
             PerAño = Fecha.Year;
             DataTable Dt = RecuperaTabla();
-            PerMes = MonsOrigen;
+            PerMes = MesOrigen;
             PerAño = AñoOrigen;
             int Tiempo = 0;
             int Hasta = 0;
