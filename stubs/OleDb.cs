@@ -36,7 +36,6 @@ namespace System.Data.OleDb
         public override string ConnectionString { get { return connectionString; } set { connectionString = value ?? ""; } }
         public override string Database { get { return ""; } }
         public override string DataSource { get { return Jet.Key(connectionString, "data source"); } }
-        public string Provider { get { return Jet.Key(connectionString, "provider"); } }
         public override string ServerVersion { get { return "04.00.0000"; } }
         public override ConnectionState State { get { return db == null ? ConnectionState.Closed : ConnectionState.Open; } }
         bool IsDbase { get { return Jet.Key(connectionString, "extended properties").IndexOf("dbase", StringComparison.OrdinalIgnoreCase) >= 0; } }
@@ -93,9 +92,7 @@ namespace System.Data.OleDb
 
         public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(); }
         protected override DbCommand CreateDbCommand() { return new OleDbCommand("", this); }
-        public new OleDbCommand CreateCommand() { return new OleDbCommand("", this); }
         public new OleDbTransaction BeginTransaction() { return (OleDbTransaction)BeginDbTransaction(IsolationLevel.ReadCommitted); }
-        public new OleDbTransaction BeginTransaction(IsolationLevel level) { return (OleDbTransaction)BeginDbTransaction(level); }
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel level)
         {
@@ -205,7 +202,6 @@ namespace System.Data.OleDb
             Inner = inner;
         }
 
-        public new OleDbConnection Connection { get { return connection; } }
         protected override DbConnection DbConnection { get { return connection; } }
         public override IsolationLevel IsolationLevel { get { return IsolationLevel.ReadCommitted; } }
         public override void Commit() { End(true); }
@@ -245,9 +241,7 @@ namespace System.Data.OleDb
         readonly OleDbParameterCollection parameters = new OleDbParameterCollection();
 
         public OleDbCommand() { }
-        public OleDbCommand(string cmdText) { CommandText = cmdText; }
         public OleDbCommand(string cmdText, OleDbConnection connection) { CommandText = cmdText; this.connection = connection; }
-        public OleDbCommand(string cmdText, OleDbConnection connection, OleDbTransaction transaction) : this(cmdText, connection) { this.transaction = transaction; }
 
         public override string CommandText { get { return text; } set { text = value ?? ""; } }
         public override int CommandTimeout { get; set; } = 30;
@@ -310,8 +304,6 @@ namespace System.Data.OleDb
 
     public sealed class OleDbDataAdapter : DbDataAdapter
     {
-        public OleDbDataAdapter() { }
-        public OleDbDataAdapter(OleDbCommand selectCommand) { SelectCommand = selectCommand; }
         public OleDbDataAdapter(string selectCommandText, OleDbConnection selectConnection) { SelectCommand = new OleDbCommand(selectCommandText, selectConnection); }
         public OleDbDataAdapter(string selectCommandText, string selectConnectionString) : this(selectCommandText, new OleDbConnection(selectConnectionString)) { }
         public new OleDbCommand SelectCommand { get { return (OleDbCommand)base.SelectCommand; } set { base.SelectCommand = value; } }
