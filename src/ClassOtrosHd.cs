@@ -315,8 +315,7 @@ namespace Zallelio
         public DataTable RecuperaTabla()
         {            
             ClassBaseDatos BDObj = new ClassBaseDatos();
-            DataTable dataTable = BDObj.TablaConFiltro(Tabla, "SELECT * FROM " + Tabla + were(false, false, false));
-            return dataTable;
+            return BDObj.TablaConFiltro(Tabla, "SELECT * FROM " + Tabla + were(false, false, false));
         }
         public bool RecuperaMaestro(bool Todos)
         {
